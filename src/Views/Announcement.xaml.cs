@@ -1,0 +1,34 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Zalvaren.Dratalio.Mobile.App.ViewModels;
+using Rg.Plugins.Popup.Services;
+using System.Linq;
+using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+
+namespace Zalvaren.Dratalio.Mobile.App.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class Announcement : ContentPage
+    {
+        public Announcement()
+        {
+            InitializeComponent();
+            Page.SetUseSafeArea(On<iOS>(), true);
+
+            BindingContext = new AnnouncementViewModel(this);
+
+            var hasPopups = PopupNavigation.Instance.PopupStack.Any();
+        }
+
+        protected override bool OnBackButtonPressed()
+        {
+            var hasPopups = PopupNavigation.Instance.PopupStack.Any();
+
+            // Back replaces the whole main page with App.OldPageCP instead of popping a navigation
+            // stack.
+            Application.Current.MainPage = App.OldPageCP;
+            // Returning true stops the platform's default back handling.
+            return true;
+        }
+    }
+}

@@ -1,0 +1,88 @@
+using Newtonsoft.Json;
+using System;
+using Zalvaren.Dratalio.Mobile.App.Helper;
+using Zalvaren.Dratalio.Mobile.App.Language;
+using Zalvaren.Dratalio.Mobile.App.Models;
+using Zalvaren.Dratalio.Mobile.App.Services;
+using Xamarin.Forms;
+using ZXing.Net.Mobile.Forms;
+
+namespace Zalvaren.Dratalio.Mobile.App.Views.Barcode {
+    /// <summary>
+    /// Full-screen camera scanner that looks a scanned barcode up at the current seller,
+    /// App.DefaultFirma, and opens its detail page.
+    /// </summary>
+    public class BarcodeReader : ContentPage {
+        ZXingScannerView zxing;
+        ZXingDefaultOverlay overlay;
+
+
+        public BarcodeReader() {
+            zxing = new ZXingScannerView {
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                VerticalOptions = LayoutOptions.FillAndExpand,
+                AutomationId = "zxingScannerView",
+            };
+
+            // Scan results arrive off the UI thread, so the handler switches to the main thread
+            // before touching the UI.
+            zxing.OnScanResult += result =>
+                Device.BeginInvokeOnMainThread(async () => {
+                    // Analysis stops before the lookup so repeated scans do not start parallel
+                    // requests. If the lookup fails, analysis stays off and nothing more is
+                    // scanned.
+                    zxing.IsAnalyzing = false;
+                    
+                    // Requires App.DefaultFirma to be set, for example by opening an offer first.
+                    var urunArray = await App._ServiceManager.GetSingleProductWithBarcode(App.DefaultFirma.ID, result.Text,Settings.LanguageCode);
+
+                    if (urunArray.result_BOOL && urunArray.result_OBJECT != null) {
+
+                        var urunList = JsonConvert.DeserializeObject<mbFasterProductHelper>(urunArray.result_OBJECT.ToString());
+                        App.OldPageCP = this;
+                        Application.Current.MainPage = new ProductDetailPage(urunList);
+                        // The main page has already been replaced, so this pop acts on the
+                        // navigation stack of the page that was just swapped out.
+                        await Navigation.PopAsync();
+                    }
+                });
+
+            // The flash button is shown only when the device reports a torch.
+            overlay = new ZXingDefaultOverlay {
+                TopText = ApplicationResource.lang_urun_barkodunu_okutunuz,
+                BottomText =ApplicationResource.lang_otomatik_tarama_yapilacaktir,
+                ShowFlashButton = zxing.HasTorch,
+                AutomationId = "zxingDefaultOverlay",
+
+            };
+
+            overlay.FlashButtonClicked +=(sender,e) => {
+                zxing.IsTorchOn = !zxing.IsTorchOn;
+            };
+
+            // In a single-cell grid the overlay is added after the scanner, so it is drawn on top
+            // of the camera view.
+            var grid = new Grid {
+                VerticalOptions = LayoutOptions.FillAndExpand,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                Children = {
+                    zxing,
+                    overlay
+                }
+            };
+
+            Content = grid;
+        }
+
+        protected override void OnAppearing() {
+            base.OnAppearing();
+            // The camera runs only while the page is visible and is released again in
+            // OnDisappearing.
+            zxing.IsScanning = true;
+        }
+        protected override void OnDisappearing() {
+            zxing.IsScanning = false;
+            base.OnDisappearing();
+        }
+    }
+}

@@ -1,0 +1,79 @@
+using Zalvaren.Dratalio.Mobile.App.Helpers;
+using Zalvaren.Dratalio.Mobile.App.Language;
+using Zalvaren.Dratalio.Mobile.App.Models;
+using Zalvaren.Dratalio.Mobile.App.Models.BasketModels;
+using Zalvaren.Dratalio.Mobile.App.Models.CartModels;
+using Zalvaren.Dratalio.Mobile.App.Models.CategoryModels;
+using Zalvaren.Dratalio.Mobile.App.Models.ComplaintModels;
+using Zalvaren.Dratalio.Mobile.App.Models.CouponModels;
+using Zalvaren.Dratalio.Mobile.App.Models.FavoriteModels;
+using Zalvaren.Dratalio.Mobile.App.Models.JsonModels;
+using Zalvaren.Dratalio.Mobile.App.Models.NotificationModels;
+using Zalvaren.Dratalio.Mobile.App.Models.OrderModels;
+using Zalvaren.Dratalio.Mobile.App.Models.PaymentModels;
+using Zalvaren.Dratalio.Mobile.App.Models.PlaceModels;
+using Zalvaren.Dratalio.Mobile.App.Models.ProductModels;
+using Zalvaren.Dratalio.Mobile.App.Models.UserModels;
+using Zalvaren.Dratalio.Mobile.App.Services;
+using Zalvaren.Dratalio.Mobile.App.Views.ProductView;
+using Zalvaren.Dratalio.Mobile.App.Views.ToolBarView;
+using Newtonsoft.Json;
+using Rg.Plugins.Popup.Pages;
+using System.Drawing;
+using Zalvaren.Dratalio.Mobile.App.Views.MoreView;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using static Zalvaren.Dratalio.Mobile.App.Views.FlyerView;
+
+namespace Zalvaren.Dratalio.Mobile.App.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class HomePage : ContentPage
+    {
+        public HomePage()
+        {
+            InitializeComponent();
+        }
+
+        private DataTemplate CreateAnnouncementTemplate()
+        {
+            // The factory runs once per displayed item, so each card gets its own gesture
+            // recognizer, image and frame.
+            return new DataTemplate(() =>
+            {
+                var tapGesture = new TapGestureRecognizer();
+                // The item's own BindingContext is the announcement, so the command is looked up
+                // on the page's BindingContext via source: this; without it the path would resolve
+                // against the item and find nothing.
+                tapGesture.SetBinding(TapGestureRecognizer.CommandProperty, new Binding("BindingContext.CommandAnnouncement", source: this));
+                // Binding "." passes the whole announcement item as the command parameter.
+                tapGesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, new Binding("."));
+
+                var image = new Xamarin.Forms.Image
+                {
+                    HorizontalOptions = LayoutOptions.Center,
+                    VerticalOptions = LayoutOptions.Center,
+                    Aspect = Aspect.AspectFit,
+                    HeightRequest = 160
+                };
+                image.SetBinding(Xamarin.Forms.Image.SourceProperty, "DuyuruResmiPath");
+
+                var frame = new Frame
+                {
+                    Padding = new Thickness(5),
+                    BorderColor = Xamarin.Forms.Color.FromHex("#CCCCCC"),
+                    HasShadow = false,
+                    CornerRadius = 5,
+                    BackgroundColor = Xamarin.Forms.Color.FromHex("#F6F6F6"),
+                    Content = image
+                };
+                // The tap is attached to the frame rather than the image, so taps on the padding
+                // also trigger the command.
+                frame.GestureRecognizers.Add(tapGesture);
+
+                return frame;
+            });
+        }
+    }
+}

@@ -1,0 +1,123 @@
+using DLToolkit.Forms.Controls;
+using Newtonsoft.Json;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using Zalvaren.Dratalio.Mobile.App.Helper;
+using Zalvaren.Dratalio.Mobile.App.HelperPlugin;
+using Zalvaren.Dratalio.Mobile.App.Language;
+using Zalvaren.Dratalio.Mobile.App.Models;
+using Zalvaren.Dratalio.Mobile.App.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Xaml;
+
+namespace Zalvaren.Dratalio.Mobile.App.Views.Maps {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class OpportView : ContentView {
+        /// <summary>
+        /// Page that owns this view; it is stored as the return target before the app switches to a
+        /// product detail page.
+        /// </summary>
+        ContentPage page;
+        public OpportView(ContentPage _page) {
+            InitializeComponent();
+            this.page = _page;
+            // The opportunity list is cached on App, so only the first view built hits the
+            // service; later views reuse the cached list and clear the busy flag themselves.
+            if (App.ListOpportunityForMapPage.Count == 0)
+                GetListOpportunity();
+            else {
+                flvProduct.FlowItemsSource = new ObservableCollection<mbFasterOpportunity>(App.ListOpportunityForMapPage);
+                App.IsBusy = false;
+            }
+        }
+        /// <summary>
+        /// Async void: exceptions from the service call are not caught here, but the finally block
+        /// still clears App.IsBusy whether the request succeeds or throws.
+        /// </summary>
+        protected async void GetListOpportunity() {
+            if (Plugin.Connectivity.CrossConnectivity.Current.IsConnected) {
+                try {
+
+                    // Queries around App.DefaultPosition; the coordinates are converted with the
+                    // current culture's number format.
+                    var setResult = await App._ServiceManager.GetListOpportunity(App.DefaultPosition.Latitude.ToString(), App.DefaultPosition.Longitude.ToString(),"0","0",Settings.LanguageCode);
+                    if (setResult.result_BOOL && setResult.result_OBJECT != null) {
+                        List<mbFasterOpportunity> lstModel = JsonConvert.DeserializeObject<List<mbFasterOpportunity>>(setResult.result_OBJECT.ToString());
+                        // An empty result leaves the grid and the cache unchanged, so the next
+                        // view will query again.
+                        if (lstModel.Count > 0) {
+                            ObservableCollection<mbFasterOpportunity> collectionzz = new ObservableCollection<mbFasterOpportunity>(lstModel);
+                            flvProduct.FlowItemsSource = collectionzz;
+                            App.ListOpportunityForMapPage = lstModel;
+                        }
+
+                    }
+                }
+                finally {
+                    App.IsBusy = false;
+
+                }
+
+            }
+            else {
+                // When offline, App.IsBusy is not reset on this path.
+                XFToast.LongMessage(ApplicationResource.lang_internet_baglantinizi_kontrol_ediniz);
+            }
+        }
+        /// <summary>
+        /// Opens the tapped offer's detail page. App.IsBusy stops a second tap from starting a
+        /// parallel lookup while this one is awaiting.
+        /// </summary>
+        private async void TapGestureRecognizer_Tapped_Detail(object sender, EventArgs e) {
+            if (Plugin.Connectivity.CrossConnectivity.Current.IsConnected) {
+                if (App.IsBusy)
+                    return;
+
+                App.IsBusy = true;
+                mbFasterProductHelper mbProduct = new mbFasterProductHelper();
+                App.OldPageCP = page;
+                var frm = (Frame)sender;
+                var ee = (TappedEventArgs)e;
+                // The Frame's CommandParameter is bound to the whole row item, so the parameter is
+                // the offer itself.
+                var temp = (mbFasterOpportunity)ee.Parameter;
+                var setResultDetail = await App._ServiceManager.GetSingleCompanyWithFirmNo(temp.FirmaID);
+                if (setResultDetail.result_BOOL && setResultDetail.result_OBJECT != null) {
+                    var nModel = JsonConvert.DeserializeObject<mbFirma>(setResultDetail.result_OBJECT.ToString());
+                    if (nModel != null) {
+                        // Count starts at 1, so ToplamTutar equals one unit at the discounted
+                        // price; for example, 12.50 gives a total of 12.50.
+                        mbProduct = new mbFasterProductHelper() {
+                            ID = temp.UrunID,
+                            FirmaID = temp.FirmaID,
+                            KategoriID = temp.KategoriID,
+                            UrunAdi = temp.UrunAdi,
+                            UrunKodu = temp.UrunKodu,
+                            ImageUrl = temp.ImageUrl,
+                            IndirimFiyati = Convert.ToDecimal(temp.IndirimFiyati),
+                            IndirimliSatisFiyati = Convert.ToDecimal(temp.IndirimliSatisFiyati),
+                            Count = 1,
+                            ToplamTutar = Convert.ToDecimal(temp.IndirimliSatisFiyati),
+                            SatisFiyati = Convert.ToDecimal(temp.SatisFiyati),
+                            UrunResmiPath = temp.UrunResmiPath,
+                            Firma = nModel.Adi,
+                            UrunAciklama = temp.UrunAciklama,
+                            Birim = temp.Birim
+                        };
+                        // The seller becomes the current firm; the barcode scanner looks products
+                        // up against App.DefaultFirma.ID.
+                        App.DefaultFirma = nModel;
+                    }
+                }
+                // Runs even if the seller lookup fails, and then shows an empty product helper.
+                // App.IsBusy is left set here.
+                Application.Current.MainPage = new ProductDetailPage(mbProduct);
+            }
+            else {
+                XFToast.LongMessage(ApplicationResource.lang_internet_baglantinizi_kontrol_ediniz);
+            }
+        }
+    }
+}
