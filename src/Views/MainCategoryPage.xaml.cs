@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Windows.Input;
 using Rg.Plugins.Popup.Services;
 using Zalvaren.Dratalio.Mobile.App.Helper;
+using Zalvaren.Dratalio.Mobile.App.Models;
 using Zalvaren.Dratalio.Mobile.App.Views.QRCode;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -30,6 +33,25 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             }
 
             GetPosition();
+
+            BindingContext = this;
+            GetFirmCategory();
+        }
+
+        /// <summary>
+        /// A category tile: the firms of that category around the user, on the map page.
+        /// </summary>
+        public ICommand CommandCategory { get; } = new Command<mbFasterFirmCategory>(category =>
+        {
+            App.DefaultFirmCategory = category;
+            Xamarin.Forms.Application.Current.MainPage = new MapMainPage(App.DefaultPosition, category);
+        });
+
+        private async void GetFirmCategory()
+        {
+            var result = await App._ServiceManager.GetListCompanyCategory(Settings.LanguageCode);
+            if (result.result_BOOL && result.result_OBJECT != null)
+                flvCategory.FlowItemsSource = Newtonsoft.Json.JsonConvert.DeserializeObject<List<mbFasterFirmCategory>>(result.result_OBJECT.ToString());
         }
 
         protected override bool OnBackButtonPressed()

@@ -1,9 +1,9 @@
 using Newtonsoft.Json;
 using System;
+using System.Threading.Tasks;
 using Zalvaren.Dratalio.Mobile.App.Helper;
 using Zalvaren.Dratalio.Mobile.App.Language;
 using Zalvaren.Dratalio.Mobile.App.Models;
-using Zalvaren.Dratalio.Mobile.App.Services;
 using Xamarin.Forms;
 using ZXing.Net.Mobile.Forms;
 
@@ -12,12 +12,12 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.Barcode {
     /// Full-screen camera scanner that looks a scanned barcode up at the current seller,
     /// App.DefaultFirma, and opens its detail page.
     /// </summary>
-    public class BarcodeReader : ContentPage {
+    public class BarcodeReaderPage : ContentPage {
         ZXingScannerView zxing;
         ZXingDefaultOverlay overlay;
 
 
-        public BarcodeReader() {
+        public BarcodeReaderPage() {
             zxing = new ZXingScannerView {
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.FillAndExpand,
@@ -33,18 +33,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.Barcode {
                     // scanned.
                     zxing.IsAnalyzing = false;
                     
-                    // Requires App.DefaultFirma to be set, for example by opening an offer first.
-                    var urunArray = await App._ServiceManager.GetSingleProductWithBarcode(App.DefaultFirma.ID, result.Text,Settings.LanguageCode);
-
-                    if (urunArray.result_BOOL && urunArray.result_OBJECT != null) {
-
-                        var urunList = JsonConvert.DeserializeObject<mbFasterProductHelper>(urunArray.result_OBJECT.ToString());
-                        App.OldPageCP = this;
-                        Application.Current.MainPage = new ProductDetailPage(urunList);
-                        // The main page has already been replaced, so this pop acts on the
-                        // navigation stack of the page that was just swapped out.
-                        await Navigation.PopAsync();
-                    }
+                    await OnBarcodeScanned(result.Text);
                 });
 
             // The flash button is shown only when the device reports a torch.
@@ -72,6 +61,24 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.Barcode {
             };
 
             Content = grid;
+        }
+
+        /// <summary>
+        /// Looks the scanned barcode up; BarcodeReaderListPage overrides it to search every firm nearby.
+        /// </summary>
+        protected virtual async Task OnBarcodeScanned(string barcode) {
+                    // Requires App.DefaultFirma to be set, for example by opening an offer first.
+                    var urunArray = await App._ServiceManager.GetSingleProductWithBarcode(App.DefaultFirma.ID, barcode,Settings.LanguageCode);
+
+                    if (urunArray.result_BOOL && urunArray.result_OBJECT != null) {
+
+                        var urunList = JsonConvert.DeserializeObject<mbFasterProductHelper>(urunArray.result_OBJECT.ToString());
+                        App.OldPageCP = this;
+                        Application.Current.MainPage = new ProductDetailPage(urunList);
+                        // The main page has already been replaced, so this pop acts on the
+                        // navigation stack of the page that was just swapped out.
+                        await Navigation.PopAsync();
+                    }
         }
 
         protected override void OnAppearing() {
