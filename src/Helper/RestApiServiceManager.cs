@@ -8,8 +8,6 @@ using System.Text;
 using Newtonsoft.Json;
 using Zalvaren.Dratalio.Mobile.App.Models;
 using System.Threading.Tasks;
-using Zalvaren.Dratalio.Mobile.App.Api;
-using Zalvaren.Dratalio.Mobile.App.Resx;
 using Xamarin.Essentials;
 using Newtonsoft.Json.Linq;
 

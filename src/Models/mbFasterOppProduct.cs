@@ -1,0 +1,6 @@
+namespace Zalvaren.Dratalio.Mobile.App.Models
+{
+    public class mbFasterOppProduct
+    {
+    }
+}

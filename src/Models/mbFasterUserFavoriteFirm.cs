@@ -1,0 +1,8 @@
+namespace Zalvaren.Dratalio.Mobile.App.Models
+{
+    public class mbFasterUserFavoriteFirm
+    {
+        public int FirmaID { get; set; }
+        public bool IsFavorite { get; set; }
+    }
+}
