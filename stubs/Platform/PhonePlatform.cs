@@ -1,0 +1,282 @@
+// Stand-in for the phone's platform: the one entry point that sets up Xamarin.Forms' platform on this machine and records what the phone would show.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Zalvaren.Dratalio.Mobile.App.Helper;
+using Zalvaren.Dratalio.Mobile.App.HelperPlugin;
+
+namespace Platform
+{
+    /// <summary>
+    /// The phone: call <see cref="Init"/> before <c>new App()</c> (on the thread that will pump), then drive the pages
+    /// and call <see cref="RunUntilIdle"/> after each step. Alerts, toasts and opened addresses are printed to
+    /// <see cref="Out"/> and recorded.
+    /// Pages become platform-enabled (needed for DisplayAlert to complete) without help from the caller: Application's
+    /// constructor asks for the system resources right after it became Application.Current, and there the platform hooks
+    /// the application (MainPage changes, DescendantAdded, ModalPushing); whenever the loop runs dry it also enables the
+    /// MainPage tree, the modal stack and the popup stack (<see cref="EnablePages"/>).
+    /// Alerts are answered by queued answers (<see cref="AnswerNext"/>), else <see cref="DefaultAnswer"/> (yes).
+    /// </summary>
+    public static class PhonePlatform
+    {
+        static readonly object Gate = new object();
+        static readonly Queue<bool> Answers = new Queue<bool>();
+        static readonly PhoneHttpWatch HttpWatch = new PhoneHttpWatch();
+        static bool _initialized;
+        static Application _attached;
+        static TextWriter _out;
+
+        /// <summary>The main thread's loop (installed as SynchronizationContext by Init / RunUntilIdle).</summary>
+        public static PhoneSyncContext Context { get; } = new PhoneSyncContext();
+
+        public static PhonePlatformServices Services { get; private set; }
+
+        /// <summary>Where "alert: ...", "toast: ...", "open: ..." and "error: ..." lines go (Console.Out by default).</summary>
+        public static TextWriter Out
+        {
+            get => _out ?? Console.Out;
+            set => _out = value;
+        }
+
+        public static double ScreenWidth { get; set; } = 360;
+        public static double ScreenHeight { get; set; } = 800;
+
+        /// <summary>Answer used for a yes/no alert when no answer is queued by <see cref="AnswerNext"/>.</summary>
+        public static bool DefaultAnswer { get; set; } = true;
+
+        /// <summary>Text typed into the next prompt (DisplayPromptAsync); null = its initial value.</summary>
+        public static string PromptText { get; set; }
+
+        /// <summary>Folder of the application's file store (image cache).</summary>
+        public static string StoreFolder { get; set; } = Path.Combine(Path.GetTempPath(), "phone-platform-store");
+
+        public static List<PhoneAlert> Alerts { get; } = new List<PhoneAlert>();
+        public static List<PhoneChoice> Choices { get; } = new List<PhoneChoice>();
+        public static List<string> Toasts { get; } = new List<string>();
+        public static List<Uri> OpenedUris { get; } = new List<Uri>();
+        /// <summary>Exceptions that escaped the app's async void methods / posted work.</summary>
+        public static List<Exception> Errors { get; } = new List<Exception>();
+        /// <summary>Times the app asked to close (ICloseAppHelper.Exit, Application quit).</summary>
+        public static int ExitRequests { get; private set; }
+        /// <summary>Times the app opened the system settings (IDeviceLocationSettings).</summary>
+        public static int AppSettingsOpened { get; private set; }
+        /// <summary>The push app id last set by the app (IOneSignalCode).</summary>
+        public static string OneSignalAppId { get; set; }
+
+        /// <summary>HTTP requests of the app still waiting for their response.</summary>
+        public static int HttpInFlight => HttpWatch.InFlight;
+
+        /// <summary>
+        /// Sets up the platform once per process (later calls only install the main loop on the calling thread).
+        /// </summary>
+        public static void Init()
+        {
+            lock (Gate)
+            {
+                if (!_initialized)
+                {
+                    _initialized = true;
+                    Services = new PhonePlatformServices(Context);
+                    Device.PlatformServices = Services;
+                    Device.Info = new PhoneDeviceInfo();
+                    Device.SetIdiom(TargetIdiom.Phone);
+                    Device.SetFlowDirection(FlowDirection.LeftToRight);
+
+                    DependencyService.RegisterSingleton<ISystemResourcesProvider>(new PhoneSystemResources());
+                    DependencyService.RegisterSingleton<IToastMessage>(new PhoneToast());
+                    DependencyService.RegisterSingleton<IDeviceHelper>(new PhoneDeviceHelper());
+                    DependencyService.RegisterSingleton<ICloseAppHelper>(new PhoneCloseAppHelper());
+                    DependencyService.RegisterSingleton<IDeviceLocationSettings>(new PhoneDeviceLocationSettings());
+                    DependencyService.RegisterSingleton<IOneSignalCode>(new PhoneOneSignalCode());
+
+                    PhoneDialogs.Attach();
+
+                    HttpWatch.Changed += Context.Touch;
+                    HttpWatch.Start();
+                    Context.IsBusy = () => HttpWatch.InFlight > 0;
+                    Context.Idling += EnablePages;
+                    Context.UnhandledException += RecordError;
+                }
+            }
+            Context.Attach();
+        }
+
+        /// <summary>Runs the app's queued work on this thread until it is idle (see PhoneSyncContext.RunUntilIdle).</summary>
+        public static bool RunUntilIdle(int timeoutMs = 15000)
+        {
+            var idle = Context.RunUntilIdle(timeoutMs);
+            if (!idle)
+                Print($"busy: the app did not become idle within {timeoutMs} ms");
+            return idle;
+        }
+
+        /// <summary>Queues the answers (true = yes/accept) for the next yes/no alerts, action sheets and prompts.</summary>
+        public static void AnswerNext(params bool[] answers)
+        {
+            lock (Gate)
+                foreach (var a in answers)
+                    Answers.Enqueue(a);
+        }
+
+        /// <summary>Forgets recorded alerts, toasts, addresses, errors and queued answers.</summary>
+        public static void Clear()
+        {
+            lock (Gate)
+            {
+                Answers.Clear();
+                Alerts.Clear();
+                Choices.Clear();
+                Toasts.Clear();
+                OpenedUris.Clear();
+                Errors.Clear();
+                ExitRequests = 0;
+                AppSettingsOpened = 0;
+                PromptText = null;
+            }
+        }
+
+        /// <summary>
+        /// Marks a page as shown by the platform (a renderer exists). Xamarin.Forms holds back DisplayAlert /
+        /// DisplayActionSheet of a page until then; pending ones are sent now.
+        /// </summary>
+        public static void Enable(Page page)
+        {
+            if (page != null && !page.IsPlatformEnabled)
+                page.IsPlatformEnabled = true;
+        }
+
+        /// <summary>
+        /// Marks every page on screen as shown: the current application's MainPage with the pages inside it (navigation
+        /// stack, tabs, flyout), its modal stack and the popup stack. Run automatically whenever the loop runs dry.
+        /// </summary>
+        public static void EnablePages()
+        {
+            var app = Application.Current;
+            if (app == null)
+                return;
+            AttachApplication(app);
+            EnableTree(app.MainPage);
+            if (app.MainPage != null)
+                foreach (var modal in app.MainPage.Navigation.ModalStack)
+                    EnableTree(modal);
+            foreach (var popup in PopupStack())
+                EnableTree(popup);
+        }
+
+        static void EnableTree(Page page)
+        {
+            if (page == null)
+                return;
+            Enable(page);
+            foreach (var child in ((IElementController)page).LogicalChildren)
+                if (child is Page p)
+                    EnableTree(p);
+        }
+
+        static Func<IEnumerable> _popupStack;
+
+        /// <summary>The popup stack of the Rg.Plugins.Popup replacement, found by name (the platform does not reference it).</summary>
+        static IEnumerable<Page> PopupStack()
+        {
+            if (_popupStack == null)
+            {
+                var navigation = Type.GetType("Rg.Plugins.Popup.Services.PopupNavigation, Rg.Plugins.Popup", false);
+                var instanceProperty = navigation?.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static);
+                _popupStack = () =>
+                {
+                    var instance = instanceProperty?.GetValue(null);
+                    if (instance == null)
+                        return null;
+                    var stackProperty = instanceProperty.PropertyType.GetProperty("PopupStack") ?? instance.GetType().GetProperty("PopupStack");
+                    return stackProperty?.GetValue(instance) as IEnumerable;
+                };
+            }
+            var stack = _popupStack();
+            if (stack == null)
+                yield break;
+            foreach (var item in stack)
+                if (item is Page page)
+                    yield return page;
+        }
+
+        /// <summary>Hooks an application so that every page it shows (MainPage, pushed, modal) becomes platform-enabled.</summary>
+        internal static void AttachApplication(Application app)
+        {
+            lock (Gate)
+            {
+                if (app == null || ReferenceEquals(app, _attached))
+                    return;
+                _attached = app;
+            }
+            app.DescendantAdded += (s, e) => { if (e.Element is Page p) Enable(p); };
+            app.ModalPushing += (s, e) => Enable(e.Modal);
+            app.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == nameof(Application.MainPage))
+                    EnableTree(((Application)s).MainPage);
+            };
+        }
+
+        internal static bool TakeAnswer()
+        {
+            lock (Gate)
+                return Answers.Count > 0 ? Answers.Dequeue() : DefaultAnswer;
+        }
+
+        internal static void RecordAlert(PhoneAlert alert)
+        {
+            lock (Gate) Alerts.Add(alert);
+            Print($"alert: {alert}" + (alert.Accept == null ? "" : " -> " + (alert.Answer ? alert.Accept : alert.Cancel)));
+        }
+
+        internal static void RecordChoice(PhoneChoice choice, string line)
+        {
+            lock (Gate) Choices.Add(choice);
+            Print(line + " -> " + (choice.Answer ?? "(cancel)"));
+        }
+
+        internal static void RecordToast(string message)
+        {
+            lock (Gate) Toasts.Add(message);
+            Print($"toast: {message}");
+        }
+
+        internal static void RecordOpenUri(Uri uri)
+        {
+            lock (Gate) OpenedUris.Add(uri);
+            Print($"open: {uri}");
+        }
+
+        internal static void RecordExit(string what)
+        {
+            lock (Gate) ExitRequests++;
+            Print($"{what}: the app asked to close");
+        }
+
+        internal static void RecordAppSettings()
+        {
+            lock (Gate) AppSettingsOpened++;
+            Print("settings: the app's system settings were opened");
+        }
+
+        static void RecordError(Exception e)
+        {
+            lock (Gate) Errors.Add(e);
+            Print($"error: {e.GetType().Name}: {e.Message}");
+        }
+
+        static void Print(string line)
+        {
+            lock (Gate)
+            {
+                Out.WriteLine(line);
+                Out.Flush();
+            }
+        }
+    }
+}
