@@ -1,0 +1,34 @@
+// Stand-in for Rg.Plugins.Popup's PopupPage (Rg.Plugins.Popup.Pages): a ContentPage shown above the main page by PopupNavigation.
+using System.Threading.Tasks;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+
+namespace Rg.Plugins.Popup.Pages
+{
+    public class PopupPage : ContentPage
+    {
+        public static readonly BindableProperty CloseWhenBackgroundIsClickedProperty =
+            BindableProperty.Create(nameof(CloseWhenBackgroundIsClicked), typeof(bool), typeof(PopupPage), true);
+
+        /// <summary>A tap outside the popup's content closes it (AddressListPage.xaml sets it).</summary>
+        public bool CloseWhenBackgroundIsClicked
+        {
+            get => (bool)GetValue(CloseWhenBackgroundIsClickedProperty);
+            set => SetValue(CloseWhenBackgroundIsClickedProperty, value);
+        }
+
+        /// <summary>
+        /// What the platform does when the user taps the dimmed background around the popup:
+        /// the popup is closed when it is the top one and CloseWhenBackgroundIsClicked is set.
+        /// Returns whether it was closed.
+        /// </summary>
+        public async Task<bool> SendBackgroundClicked()
+        {
+            var stack = PopupNavigation.Instance.PopupStack;
+            if (!CloseWhenBackgroundIsClicked || stack.Count == 0 || stack[stack.Count - 1] != this)
+                return false;
+            await PopupNavigation.Instance.PopAsync();
+            return true;
+        }
+    }
+}
