@@ -28,8 +28,6 @@ namespace Rg.Plugins.Popup.Services
         /// </summary>
         public Task PushAsync(PopupPage page, bool animate = true)
         {
-            if (page == null)
-                return Task.FromException(new ArgumentNullException(nameof(page)));
             if (_stack.Contains(page))
                 return Task.FromException(new InvalidOperationException("The page is already in PopupStack."));
 

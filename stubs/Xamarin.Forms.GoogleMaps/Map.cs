@@ -67,7 +67,7 @@ namespace Xamarin.Forms.GoogleMaps
 
         public void MoveToRegion(MapSpan mapSpan, bool animate = true)
         {
-            VisibleRegion = mapSpan ?? throw new ArgumentNullException(nameof(mapSpan));
+            VisibleRegion = mapSpan;
             OnPropertyChanged(nameof(VisibleRegion));
         }
 
