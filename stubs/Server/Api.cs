@@ -325,7 +325,7 @@ namespace Dratalio.Server
                     {
                         o.ID, p.FirmaID, FirmaAdi = Store.Firm(p.FirmaID)?.Adi ?? "", UrunID = p.ID, p.KategoriID, p.UrunAdi, p.UrunKodu, p.ImageUrl, UrunResmiPath = p.ImageUrl,
                         p.UrunAciklama, p.Birim, p.SatisFiyati, IndirimFiyati = p.SatisFiyati - p.IndirimliSatisFiyati, p.IndirimliSatisFiyati,
-                        BaslangicTarihi = o.Baslangic, BitisTarihi = o.Bitis, KalanGun = (int)Math.Ceiling((o.Bitis - Store.Now).TotalDays),
+                        BaslangicTarihi = o.Baslangic, BitisTarihi = o.Bitis, KalanGun = (o.Bitis.Date - Store.Now.Date).Days,
                     };
                 });
             return Ok(list);
@@ -344,7 +344,7 @@ namespace Dratalio.Server
             {
                 p.ID, p.FirmaID, p.KategoriID, p.UrunKodu, p.UrunAdi, p.UrunAciklama, UrunResmiPath = p.ImageUrl, p.ImageUrl, p.Barcode, p.Birim, Firma = f?.Adi ?? "",
                 p.SatisFiyati, p.IndirimliSatisFiyati, IndirimFiyati = p.IndirimliSatisFiyati > 0 ? p.SatisFiyati - p.IndirimliSatisFiyati : 0, TempSatisFiyati = p.SatisFiyati,
-                p.SellCount, KalanGun = o == null ? 0 : (int)Math.Ceiling((o.Bitis - Store.Now).TotalDays), IsSefim = f?.IsSefim == true,
+                p.SellCount, KalanGun = o == null ? 0 : (o.Bitis.Date - Store.Now.Date).Days, IsSefim = f?.IsSefim == true,
                 Count = 0, EkTutar = 0m, ToplamTutar = 0m, SefimChoicesOptions = "", Choice1 = NoChoice, Choice2 = NoChoice, Options = Array.Empty<object>(),
             };
         }
@@ -514,8 +514,11 @@ namespace Dratalio.Server
 
             var order = new Order { KullaniciID = r.User.ID, Tarih = Store.Now, Aciklama = card["Aciklama"].Str ?? "", IsPaid = card["IsPaid"].Bool };
             Firm firm = null;
+            // The app puts the chosen bag into ListProduct as well as PosetCanta, and once more on each retry: a bag counts once.
             var bag = card["PosetCanta"];
-            if (bag.Exists && bag["ID"].Int > 0 && bag["Count"].Int > 0 && !items.Any(i => i["ID"].Int == bag["ID"].Int)) items.Add(bag);
+            if (bag.Exists && bag["ID"].Int > 0 && bag["Count"].Int > 0) items.Add(bag);
+            var seenBags = new HashSet<int>();
+            items = items.Where(i => Store.Product(i["ID"].Int)?.PosetCanta != true || seenBags.Add(i["ID"].Int)).ToList();
             foreach (var it in items)
             {
                 var p = Store.Product(it["ID"].Int);
@@ -600,12 +603,13 @@ namespace Dratalio.Server
             "Iptal" => en ? "Cancelled" : "İptal Edildi",
             _ => durum,
         };
+        static string StatusText(Order o, bool en) => o.SiparisIptalIstegi && o.Durum != "Iptal" ? (en ? "Cancellation requested" : "İptal Talebi Alındı") : StatusText(o.Durum, en);
 
         object OrderWire(Order o, bool en) => new
         {
             o.SiparisId, o.SiparisNo, SiparisTarihi = o.Tarih, SiparisToplamTutar = o.Toplam, o.FirmaID, o.FirmaAd, o.OdemeTuru, o.SiparisIptalIstegi,
-            SiparisDurumu = o.Durum, SiparisDurumuText = StatusText(o.Durum, en), o.MasaNo, o.Adres, o.Aciklama, o.SiparisTeslimatZamani, o.IsPaid,
-            Urunler = o.Lines.Select(l => new { l.ID, l.UrunID, l.UrunAdi, SefimChoicesOptions = l.Secenekler, SiparisDurumuText = StatusText(o.Durum, en), Adet = l.Adet, BirimFiyat = l.BirimFiyat, ToplamTutar = l.Toplam, ImageURL = l.ImageUrl }),
+            SiparisDurumu = o.Durum, SiparisDurumuText = StatusText(o, en), o.MasaNo, o.Adres, o.Aciklama, o.SiparisTeslimatZamani, o.IsPaid,
+            Urunler = o.Lines.Select(l => new { l.ID, l.UrunID, l.UrunAdi, SefimChoicesOptions = l.Secenekler, SiparisDurumuText = StatusText(o, en), Adet = l.Adet, BirimFiyat = l.BirimFiyat, ToplamTutar = l.Toplam, ImageURL = l.ImageUrl }),
         };
 
         object UserOrders(Req r, Func<Order, bool> which)

@@ -178,7 +178,7 @@ namespace Dratalio.Server
         }
 
         /// <summary>Local time of the shops (seed's offset from UTC), as an unspecified-kind DateTime.</summary>
-        public DateTime Now => DateTime.SpecifyKind(DateTime.UtcNow.AddMinutes(Seed.SaatDilimiDakika), DateTimeKind.Unspecified);
+        public DateTime Now { get { var t = DateTime.UtcNow.AddMinutes(Seed.SaatDilimiDakika); return new DateTime(t.Year, t.Month, t.Day, t.Hour, t.Minute, t.Second, DateTimeKind.Unspecified); } }
 
         public int NewUserId() => ++nextUserId;
         public int NewAddressId() => ++nextAddressId;
