@@ -35,6 +35,7 @@ namespace Dratalio.Server
         {
             var baseDir = Path.GetDirectoryName(typeof(ServerHost).Assembly.Location) ?? AppContext.BaseDirectory;
             var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = baseDir });
+            builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
             seedPath ??= builder.Configuration["seed"] ?? Path.Combine(baseDir, "seed.json");
             builder.Services.AddSingleton(new Store(seedPath));
             var app = builder.Build();
@@ -86,7 +87,7 @@ namespace Dratalio.Server
                     answer = api.Handle(action, req);
                 }
             }
-            log.LogInformation("{Method} {Path} -> {Status}", ctx.Request.Method, ctx.Request.Path + ctx.Request.QueryString.ToString(), status);
+            log.LogDebug("{Method} {Path} -> {Status}", ctx.Request.Method, ctx.Request.Path + ctx.Request.QueryString.ToString(), status);
             ctx.Response.StatusCode = status;
             ctx.Response.ContentType = "application/json; charset=utf-8";
             await ctx.Response.WriteAsync(JsonSerializer.Serialize(answer, Json));
