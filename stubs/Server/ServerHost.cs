@@ -61,31 +61,41 @@ namespace Dratalio.Server
 
             object answer;
             int status = 200;
-            if (path.Equals("FasterPos", StringComparison.OrdinalIgnoreCase))
+            try
             {
-                var form = ctx.Request.HasFormContentType ? await ctx.Request.ReadFormAsync() : null;
-                answer = api.Token(form?["grant_type"].ToString(), form?["Username"].ToString(), form?["Password"].ToString());
-            }
-            else
-            {
-                string action = null;
-                foreach (var ctl in new[] { "api/FasterPosMobileServiceSfm/", "api/FasterPosMobileService/" })
-                    if (path.StartsWith(ctl, StringComparison.OrdinalIgnoreCase)) { action = path.Substring(ctl.Length).Trim('/'); break; }
-                if (action == null)
+                if (path.Equals("FasterPos", StringComparison.OrdinalIgnoreCase))
                 {
-                    status = 404;
-                    answer = Api.Fail("Bulunamadı: " + ctx.Request.Path);
+                    var form = ctx.Request.HasFormContentType ? await ctx.Request.ReadFormAsync() : null;
+                    answer = api.Token(form?["grant_type"].ToString(), form?["Username"].ToString(), form?["Password"].ToString());
                 }
                 else
                 {
-                    var req = new Req(ctx, api.Store);
-                    if (HttpMethods.IsPost(ctx.Request.Method) || HttpMethods.IsPut(ctx.Request.Method))
+                    string action = null;
+                    foreach (var ctl in new[] { "api/FasterPosMobileServiceSfm/", "api/FasterPosMobileService/" })
+                        if (path.StartsWith(ctl, StringComparison.OrdinalIgnoreCase)) { action = path.Substring(ctl.Length).Trim('/'); break; }
+                    if (action == null)
                     {
-                        using var reader = new StreamReader(ctx.Request.Body);
-                        req.SetBody(await reader.ReadToEndAsync());
+                        status = 404;
+                        answer = Api.Fail("Bulunamadı: " + ctx.Request.Path);
                     }
-                    answer = api.Handle(action, req);
+                    else
+                    {
+                        var req = new Req(ctx, api.Store);
+                        if (HttpMethods.IsPost(ctx.Request.Method) || HttpMethods.IsPut(ctx.Request.Method))
+                        {
+                            using var reader = new StreamReader(ctx.Request.Body);
+                            req.SetBody(await reader.ReadToEndAsync());
+                        }
+                        answer = api.Handle(action, req);
+                    }
                 }
+            }
+            catch (Exception ex)
+            {
+                // The app treats any non-200 answer as a crash: report the fault in the envelope instead.
+                log.LogError(ex, "{Path} failed", ctx.Request.Path);
+                status = 200;
+                answer = Api.Fail("Sunucu hatası: " + ex.Message);
             }
             log.LogDebug("{Method} {Path} -> {Status}", ctx.Request.Method, ctx.Request.Path + ctx.Request.QueryString.ToString(), status);
             ctx.Response.StatusCode = status;

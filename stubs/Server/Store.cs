@@ -222,7 +222,7 @@ namespace Dratalio.Server
                 int id = int.Parse(f[0], CultureInfo.InvariantCulture);
                 return Users.FirstOrDefault(x => x.ID == id && x.KullaniciAdi == f[1]);
             }
-            catch (FormatException) { return null; }
+            catch (Exception e) when (e is FormatException or OverflowException or ArgumentException) { return null; }
         }
         static string B64(byte[] b) => Convert.ToBase64String(b).TrimEnd('=').Replace('+', '-').Replace('/', '_');
         static byte[] UnB64(string s) { s = s.Replace('-', '+').Replace('_', '/'); return Convert.FromBase64String(s + new string('=', (4 - s.Length % 4) % 4)); }
