@@ -78,6 +78,9 @@ namespace Dratalio.Server
                 ["MbCancelPendingOrder"] = CancelOrder,
                 ["MbGetListOrderHeaderForTable"] = TableOrderHeaders,
                 ["MbGetListOrderProductsForTable"] = TableOrderLines,
+                // The payment gateways are billing services that can't be had here: a plain stand-in that never takes a payment.
+                ["MbPaymentGarantiBank"] = r => Fail(T(r, "Ödeme alınamadı: ödeme hizmeti bu ortamda yok.", "Payment not taken: no payment service here.")),
+                ["MbPaymentIyizico"] = r => Fail(T(r, "Ödeme alınamadı: ödeme hizmeti bu ortamda yok.", "Payment not taken: no payment service here.")),
             };
         }
 
