@@ -17,6 +17,27 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
         /// </summary>
         mbOrder _mbOrder;
         public int countProduct { get; set; }
+
+        public PendingOrderTableDetailView(mbOrder mbOrder)
+        {
+            InitializeComponent();
+            _mbOrder = mbOrder;
+            if (mbOrder != null)
+            {
+                lblSiparisNo.Text = mbOrder.SiparisNo;
+                lblOdemeTutari.Text = mbOrder.SiparisToplamTutar.ToString("n2") + ApplicationResource.lang_para_birimi;
+                lblSiparisTarihi.Text = mbOrder.SiparisTarihi.ToString("dd.MM.yyyy HH:mm");
+                lblFirma.Text = mbOrder.FirmaAd;
+                lblOdemeTuru.Text = mbOrder.OdemeTuru;
+                btnSendCancelOrder.CommandParameter = mbOrder;
+                if (mbOrder.SiparisIptalIstegi)
+                {
+                    btnSendCancelOrder.IsVisible = false;
+                    frameOrder.BackgroundColor = Color.FromHex("#fff5cc");
+                }
+            }
+        }
+
         /// <summary>
         /// Toggles the product list. Products are loaded only once; after that countProduct is
         /// non-zero and taps just flip visibility.

@@ -6,7 +6,9 @@ using System.Collections.Generic;
 using Zalvaren.Dratalio.Mobile.App.Models;
 using Zalvaren.Dratalio.Mobile.App.Views.PopupPage;
 using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Application = Xamarin.Forms.Application;
 using Zalvaren.Dratalio.Mobile.App.Helper;
 using Zalvaren.Dratalio.Mobile.App.Language;
 

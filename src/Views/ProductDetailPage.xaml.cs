@@ -12,6 +12,7 @@ using Zalvaren.Dratalio.Mobile.App.Views.PopupPage;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Entry = Xamarin.Forms.Entry;
 using Xamarin.Forms.Xaml;
 
 namespace Zalvaren.Dratalio.Mobile.App.Views

@@ -4,6 +4,7 @@ using Zalvaren.Dratalio.Mobile.App.Helper;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Application = Xamarin.Forms.Application;
 using Xamarin.Forms.Xaml;
 
 namespace Zalvaren.Dratalio.Mobile.App.Views

@@ -5,18 +5,12 @@ using Xamarin.Forms.Xaml;
 using System.Collections.Generic;
 
 using Zalvaren.Dratalio.Mobile.App.Models;
-using Zalvaren.Dratalio.Mobile.App.Views.Map;
 using Zalvaren.Dratalio.Mobile.App.Helper;
-using Zalvaren.Dratalio.Mobile.App.Enumaration;
-using Zalvaren.Dratalio.Mobile.App.Views.Profile;
-using Zalvaren.Dratalio.Mobile.App.Views.MainPage;
 using Zalvaren.Dratalio.Mobile.App.Language;
 using Rg.Plugins.Popup.Services;
 using Zalvaren.Dratalio.Mobile.App.Views.PopupPage;
-using Zalvaren.Dratalio.Mobile.App.Resources.Colors;
 using Zalvaren.Dratalio.Mobile.App.HelperPlugin;
 using Plugin.Connectivity;
-using Zalvaren.Dratalio.Mobile.App.Views.AlertWarning;
 
 namespace Zalvaren.Dratalio.Mobile.App.Views.ToolBarView
 {
