@@ -8,7 +8,6 @@ using Zalvaren.Dratalio.Mobile.App.Models;
 using Zalvaren.Dratalio.Mobile.App.Views;
 using Newtonsoft.Json;
 using Zalvaren.Dratalio.Mobile.App.Language;
-using static Zalvaren.Dratalio.Mobile.App.Helper.CommonEnums;
 using Plugin.Geolocator.Abstractions;
 using Xamarin.Essentials;
 

@@ -3,7 +3,9 @@ using Xamarin.Forms.Xaml;
 using Zalvaren.Dratalio.Mobile.App.ViewModels;
 using Rg.Plugins.Popup.Services;
 using System.Linq;
+using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Application = Xamarin.Forms.Application;
 
 namespace Zalvaren.Dratalio.Mobile.App.Views
 {
@@ -13,7 +15,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
         public Announcement()
         {
             InitializeComponent();
-            Page.SetUseSafeArea(On<iOS>(), true);
+            Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SetUseSafeArea(On<iOS>(), true);
 
             BindingContext = new AnnouncementViewModel(this);
 

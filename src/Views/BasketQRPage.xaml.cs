@@ -5,13 +5,13 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Application = Xamarin.Forms.Application;
 using Rg.Plugins.Popup.Services;
 using Zalvaren.Dratalio.Mobile.App.Language;
 using Zalvaren.Dratalio.Mobile.App.Models;
 using Plugin.Connectivity;
 using Zalvaren.Dratalio.Mobile.App.ViewModels;
 using Zalvaren.Dratalio.Mobile.App.Enums;
-using Zalvaren.Dratalio.Mobile.App.Services;
 using Zalvaren.Dratalio.Mobile.App.HelperPlugin;
 
 namespace Zalvaren.Dratalio.Mobile.App.Views

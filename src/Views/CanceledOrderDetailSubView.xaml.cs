@@ -1,6 +1,5 @@
 using Zalvaren.Dratalio.Mobile.App.Language;
 using Zalvaren.Dratalio.Mobile.App.Models;
-using Zalvaren.Dratalio.Mobile.App.Settings;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

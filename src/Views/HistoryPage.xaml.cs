@@ -7,7 +7,9 @@ using Zalvaren.Dratalio.Mobile.App.HelperPlugin;
 using Zalvaren.Dratalio.Mobile.App.Language;
 using Zalvaren.Dratalio.Mobile.App.Models;
 using Xamarin.Forms;
+using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Application = Xamarin.Forms.Application;
 using Xamarin.Forms.Xaml;
 
 namespace Zalvaren.Dratalio.Mobile.App.Views
@@ -93,7 +95,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             
             if (CrossConnectivity.Current.IsConnected)
             {
-                var item = (mbFilterHistoryOrder)((Picker)sender).SelectedItem;
+                var item = (mbFilterHistoryOrder)((Xamarin.Forms.Picker)sender).SelectedItem;
                 // An item with Number -1 triggers no fetch.
                 if (item.Number != -1)
                 {

@@ -1,30 +1,12 @@
-using Zalvaren.Dratalio.Mobile.App.Helpers;
 using Zalvaren.Dratalio.Mobile.App.Language;
 using Zalvaren.Dratalio.Mobile.App.Models;
-using Zalvaren.Dratalio.Mobile.App.Models.BasketModels;
-using Zalvaren.Dratalio.Mobile.App.Models.CartModels;
-using Zalvaren.Dratalio.Mobile.App.Models.CategoryModels;
-using Zalvaren.Dratalio.Mobile.App.Models.ComplaintModels;
-using Zalvaren.Dratalio.Mobile.App.Models.CouponModels;
-using Zalvaren.Dratalio.Mobile.App.Models.FavoriteModels;
-using Zalvaren.Dratalio.Mobile.App.Models.JsonModels;
-using Zalvaren.Dratalio.Mobile.App.Models.NotificationModels;
-using Zalvaren.Dratalio.Mobile.App.Models.OrderModels;
-using Zalvaren.Dratalio.Mobile.App.Models.PaymentModels;
-using Zalvaren.Dratalio.Mobile.App.Models.PlaceModels;
-using Zalvaren.Dratalio.Mobile.App.Models.ProductModels;
-using Zalvaren.Dratalio.Mobile.App.Models.UserModels;
-using Zalvaren.Dratalio.Mobile.App.Services;
-using Zalvaren.Dratalio.Mobile.App.Views.ProductView;
 using Zalvaren.Dratalio.Mobile.App.Views.ToolBarView;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Pages;
 using System.Drawing;
-using Zalvaren.Dratalio.Mobile.App.Views.MoreView;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using static Zalvaren.Dratalio.Mobile.App.Views.FlyerView;
 
 namespace Zalvaren.Dratalio.Mobile.App.Views
 {

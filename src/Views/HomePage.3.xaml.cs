@@ -3,7 +3,6 @@ using Xamarin.Essentials;
 
 
 using Zalvaren.Dratalio.Mobile.App.Models;
-using Zalvaren.Dratalio.Mobile.App.Helpers;
 using Zalvaren.Dratalio.Mobile.App.Language;
 using Zalvaren.Dratalio.Mobile.App.CustomElement;
 

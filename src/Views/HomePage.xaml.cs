@@ -13,6 +13,7 @@ using Zalvaren.Dratalio.Mobile.App.Views.PopupPage;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Application = Xamarin.Forms.Application;
 
 namespace Zalvaren.Dratalio.Mobile.App.Views
 {
@@ -26,6 +27,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
         public HomePage(mbFirma mbFirma)
         {
             InitializeComponent();
+            hlAnnouncement.ItemTemplate = CreateAnnouncementTemplate();
+            lvOppProduct.ItemTemplate = lvBestSellingProduct.ItemTemplate = CreateProductItemTemplate();
             On<iOS>().SetUseSafeArea(true);
             MessagingCenter.Send(this, "ToolbarMenuStyle_DashboardPage", Enums.Page.Dashboard);
             _firma = mbFirma;

@@ -6,6 +6,7 @@ using Zalvaren.Dratalio.Mobile.App.Models;
 
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Application = Xamarin.Forms.Application;
 using Xamarin.Forms.Xaml;
 
 namespace Zalvaren.Dratalio.Mobile.App.Views

@@ -9,6 +9,7 @@ using Zalvaren.Dratalio.Mobile.App.Views.Maps;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Application = Xamarin.Forms.Application;
 using Xamarin.Forms.Xaml;
 using Location = Xamarin.Essentials.Location;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using Zalvaren.Dratalio.Mobile.App.Helper;
-using Zalvaren.Dratalio.Mobile.App.Helper.GoogleMap;
 using Zalvaren.Dratalio.Mobile.App.HelperPlugin;
 using Zalvaren.Dratalio.Mobile.App.Models;
 
@@ -14,6 +13,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Application = Xamarin.Forms.Application;
 using Plugin.Connectivity;
 
 namespace Zalvaren.Dratalio.Mobile.App.Views {

@@ -1,7 +1,6 @@
 using System;
 
 using Zalvaren.Dratalio.Mobile.App.Helper;
-using Zalvaren.Dratalio.Mobile.App.Helper.GoogleMap;
 using Zalvaren.Dratalio.Mobile.App.ViewModels;
 using Zalvaren.Dratalio.Mobile.App.Models;
 
@@ -9,6 +8,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
+using Application = Xamarin.Forms.Application;
 using Rg.Plugins.Popup.Services;
 
 

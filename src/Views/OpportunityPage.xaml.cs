@@ -1,7 +1,6 @@
 using Rg.Plugins.Popup.Services;
 using System.Linq;
 using Zalvaren.Dratalio.Mobile.App.Enums;
-using Zalvaren.Dratalio.Mobile.App.Interfaces;
 using Zalvaren.Dratalio.Mobile.App.ViewModels;
 using Xamarin.Essentials;
 using Xamarin.Forms;

@@ -3,7 +3,6 @@ using System;
 using Zalvaren.Dratalio.Mobile.App.Helper;
 using Zalvaren.Dratalio.Mobile.App.Language;
 using Zalvaren.Dratalio.Mobile.App.Models;
-using Zalvaren.Dratalio.Mobile.App.Services;
 using Xamarin.Forms;
 using ZXing.Net.Mobile.Forms;
 

@@ -13,7 +13,7 @@ using Xamarin.Forms.Xaml;
 using Newtonsoft.Json;
 using static Zalvaren.Dratalio.Mobile.App.App;
 using System.Globalization;
-using static Zalvaren.Dratalio.Mobile.App.ServiceManager;
+using static Zalvaren.Dratalio.Mobile.App.Helper.ServiceManager;
 using System.Collections.ObjectModel;
 using Position = Xamarin.Forms.GoogleMaps.Position;
 

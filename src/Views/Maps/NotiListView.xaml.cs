@@ -8,7 +8,6 @@ using Xamarin.Forms.Xaml;
 using Zalvaren.Dratalio.Mobile.App.HelperPlugin;
 using Zalvaren.Dratalio.Mobile.App.Language;
 using static Zalvaren.Dratalio.Mobile.App.App;
-using Zalvaren.Dratalio.Mobile.App.Views.WelcomeScreen;
 
 namespace Zalvaren.Dratalio.Mobile.App.Views.Maps
 {

@@ -1,5 +1,4 @@
 using System;
-using Zalvaren.Dratalio.Mobile.App.CustomRender;
 using Zalvaren.Dratalio.Mobile.App.HelperPlugin;
 using Zalvaren.Dratalio.Mobile.App.Language;
 using Zalvaren.Dratalio.Mobile.App.Models;
