@@ -14,7 +14,6 @@ using Zalvaren.Dratalio.Mobile.App.Helper;
 using Zalvaren.Dratalio.Mobile.App.HelperPlugin;
 using Zalvaren.Dratalio.Mobile.App.Language;
 using Zalvaren.Dratalio.Mobile.App.Models;
-using Zalvaren.Dratalio.Mobile.App.Services;
 using Zalvaren.Dratalio.Mobile.App.Views.PopupPage;
 using Xamarin.Forms;
 

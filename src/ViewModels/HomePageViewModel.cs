@@ -1,0 +1,41 @@
+using System.Windows.Input;
+using Zalvaren.Dratalio.Mobile.App.Models;
+using Zalvaren.Dratalio.Mobile.App.Views;
+using Xamarin.Forms;
+
+namespace Zalvaren.Dratalio.Mobile.App.ViewModels
+{
+	/// <summary>
+	/// BindingContext of HomePage. The page loads its lists itself; the item templates take the
+	/// commands from here (announcement tap and the product card commands).
+	/// </summary>
+	public class HomePageViewModel : ProductCardViewModel
+	{
+		ICommand commandAnnouncement;
+		public ICommand CommandAnnouncement { get { return commandAnnouncement; } set { if (commandAnnouncement == null) return; commandAnnouncement = value; } }
+
+		mbFirma _firma;
+
+		public HomePageViewModel(mbFirma firma)
+		{
+			_firma = firma;
+			commandAnnouncement = new Command(onCommandAnnouncement);
+		}
+
+		private void onCommandAnnouncement(object param)
+		{
+			var item = param as mbFasterAnnouncement;
+			if (item != null)
+			{
+				// HomePage has stored itself in App.OldPageCP, which the detail page goes back to.
+				Application.Current.MainPage = new AnnouncementDetail(item);
+			}
+		}
+
+		protected override void BasketChanged()
+		{
+			// The toolbar shows the number of basket lines and recomputes the total.
+			MessagingCenter.Send(this, "BasketCountHomePage", App.BasketFasterProduct.Count);
+		}
+	}
+}
