@@ -1,0 +1,23 @@
+using Xunit;
+using Zalvaren.Dratalio.Mobile.App;
+using Zalvaren.Dratalio.Mobile.App.Views;
+
+namespace Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void Start_shows_the_business_categories_and_loads_languages_and_product_names()
+        {
+            using var phone = TestPhone.Start();
+
+            Assert.IsType<MainCategoryPage>(phone.App.MainPage);
+            var screen = phone.Screen();
+            Assert.Contains("Market", screen);
+            Assert.Contains("Restoran", screen);
+            Assert.Contains("btnReadQR", screen);
+            Assert.Contains(App.ListLanguage, l => l.DilKodu == "en-US");
+            Assert.Contains("Maden Suyu 200 ml", App.ListProductName);
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading.Tasks;
+using Example;
+using Platform;
+using Rg.Plugins.Popup.Services;
+
+// The platform stand-in and the app's statics are shared by the whole process: one test at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    static class TestPhone
+    {
+        /// <summary>A phone with its own server and a settings file of its own, on the start page.</summary>
+        public static Phone Start()
+        {
+            Environment.SetEnvironmentVariable("DRATALIO_SETTINGS", Path.Combine(Path.GetTempPath(), "dratalio-test-" + Guid.NewGuid().ToString("N") + ".json"));
+            PhonePlatform.Clear();
+            return Phone.Start();
+        }
+
+        /// <summary>Runs the app's loop until the task of a direct call has its answer.</summary>
+        public static T Run<T>(Task<T> task)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!task.IsCompleted && clock.ElapsedMilliseconds < 15000)
+                PhonePlatform.RunUntilIdle();
+            return task.GetAwaiter().GetResult();
+        }
+    }
+}
