@@ -77,6 +77,9 @@ namespace Example
                     if (e is ListView list)
                         foreach (var (index, cell) in Rows(list))
                             text.Append(' ', 4).AppendLine(index + ": " + RowText(cell));
+                    if (e is ItemsView items)
+                        foreach (var (view, index) in Items(items).Select((v, i) => (v, i)))
+                            text.Append(' ', 4).AppendLine(index + ": " + RowText(view));
                 }
             }
             return text.ToString();
@@ -112,6 +115,8 @@ namespace Example
             IEnumerable<Element> children = ((IElementController)root).LogicalChildren;
             if (root is ListView list)
                 children = cells ? Rows(list).Select(r => (Element)r.cell) : Enumerable.Empty<Element>();
+            else if (root is ItemsView items)
+                children = cells ? Items(items) : Enumerable.Empty<Element>();
             else if (root is ViewCell viewCell)
                 children = new[] { viewCell.View };
             foreach (var child in children.Where(c => c != null).ToList())
@@ -127,7 +132,24 @@ namespace Example
                 yield return (i, rows[i]);
         }
 
-        static string RowText(Cell cell)
+        /// <summary>A CollectionView's items, each realized from its ItemTemplate with the item as BindingContext.</summary>
+        static IEnumerable<View> Items(ItemsView items)
+        {
+            if (items.ItemsSource == null || items.ItemTemplate == null)
+                yield break;
+            foreach (var item in items.ItemsSource)
+            {
+                var template = items.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, items) : items.ItemTemplate;
+                if (template.CreateContent() is View view)
+                {
+                    view.BindingContext = item;
+                    view.Parent = items;
+                    yield return view;
+                }
+            }
+        }
+
+        static string RowText(Element cell)
         {
             if (cell is TextCell t)
                 return string.Join(" | ", new[] { t.Text, t.Detail }.Where(s => !string.IsNullOrEmpty(s)));
@@ -161,6 +183,7 @@ namespace Example
                 case ImageButton ib: return "[tap: " + Key(ib) + "]";
                 case Image i when Recognizers(i).Any(): return "[tap: " + Key(i) + "]";
                 case ListView list: return Named(list, "List") + " (" + list.TemplatedItems.Count + " rows)";
+                case ItemsView items: return Named(items, "List") + " (" + (items.ItemsSource?.Cast<object>().Count() ?? 0) + " rows)";
                 case ZXingScannerView z: return Named(z, "Camera") + (z.IsScanning ? ": scanning" : ": off");
                 default: return null;
             }
@@ -180,7 +203,7 @@ namespace Example
             var root = Touchable();
             var all = root == null ? new List<Element>() : Visible(root, true).ToList();
             var hit = all.FirstOrDefault(e => e.StyleId == target || TextOf(e) == target || (e is Image || e is ImageButton) && Key(e) == target)
-                ?? all.OfType<Cell>().FirstOrDefault(c => RowText(c).Contains(target));
+                ?? all.FirstOrDefault(c => (c is Cell || c.Parent is ItemsView) && RowText(c).Contains(target));
             if (hit == null)
                 throw new PhoneException("nothing to tap: " + target);
             Run(() => Press(hit));
