@@ -18,7 +18,7 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
 {
 	/// <summary>
 	/// Commands of a product card (detail, favourite, add to basket, count up/down) shared by
-	/// HomePageViewModel and RelatedProductViewModel. Each of them tells its own listeners about a
+	/// HomePageViewModel, RelatedProductViewModel and ProductPageViewModel. Each of them tells its own listeners about a
 	/// basket change in BasketChanged, since MessagingCenter matches on the sender's type.
 	/// </summary>
 	public abstract class ProductCardViewModel : INotifyPropertyChanged
@@ -56,7 +56,7 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
 		/// </summary>
 		protected abstract void BasketChanged();
 
-		protected void onCommandDetail(object param)
+		protected virtual void onCommandDetail(object param)
 		{
 			var _mbProduct = param as mbFasterProductHelper;
 			if (_mbProduct == null)
@@ -70,7 +70,7 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
 				Application.Current.MainPage = new ProductDetailPage(_mbProduct);
 		}
 
-		private async void onCommandFavoriteProduct(object param)
+		protected virtual async void onCommandFavoriteProduct(object param)
 		{
 			var product = param as mbFasterProductHelper;
 			if (product == null)

@@ -21,21 +21,11 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
     /// <summary>
     /// Product cards of ProductPage2 (the products of a category of App.DefaultFirma, or of a
     /// search text when only KategoriAdi is set) and of ProductListWithBarcodePage (products
-    /// given by the page). Adding, +/− and favourites follow FavoriteProductList and
-    /// ProductDetailPage: one firm per basket, the basket holds the card's own instance.
+    /// given by the page). Adding and +/− are ProductCardViewModel's: one firm per basket, the
+    /// basket holds the card's own instance.
     /// </summary>
-    public class ProductPageViewModel : INotifyPropertyChanged
+    public class ProductPageViewModel : ProductCardViewModel
     {
-        #region ICommands
-
-        public ICommand CommandDetail { get; }
-        public ICommand CommandFavoriteProduct { get; }
-        public ICommand CommandAddBasket { get; }
-        public ICommand CommandUp { get; }
-        public ICommand CommandDown { get; }
-
-        #endregion
-
         #region Binding Members
 
         string _firmName;
@@ -108,12 +98,6 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
         {
             _page = page;
             FirmName = App.DefaultFirma.Adi;
-
-            CommandDetail = new Command(onCommandDetail);
-            CommandFavoriteProduct = new Command(onCommandFavoriteProduct);
-            CommandAddBasket = new Command(onCommandAddBasket);
-            CommandUp = new Command(onCommandUp);
-            CommandDown = new Command(onCommandDown);
         }
 
         async void GetProduct()
@@ -216,7 +200,7 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
             return item;
         }
 
-        async void onCommandDetail(object param)
+        protected override async void onCommandDetail(object param)
         {
             var product = (mbFasterProductHelper)param;
             if (CrossConnectivity.Current.IsConnected)
@@ -250,7 +234,7 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
                 Application.Current.MainPage = new ProductDetailPage(product);
         }
 
-        async void onCommandFavoriteProduct(object param)
+        protected override async void onCommandFavoriteProduct(object param)
         {
             var product = (mbFasterProductHelper)param;
             if (CrossConnectivity.Current.IsConnected)
@@ -299,62 +283,7 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
             }
         }
 
-        void onCommandAddBasket(object param)
-        {
-            var _mbProduct = (mbFasterProductHelper)param;
-
-            // The basket holds the products of one firm only; an empty basket takes any firm.
-            var fmrId = App.BasketFasterProduct.Select(x => x.FirmaID).Distinct().FirstOrDefault();
-            if (App.BasketFasterProduct.Count > 0 && fmrId != _mbProduct.FirmaID)
-            {
-                _page.DisplayAlert(ApplicationResource.lang_uyari, ApplicationResource.lang_sepetinizde_baska_magazalara_ait_urun_var, "OK");
-                return;
-            }
-
-            if (_mbProduct.Count == 0)
-                _mbProduct.Count = 1;
-            _mbProduct.ToplamTutar = _mbProduct.Count * _mbProduct.SatisFiyati;
-            _mbProduct.IsShowAddButton = false;
-            _mbProduct.IsShowUpDownButton = true;
-            _mbProduct.BorderColor = Color.FromHex("#2e3092");
-            App.BasketFasterProduct.Add(_mbProduct);
-
-            SendBasketChanged();
-        }
-
-        void onCommandUp(object param)
-        {
-            var product = (mbFasterProductHelper)param;
-            product.Count = product.Count + 1;
-            product.ToplamTutar = product.Count * product.SatisFiyati;
-
-            SendBasketChanged();
-        }
-
-        void onCommandDown(object param)
-        {
-            var product = (mbFasterProductHelper)param;
-            if (product.Count <= 1)
-                product.Count = 1;
-
-            // Going below 1 takes the product out of the basket; the card shows the add button
-            // again and keeps Count 1 for the next add.
-            var adet = product.Count - 1;
-            if (adet == 0)
-            {
-                product.IsShowAddButton = true;
-                product.IsShowUpDownButton = false;
-                product.BorderColor = Color.FromHex("#e5e5e5");
-                App.BasketFasterProduct = App.BasketFasterProduct.Where(x => x.ID != product.ID).ToList();
-            }
-            else
-            {
-                product.Count = adet;
-            }
-            product.ToplamTutar = product.Count * product.SatisFiyati;
-
-            SendBasketChanged();
-        }
+        protected override void BasketChanged() => SendBasketChanged();
 
         /// <summary>
         /// Tells the toolbar badge (count of basket lines) and the basket total that the basket
@@ -364,12 +293,6 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
         {
             MessagingCenter.Send(this, "BasketCountProductPage", App.BasketFasterProduct.Count);
             MessagingCenter.Send(this, "Basket_Refresh3", true);
-        }
-
-        public event PropertyChangedEventHandler PropertyChanged;
-        protected void OnPropertyChanged([CallerMemberName] string propertyName = null)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
     }
 }

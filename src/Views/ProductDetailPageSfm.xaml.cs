@@ -99,24 +99,32 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
         {
             if (mbProduct != null && mbProduct.ID > 0)
             {
+                lblProductDetail.Text = mbProduct.UrunAciklama;
+                lblProductBirim.Text = mbProduct.Birim;
+                lblProductTitle.Text = mbProduct.UrunAdi;
+                lblProductSubTitle.Text = mbProduct.UrunKodu + " - " + mbProduct.UrunAdi;
+                imgProduct.Source = mbProduct.ImageUrl;
+
                 // If the product is already in the basket, the quantity panel appears with the
-                // count the product object holds.
+                // number of its basket lines.
                 if (App.BasketFasterProduct.Where(x => x.ID == mbProduct.ID).Count() > 0)
                 {
                     slAddedBasketScreen.IsVisible = true;
-                    txtCount.Text = mbProduct.Count.ToString();
+                    txtCount.Text = App.BasketFasterProduct.Count(x => x.ID == mbProduct.ID).ToString();
                 }
 
                 // When there is a discount, the discounted price is written to the large price
-                // label, and the discount row is shown.
+                // label, and the discount row shows the sale price.
                 if (mbProduct.IndirimliSatisFiyati > 0)
                 {
                     slDiscount.IsVisible = true;
+                    lblProductBalanceDiscount.Text = string.Format("{0:0.00}", mbProduct.SatisFiyati);
                     lblProductBalance.Text = string.Format("{0:0.00}", mbProduct.IndirimliSatisFiyati);
                 }
                 else
                 {
                     slDiscount.IsVisible = false;
+                    lblProductBalance.Text = string.Format("{0:0.00}", mbProduct.SatisFiyati);
                 }
 
                 slProduct.IsVisible = true;
@@ -280,10 +288,20 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             App.BasketFasterProduct.Add(TempProduct);
 
             StackLayout btnLayout = (StackLayout)btnClicked.Parent;
-            // The counter shows the count held on the page's product, not the new basket line's
-            // count of 1.
-            txtCount.Text = TempBasket.Count.ToString();
+            // The counter shows the number of basket lines of this product (one portion each).
+            txtCount.Text = App.BasketFasterProduct.Count(x => x.ID == TempBasket.ID).ToString();
             // Other screens receive the number of basket lines, not the total quantity.
+            MessagingCenter.Send(this, "BasketCountProductDetail", App.BasketFasterProduct.Count);
+        }
+
+        // The counter's + adds one more line with the current choices; − takes the last line of
+        // this product back out.
+        void BtnUp_Clicked(object sender, EventArgs e) => BtnAddBasket_Clicked(btnAddBasket, e);
+
+        void BtnDown_Clicked(object sender, EventArgs e)
+        {
+            App.BasketFasterProduct.Remove(App.BasketFasterProduct.LastOrDefault(x => x.ID == _product.ID));
+            txtCount.Text = App.BasketFasterProduct.Count(x => x.ID == _product.ID).ToString();
             MessagingCenter.Send(this, "BasketCountProductDetail", App.BasketFasterProduct.Count);
         }
 
