@@ -1,0 +1,97 @@
+using System.Linq;
+using Xunit;
+using Zalvaren.Dratalio.Mobile.App;
+using Zalvaren.Dratalio.Mobile.App.Models;
+using Zalvaren.Dratalio.Mobile.App.Views;
+
+namespace Tests
+{
+    public class FirmMenuTests
+    {
+        [Fact]
+        public void Firm_home_lists_its_offers_and_a_category_product_goes_into_the_basket_and_its_detail()
+        {
+            using var phone = TestPhone.Start();
+            phone.Tap("Market");
+            phone.Tap("Sultanahmet Market");
+
+            var home = phone.Screen();
+            Assert.Contains("lvOppProduct (2 rows)", home);
+            Assert.Contains("0: Ezine Beyaz Peynir 500 g", home);
+            Assert.Contains("lvBestSellingProduct (7 rows)", home);
+
+            phone.Tap("btnImageTabbedSearch");
+            phone.Tap("Gıda");
+            Assert.IsType<ProductPage2>(phone.App.MainPage);
+            Assert.Contains("Tam Yağlı Süt 1 L", phone.Screen());
+
+            phone.Tap("SEPETE EKLE");
+            Assert.Equal(101, Assert.Single(App.BasketFasterProduct).ID);
+            Assert.Contains("BadgeLabel: 1", phone.Screen());
+            Assert.Contains("lblTotalTutar: Para Birimi 189.9", phone.Screen());
+
+            phone.Tap("Image");
+            Assert.IsType<ProductDetailPage>(phone.App.MainPage);
+            phone.Tap("btnUp");
+            var detail = phone.Screen();
+            Assert.Contains("lblProductTitle: Ezine Beyaz Peynir 500 g", detail);
+            Assert.Contains("txtCount: \"2\"", detail);
+            Assert.Contains("lblTotalTutar: Para Birimi 379.8", detail);
+        }
+
+        [Fact]
+        public void A_product_of_another_firm_is_refused()
+        {
+            using var phone = TestPhone.Start();
+            phone.Tap("Market");
+            phone.Tap("Sultanahmet Market");
+            App.BasketFasterProduct.Add(new mbFasterProductHelper { ID = 201, FirmaID = 2, Count = 1 });
+
+            phone.Tap("SEPETE EKLE");
+
+            Assert.Equal(2, Assert.Single(App.BasketFasterProduct).FirmaID);
+            Assert.Contains("Sepetinizde başka mağazalara ait ürün var", phone.News());
+        }
+
+        [Fact]
+        public void A_restaurant_product_is_priced_by_its_choice_and_option_and_the_line_keeps_them()
+        {
+            using var phone = TestPhone.Start();
+            phone.Tap("Restoran");
+            phone.Tap("Divanyolu Kebap Salonu");
+            phone.Tap("btnImageTabbedSearch");
+            phone.Tap("Yemekler");
+            phone.Tap("Image");
+            Assert.IsType<ProductDetailPageSfm>(phone.App.MainPage);
+            Assert.Contains("lblProductTitle: Adana Kebap", phone.Screen());
+
+            phone.Pick("cmbChoice1", "1");
+            phone.Tap("+");
+            Assert.Contains("lblProductPrice: 340.00", phone.Screen());
+
+            phone.Tap("btnAddBasket");
+            var line = Assert.Single(App.BasketFasterProduct);
+            Assert.Equal(340m, line.TempSatisPlusEkFiyat);
+            Assert.Equal("1,5 Porsiyon + Ekstra Lavaş", line.SefimChoicesOptions);
+            Assert.Contains("BadgeLabel: 1", phone.Screen());
+            Assert.Contains("lblTotalTutar: Para Birimi 340", phone.Screen());
+        }
+
+        [Fact]
+        public void Search_inside_the_firm_finds_products_by_name()
+        {
+            using var phone = TestPhone.Start();
+            phone.Tap("Market");
+            phone.Tap("Sultanahmet Market");
+            phone.Tap("icon_arama.png");
+            phone.Type("txtAutoSuggest", "peynir");
+            phone.Tap("btnGetProduct");
+
+            Assert.IsType<ProductPage2>(phone.App.MainPage);
+            var screen = phone.Screen();
+            Assert.Contains("Ezine Beyaz Peynir 500 g", screen);
+            Assert.Contains("Taze Kaşar Peyniri 400 g", screen);
+            Assert.DoesNotContain("Tam Yağlı Süt", screen);
+        }
+    }
+}
