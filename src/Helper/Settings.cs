@@ -108,12 +108,6 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
             set { AppSettings.AddOrUpdateValue(nameof(LastLongitude), value); }
         }
 
-        public static int UserTableNo
-        {
-            get { return AppSettings.GetValueOrDefault(nameof(UserTableNo), 0); }
-            set { AppSettings.AddOrUpdateValue(nameof(UserTableNo), value); }
-        }
-
         public static string DeviceName
         {
             get { return AppSettings.GetValueOrDefault(nameof(DeviceName), string.Empty); }

@@ -91,12 +91,14 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             MessagingCenter.Send(this, "IsCancelOrder", true);
 
             // Subscribing after sending still works because the page answers only after the
-            // awaited dialog closes.
-            MessagingCenter.Subscribe<PendingOrderTablePage, bool>(this, "CancelOrder", async (page, val) =>
+            // awaited dialog closes. Either table orders page (PendingOrderTablePage or the QR
+            // PendingOrderTableSfmPage) answers.
+            Action<Page, bool> onCancelOrder = async (page, val) =>
             {
                 // Unsubscribe first so one answer triggers one cancel request and later answers do
                 // not reuse this button.
                 MessagingCenter.Unsubscribe<PendingOrderTablePage, bool>(this, "CancelOrder");
+                MessagingCenter.Unsubscribe<PendingOrderTableSfmPage, bool>(this, "CancelOrder");
 
                 if (val == true)
                 {
@@ -121,7 +123,9 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                         HelperPlugin.XFToast.LongMessage(result.result_STR);
                     }
                 }
-            });
+            };
+            MessagingCenter.Subscribe<PendingOrderTablePage, bool>(this, "CancelOrder", onCancelOrder);
+            MessagingCenter.Subscribe<PendingOrderTableSfmPage, bool>(this, "CancelOrder", onCancelOrder);
 
 
         }

@@ -39,10 +39,10 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
 
             IsComeBasket = _IsComeBasket;
 
-            // Only a true payload from PendingOrderDetailView triggers the prompt; the
+            // Only a true payload from PendingOrderTableDetailView triggers the prompt; the
             // subscription is keyed to this instance and nothing here unsubscribes, so each new
             // page adds its own handler.
-            MessagingCenter.Subscribe<PendingOrderDetailView, bool>(this, "IsCancelOrder", (page, val) =>
+            MessagingCenter.Subscribe<PendingOrderTableDetailView, bool>(this, "IsCancelOrder", (page, val) =>
             {
                 if (val == true)
                 {

@@ -67,6 +67,11 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             // product.
             if (mbProduct != null && mbProduct.ID > 0)
             {
+                lblProductDetail.Text = mbProduct.UrunAciklama;
+                lblProductBirim.Text = mbProduct.Birim;
+                lblProductTitle.Text = mbProduct.UrunAdi;
+                lblProductSubTitle.Text = mbProduct.UrunKodu + " - " + mbProduct.UrunAdi;
+                imgProduct.Source = mbProduct.ImageUrl;
                 // The added-to-basket area is shown only when the product ID is already in the
                 // basket; it is never hidden again here.
                 if (App.BasketFasterProduct.Where(x => x.ID == mbProduct.ID).Count() > 0)
@@ -80,11 +85,13 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                 if (mbProduct.IndirimliSatisFiyati > 0)
                 {
                     slDiscount.IsVisible = true;
+                    lblProductBalanceDiscount.Text = string.Format("{0:0.00}", mbProduct.SatisFiyati);
                     lblProductBalance.Text = string.Format("{0:0.00}", mbProduct.IndirimliSatisFiyati);
                 }
                 else
                 {
                     slDiscount.IsVisible = false;
+                    lblProductBalance.Text = string.Format("{0:0.00}", mbProduct.SatisFiyati);
                 }
                 slProduct.IsVisible = true;
                 slEmptylistMessage.IsVisible = false;

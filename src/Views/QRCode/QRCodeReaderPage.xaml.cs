@@ -51,8 +51,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.QRCode
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     // Analysis stops before any await so that continuous scans do not start a
-                    // second lookup while this one runs. It is turned back on here only after a
-                    // successful lookup.
+                    // second lookup while this one runs. It is turned back on once this code is
+                    // handled, so a code that is refused does not stop the scanner.
                     zxing.IsAnalyzing = false;
                     if (CrossConnectivity.Current.IsConnected)
                     {
@@ -82,7 +82,6 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.QRCode
                                             // no navigation stack. The back key restores
                                             // App.OldPageCP instead.
                                             Xamarin.Forms.Application.Current.MainPage = new QRCategoryPage();
-                                            zxing.IsAnalyzing = true;
                                         }
                                     }
                                     else
@@ -108,6 +107,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.QRCode
                     }
                     else
                         XFToast.LongMessage(ApplicationResource.lang_internet_baglantinizi_kontrol_ediniz);
+                    zxing.IsAnalyzing = true;
                 });
             };
 

@@ -31,8 +31,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.ToolBarView
 
             };
 
-            if (Zalvaren.Dratalio.Mobile.App.Helper.Settings.UserTableNo > 0)
-                lblHomePage.Text = Zalvaren.Dratalio.Mobile.App.Helper.Settings.UserTableNo.ToString();
+            if (!string.IsNullOrEmpty(App.MasaNo))
+                lblHomePage.Text = App.MasaNo;
             else
                 lblHomePage.Text = "Anasayfa";
 
