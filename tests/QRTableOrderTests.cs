@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Xunit;
+using Zalvaren.Dratalio.Mobile.App;
+using Zalvaren.Dratalio.Mobile.App.Helper;
+using Zalvaren.Dratalio.Mobile.App.Models;
+using Zalvaren.Dratalio.Mobile.App.Views;
+using Zalvaren.Dratalio.Mobile.App.Views.QRCode;
+
+namespace Tests
+{
+    public class QRTableOrderTests
+    {
+        const string Table1 = "http://demo.posservice.example/qr?FirmaNo=2&MasaNo=1";
+
+        static JObject TableOrder() =>
+            (JObject)JArray.Parse(TestPhone.Run(App._ServiceManager.GetTableOrderHeader(Settings.LanguageCode)).result_OBJECT.ToString()).Single();
+
+        [Fact]
+        public void A_code_of_another_form_is_refused_and_the_next_table_code_opens_the_firm_categories_for_the_table()
+        {
+            using var phone = TestPhone.Start();
+            phone.Tap("btnReadQR");
+
+            phone.Scan("Masa 1");
+            Assert.Contains("QR Kod uygun değil", phone.News());
+            Assert.IsType<QRCodeReaderPage>(phone.App.MainPage);
+
+            phone.Scan(Table1);
+            Assert.IsType<QRCategoryPage>(phone.App.MainPage);
+            Assert.Equal(2, App.DefaultFirma.ID);
+            var screen = phone.Screen();
+            Assert.Contains("Masa No: 1", screen);
+            Assert.Contains("Yemekler", screen);
+            Assert.Contains("Tatlılar", screen);
+        }
+
+        [Fact]
+        public void A_product_with_choices_and_an_option_is_ordered_to_the_table_and_shown_in_the_table_orders()
+        {
+            using var phone = TestPhone.Start();
+            phone.Tap("btnReadQR");
+            phone.Scan(Table1);
+            phone.Tap("Yemekler");
+            phone.Tap("Adana Kebap");
+            phone.Pick("cmbChoice1", "1,5 Porsiyon");
+            phone.Pick("cmbChoice2", "Acılı");
+            phone.Tap("+");                               // Ekstra Lavaş
+            Assert.Contains("lblProductPrice: 340.00", phone.Screen());
+            phone.Tap("btnAddBasket");
+
+            phone.Tap("lblBasket");                       // no token yet: the login popup
+            phone.Type("xUserName", "demo");
+            phone.Type("xPassword", "demo123");
+            phone.Tap("Giriş Yap");
+            phone.Tap("lblBasket");
+            Assert.Contains("Adana Kebap | 1,5 Porsiyon + Acılı + Ekstra Lavaş | 340.00", phone.Screen());
+            phone.Tap("btnConfirmOrder");
+
+            Assert.Contains("Siparişiniz başarıyla alınmıştır", phone.News());
+            Assert.IsType<QRCategoryPage>(phone.App.MainPage);
+            Assert.Empty(App.BasketFasterProduct);
+            var order = TableOrder();
+            Assert.Equal("1", (string)order["MasaNo"]);
+            Assert.Equal(340m, (decimal)order["SiparisToplamTutar"]);
+            var line = Assert.Single(order["Urunler"]);
+            Assert.Equal("Adana Kebap", (string)line["UrunAdi"]);
+            Assert.Equal("1,5 Porsiyon + Acılı + Ekstra Lavaş", (string)line["SefimChoicesOptions"]);
+
+            phone.Tap("lblOrderPage");
+            Assert.Contains("lblSiparisNo: " + order["SiparisNo"], phone.Screen());
+        }
+
+        [Fact]
+        public void A_table_order_is_cancelled_from_the_table_orders()
+        {
+            using var phone = TestPhone.Start();
+            Assert.True(TestPhone.Run(App._ServiceManager.GetLoginStatus("demo", "demo123")));
+            var card = new mbBasketCardModel { MasaNo = "1", ListProduct = new List<mbFasterProductHelper> { new mbFasterProductHelper { ID = 203, Count = 1 } } };
+            Assert.True(TestPhone.Run(App._ServiceManager.GetSendOrderProduct(card)).result_BOOL);
+            phone.Tap("btnReadQR");
+            phone.Scan(Table1);
+
+            phone.Tap("lblOrderPage");
+            phone.Tap("İptal Et");
+
+            Assert.Contains("Sipariş iptali talebi alınmıştır", phone.News());
+            Assert.DoesNotContain("İptal Et", phone.Screen());
+            Assert.True((bool)TableOrder()["SiparisIptalIstegi"]);
+        }
+    }
+}
