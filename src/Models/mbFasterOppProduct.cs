@@ -1,6 +1,9 @@
 namespace Zalvaren.Dratalio.Mobile.App.Models
 {
-    public class mbFasterOppProduct
+    /// <summary>
+    /// A firm's offered product (MbGetListProductForOpp) as OpportunityPage lists it and OpportunityDetailPage shows it.
+    /// </summary>
+    public class mbFasterOppProduct : mbFasterProduct
     {
     }
 }

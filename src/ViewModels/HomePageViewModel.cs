@@ -27,8 +27,8 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
 			var item = param as mbFasterAnnouncement;
 			if (item != null)
 			{
-				// HomePage has stored itself in App.OldPageCP, which the detail page goes back to.
-				Application.Current.MainPage = new AnnouncementDetail(item);
+				// The firm's announcements page; HomePage has stored itself in App.OldPageCP, which that page goes back to.
+				Application.Current.MainPage = new Announcement();
 			}
 		}
 

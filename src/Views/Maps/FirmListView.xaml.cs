@@ -15,6 +15,7 @@ using static Zalvaren.Dratalio.Mobile.App.App;
 using System.Globalization;
 using static Zalvaren.Dratalio.Mobile.App.Helper.ServiceManager;
 using System.Collections.ObjectModel;
+using System.Linq;
 using Position = Xamarin.Forms.GoogleMaps.Position;
 
 namespace Zalvaren.Dratalio.Mobile.App.Views.Maps
@@ -214,16 +215,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.Maps
             if (pin.Flat)
             {
                 App.IsBusy = true;
-                // Rebuilt from the pin's fields, so IsOnline and other firm data not stored on the
-                // pin keep their defaults.
-                var _mbFirma = new mbFirma()
-                {
-                    Address = pin.Address,
-                    Adi = pin.Label,
-                    ID = (int)pin.Tag,
-                    Latitude = pin.Position.Latitude.ToString(),
-                    Longitude = pin.Position.Longitude.ToString()
-                };
+                // The pin's Tag is the firm's ID: the firm is taken from the list loaded above.
+                var _mbFirma = list.First(f => f.ID == (int)pin.Tag);
                 DefaultFirma = _mbFirma;
                 OldPageCP = page;
                 App.Current.MainPage = new HomePage(_mbFirma);
