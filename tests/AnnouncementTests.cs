@@ -1,0 +1,69 @@
+using Xunit;
+using Zalvaren.Dratalio.Mobile.App;
+using Zalvaren.Dratalio.Mobile.App.Views;
+
+namespace Tests
+{
+    public class AnnouncementTests
+    {
+        [Fact]
+        public void The_map_offers_tab_shows_the_active_offers_and_a_tap_opens_the_product_at_the_offer_price()
+        {
+            using var phone = TestPhone.Start();
+            phone.Tap("Market");
+
+            phone.Tap("Fırsatlar");
+
+            var screen = phone.Screen();
+            Assert.Contains("Maden Suyu 200 ml", screen);
+            Assert.Contains("Künefe", screen);
+            Assert.DoesNotContain("Salkım Domates", screen);   // its offer has ended
+
+            phone.Tap("Maden Suyu 200 ml");
+
+            Assert.IsType<ProductDetailPage>(phone.App.MainPage);
+            Assert.Equal(1, App.DefaultFirma.ID);
+            Assert.Contains("7.25", phone.Screen());
+        }
+
+        [Fact]
+        public void The_map_announcements_tab_shows_the_active_ones_and_read_more_shows_the_text()
+        {
+            using var phone = TestPhone.Start();
+            phone.Tap("Market");
+
+            phone.Tap("Duyurular");
+
+            var screen = phone.Screen();
+            Assert.Contains("Hafta sonu indirimi", screen);
+            Assert.DoesNotContain("Eski kampanya", screen);   // ended
+
+            phone.Tap("Hafta sonu indirimi");
+
+            screen = phone.Screen();
+            Assert.Contains("== AnnouncementDetail", screen);
+            Assert.Contains("Kampanya stoklarla sınırlıdır.", screen);
+        }
+
+        [Fact]
+        public void The_firm_offers_page_lists_the_firm_offers_and_opens_one()
+        {
+            using var phone = TestPhone.Start();
+            phone.Tap("Market");
+            phone.Tap("Sultanahmet Market");
+
+            phone.Tap("btnImageTabbedOpport");
+
+            Assert.IsType<OpportunityPage>(phone.App.MainPage);
+            var screen = phone.Screen();
+            Assert.Contains("0: Ezine Beyaz Peynir 500 g", screen);
+            Assert.Contains("1: Maden Suyu 200 ml", screen);
+            Assert.DoesNotContain("2: ", screen);
+
+            phone.Tap("Maden Suyu 200 ml");
+
+            Assert.IsType<OpportunityDetailPage>(phone.App.MainPage);
+            Assert.Contains("lblContent: Cam şişe", phone.Screen());
+        }
+    }
+}
