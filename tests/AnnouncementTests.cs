@@ -43,6 +43,10 @@ namespace Tests
             screen = phone.Screen();
             Assert.Contains("== AnnouncementDetail", screen);
             Assert.Contains("Kampanya stoklarla sınırlıdır.", screen);
+
+            phone.Back();
+
+            Assert.IsType<MapMainPage>(phone.App.MainPage);
         }
 
         [Fact]
