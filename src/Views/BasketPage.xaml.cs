@@ -79,9 +79,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             {
                 if (await App._ServiceManager.IsOnlineFirm(App.DefaultFirma.ID))
                 {
-                    // IsOnline is set to false on the local firm even when the service answers
-                    // true; later code that reads this flag sees false.
-                    App.DefaultFirma.IsOnline = false;
+                    // The local firm follows the service's answer.
+                    App.DefaultFirma.IsOnline = true;
 
                     if (App.BasketFasterProduct.Count > 0)
                     {

@@ -42,6 +42,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
 
             OdemeViewModel OdemeListesi = new OdemeViewModel(IsOnline);
             BindingContext = OdemeListesi;
+            lvPaymentListOffline.IsVisible = !IsOnline;
+            svPaymentOnline.IsVisible = IsOnline;
 
             // The total shown on open is each product's SatisFiyati times Count, plus the bag's
             // Count times SatisFiyati when a bag is set. For example, two items at 12.50 and one
