@@ -1,0 +1,123 @@
+using System.Linq;
+using Example;
+using Newtonsoft.Json.Linq;
+using Xunit;
+using Zalvaren.Dratalio.Mobile.App;
+using Zalvaren.Dratalio.Mobile.App.Language;
+using Zalvaren.Dratalio.Mobile.App.Views;
+using Zalvaren.Dratalio.Mobile.App.Views.PopupPage;
+
+namespace Tests
+{
+    public class BasketTests
+    {
+        /// <summary>Sultanahmet Market (minimum 50): two products added on its home page, logged in as demo, on the basket page.</summary>
+        static Phone Basket()
+        {
+            var phone = TestPhone.Start();
+            phone.Tap("Market");
+            phone.Tap("Sultanahmet Market");
+            phone.Tap("SEPETE EKLE");   // Ezine Beyaz Peynir 500 g, 189.90
+            phone.Tap("SEPETE EKLE");   // Maden Suyu 200 ml, 9.00
+            phone.Tap("btnImageTabbedBasket");
+            phone.Type("xUserName", "demo");
+            phone.Type("xPassword", "demo123");
+            phone.Tap(ApplicationResource.lang_giris_yap);
+            phone.Tap("btnImageTabbedBasket");
+            return phone;
+        }
+
+        /// <summary>Order detail popup: delivery and invoice address (0 "Ev" in the zone, 1 "İş" outside), first slot.</summary>
+        static void Details(Phone phone, int address)
+        {
+            phone.Tap(ApplicationResource.lang_siparis_detayi);
+            phone.Pick("pickerListAddress", address.ToString());
+            phone.Pick("pickerListFaturaAddress", address.ToString());
+            phone.Tap(ApplicationResource.lang_kaydet);
+        }
+
+        static JArray PendingOrders() => JArray.Parse(TestPhone.Run(App._ServiceManager.GetPendingOrder("tr-TR")).result_OBJECT.ToString());
+
+        static void AcceptAgreement(Phone phone)
+        {
+            phone.Tap(ApplicationResource.lang_mesafeli_satis_sozlesmesini_oku_kabul);
+            phone.Tap(ApplicationResource.lang_kabul_ediyorum);
+        }
+
+        [Fact]
+        public void A_delivery_order_with_two_lines_a_bag_and_an_offline_payment_reaches_the_server_and_the_pending_orders()
+        {
+            using var phone = Basket();
+            Assert.Contains("Maden Suyu 200 ml", phone.Screen());
+            phone.Pick("pickerPosetCanta", "Bez Çanta");
+            Details(phone, 0);
+            phone.Tap("btnConfirmOrder");
+            Assert.IsType<PaymentTypePage>(phone.App.MainPage);
+            phone.Tap(ApplicationResource.lang_kapida_ode);
+            phone.Tap("Kapıda Nakit");
+            AcceptAgreement(phone);
+            phone.Tap("btnSaveOrder");
+
+            Assert.IsType<PendingOrderPage>(phone.App.MainPage);
+            Assert.Contains("Siparişiniz başarıyla alınmıştır", phone.News());
+            Assert.Empty(App.BasketFasterProduct);
+            var order = PendingOrders().Single();
+            Assert.Contains((string)order["SiparisNo"], phone.Screen());
+            Assert.Equal(new[] { "Ezine Beyaz Peynir 500 g", "Maden Suyu 200 ml", "Bez Çanta" }, order["Urunler"].Select(l => (string)l["UrunAdi"]));
+            Assert.Equal("Ev Alemdar Cad. No:3 D:4", (string)order["Adres"]);
+            Assert.Equal("Kapıda Nakit", (string)order["OdemeTuru"]);
+        }
+
+        [Fact]
+        public void An_address_outside_the_firms_zone_is_refused()
+        {
+            using var phone = Basket();
+            Details(phone, 1);
+            phone.Tap("btnConfirmOrder");
+
+            Assert.Contains("gönderim bölgesi içerisinde değildir", phone.News());
+            Assert.IsType<BasketPage>(phone.App.MainPage);
+        }
+
+        [Fact]
+        public void A_basket_under_the_minimum_offers_products_for_the_shortfall_and_goes_on_once_one_is_added()
+        {
+            using var phone = Basket();
+            phone.Tap(ApplicationResource.lang_sepetten_cikar);   // the cheese goes
+            phone.Tap("+");
+            phone.Tap("+");                                       // 3 × 9.00 = 27.00: 23.00 short of 50
+            Details(phone, 0);
+            phone.Tap("btnConfirmOrder");
+
+            var screen = phone.Screen();
+            Assert.Contains("== popup RelatedProducts", screen);
+            Assert.Contains("0: Ayran 1 L", screen);              // the cheapest product covering 23.00 comes first
+            phone.Tap("SEPETE EKLE");
+            phone.Tap(ApplicationResource.lang_sepete_geri_don);
+            Assert.Contains("55", phone.Screen());
+            phone.Tap("btnConfirmOrder");
+            Assert.IsType<PaymentTypePage>(phone.App.MainPage);
+        }
+
+        [Fact]
+        public void Without_the_agreement_nothing_is_sent_and_an_online_card_payment_is_answered_unpaid()
+        {
+            using var phone = Basket();
+            Details(phone, 0);
+            phone.Tap("btnConfirmOrder");
+            phone.Tap(ApplicationResource.lang_kredi_banka_karti);
+            phone.Tap("Online Kredi Kartı");
+            phone.Tap("btnSaveOrder");
+
+            Assert.Contains(ApplicationResource.lang_mesafeli_satis_sozlesmesini_oku_kabul, phone.News());
+            Assert.Empty(PendingOrders());
+
+            AcceptAgreement(phone);
+            phone.Tap("btnSaveOrder");
+
+            Assert.IsType<PaymentTypePage>(phone.App.MainPage);   // no bank form
+            Assert.False((bool)PendingOrders().Single()["IsPaid"]);
+            Assert.Equal(2, App.BasketFasterProduct.Count);
+        }
+    }
+}
