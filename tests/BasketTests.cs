@@ -106,6 +106,7 @@ namespace Tests
             Details(phone, 0);
             phone.Tap("btnConfirmOrder");
             phone.Tap(ApplicationResource.lang_kredi_banka_karti);
+            Assert.DoesNotContain("lvPaymentListOffline", phone.Screen());   // the popup lists the online types only
             phone.Tap("Online Kredi Kartı");
             phone.Tap("btnSaveOrder");
 

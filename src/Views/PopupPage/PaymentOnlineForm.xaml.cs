@@ -134,6 +134,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                         }
 
                         App.BasketFasterProduct = new List<mbFasterProductHelper>();
+                        // This form closes itself; PendingOrderPage closes the payment list below it.
+                        await PopupNavigation.Instance.PopAsync();
                         Xamarin.Forms.Application.Current.MainPage = new PendingOrderPage(true);
                     }
                     else
