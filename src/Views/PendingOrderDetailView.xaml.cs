@@ -15,16 +15,11 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             if (mbOrder != null)
             {
                 lblSiparisNo.Text = mbOrder.SiparisNo;
-                lblOdemeTutari.Text = mbOrder.SiparisToplamTutar.ToString("n2") + ApplicationResource.lang_para_birimi;
+                lblOdemeTutari.Text = "₺ " + mbOrder.SiparisToplamTutar.ToString("n2");
                 lblSiparisTarihi.Text = mbOrder.SiparisTarihi.ToString("dd.MM.yyyy HH:mm");
                 lblFirma.Text = mbOrder.FirmaAd;
                 lblOdemeTuru.Text = mbOrder.OdemeTuru;
                 btnSendCancelOrder.CommandParameter = mbOrder;
-                if (mbOrder.SiparisIptalIstegi)
-                {
-                    btnSendCancelOrder.IsVisible = false;
-                    frameOrder.BackgroundColor = Color.FromHex("#fff5cc");
-                }
                 foreach (var item in mbOrder.Urunler)
                 {
                     xHistoryDetail.Children.Add(new PendingOrderDetailSubView(item));
