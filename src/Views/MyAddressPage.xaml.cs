@@ -32,10 +32,9 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             // The empty-list message starts visible and is hidden only when the service returns at
             // least one address, so an empty, failed or offline load keeps it on screen.
             slEmptylistMessage.IsVisible = true;
-            GetListAddress();
-            App.OldPageCP = this;
             if (PopupNavigation.Instance.PopupStack.Count > 0)
                 PopupNavigation.Instance.PopAsync();
+            GetListAddress();
         }
 
         protected override bool OnBackButtonPressed()

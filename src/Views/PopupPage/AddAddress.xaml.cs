@@ -110,10 +110,10 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                         mbActionResult result = await App._ServiceManager.AddUserAddress(address);
 
                         await DisplayAlert(ApplicationResource.lang_bilgilendirme, result.result_STR, "OK");
-                        // The address list page is rebuilt as MainPage before the popup closes, so
-                        // it reloads with the saved address.
-                        Application.Current.MainPage = new MyAddressPage();
+                        // The popup closes before the address list page is rebuilt as MainPage, so
+                        // the list's own loading popup is the only one left; it reloads with the saved address.
                         await PopupNavigation.Instance.PopAsync(true);
+                        Application.Current.MainPage = new MyAddressPage();
                     }
                     else
                     {
