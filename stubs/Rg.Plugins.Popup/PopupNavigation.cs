@@ -53,7 +53,11 @@ namespace Rg.Plugins.Popup.Services
             _stack.RemoveAt(_stack.Count - 1);
             page.SendDisappearing();
             if (page.Parent == Application.Current)
+            {
                 page.Parent = null;
+                // Leaving the application clears the page's navigation; a closed popup still pushes modal pages to the app's (the app does so from a popup it has just closed).
+                page.NavigationProxy.Inner = Application.Current.NavigationProxy;
+            }
             return Task.CompletedTask;
         }
     }
