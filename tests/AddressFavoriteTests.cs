@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json;
+using Xunit;
+using Zalvaren.Dratalio.Mobile.App;
+using Zalvaren.Dratalio.Mobile.App.Models;
+using Zalvaren.Dratalio.Mobile.App.Views;
+
+namespace Tests
+{
+    public class AddressFavoriteTests
+    {
+        static List<T> List<T>(System.Threading.Tasks.Task<mbActionResult> call) => JsonConvert.DeserializeObject<List<T>>(TestPhone.Run(call).result_OBJECT.ToString());
+
+        [Fact]
+        public void An_address_added_through_the_pickers_is_listed_with_its_coordinates_then_edited_deleted_and_shown_on_the_map()
+        {
+            using var phone = Demo.OnProfilePage();
+            phone.Tap("Adreslerim");
+            phone.Back();
+            Assert.IsType<ProfilePage>(phone.App.MainPage);
+            phone.Tap("Adreslerim");
+
+            phone.Tap("btnAddAddress");
+            phone.Tap("KAYDET");
+            Assert.Contains("Lütfen bilgileri eksiksiz doldurun", phone.News());
+            phone.Pick("pSehirler", "İstanbul");
+            phone.Pick("pIlceler", "Fatih");
+            phone.Pick("pMahalleler", "Alemdar");
+            phone.Type("txtAdres", "Yerebatan Cad. No:7");
+            phone.Tap("KAYDET");
+            Assert.Contains("Adresiniz kaydedildi.", phone.News());
+            Assert.Contains("lvAddressList (3 rows)", phone.Screen());
+            var added = List<mbAddress>(App._ServiceManager.GetListAddress()).Single(a => a.Adres == "Yerebatan Cad. No:7");
+            Assert.StartsWith("41.0", added.Latitude);
+            Assert.StartsWith("28.9", added.Longitude);
+
+            phone.Tap("Yerebatan Cad. No:7");
+            Assert.Contains("Picker pMahalleler: Mahalle = Alemdar", phone.Screen());
+            phone.Type("txtAdres", "Yerebatan Cad. No:9");
+            phone.Tap("KAYDET");
+            Assert.Contains("Adresiniz güncellendi.", phone.News());
+            Assert.Equal("Yerebatan Cad. No:9", List<mbAddress>(App._ServiceManager.GetListAddress()).Single(a => a.ID == added.ID).Adres);
+
+            phone.Answer(true);
+            phone.Tap("btnAddressDelete");
+            Assert.Contains("lvAddressList (2 rows)", phone.Screen());
+            Assert.DoesNotContain(List<mbAddress>(App._ServiceManager.GetListAddress()), a => a.ID == 1);
+
+            phone.Tap("btnAddressMap");
+            Assert.IsType<MapMainPage>(phone.App.MainPage);
+        }
+
+        [Fact]
+        public void A_firm_starred_on_its_home_page_is_a_favourite_that_opens_from_the_list_and_unstarring_removes_it()
+        {
+            using var phone = Demo.OnProfilePage();
+            App.DefaultFirma = JsonConvert.DeserializeObject<mbFirma>(TestPhone.Run(App._ServiceManager.GetSingleCompanyWithFirmNo(2)).result_OBJECT.ToString());
+            phone.App.MainPage = new HomePage(App.DefaultFirma);
+            Platform.PhonePlatform.RunUntilIdle();
+            phone.Tap("imgFavorite");
+            Assert.Contains("toast: Magaza favorilere eklendi", phone.News());
+
+            phone.Tap("Benim Sayfam");
+            phone.Tap("Favori Mağazalarım");
+            phone.Tap("Divanyolu Kebap Salonu");
+            Assert.IsType<HomePage>(phone.App.MainPage);
+            Assert.Equal(2, App.DefaultFirma.ID);
+
+            phone.Tap("imgFavorite");
+            Assert.Contains("toast: Magaza favorilerden çıkarıldı", phone.News());
+            phone.Tap("Benim Sayfam");
+            phone.Tap("Favori Mağazalarım");
+            Assert.DoesNotContain("Divanyolu Kebap Salonu", phone.Screen());
+        }
+
+        [Fact]
+        public void A_favourite_product_goes_to_the_basket_moves_the_badge_opens_its_detail_and_can_be_unstarred()
+        {
+            using var phone = Demo.OnProfilePage();
+            phone.Tap("Favori Ürünlerim");
+            phone.Tap("SEPETE EKLE");
+            phone.Tap("+");
+            Assert.Contains("Label BadgeLabel: 1", phone.Screen());
+            Assert.Equal(2, App.BasketFasterProduct.Single(p => p.ID == 101).Count);
+
+            phone.Tap("star_active.png");
+            Assert.Empty(List<mbFasterProductHelper>(App._ServiceManager.GetListFavoriteProductWithUser("tr-TR")));
+
+            phone.Tap("Ezine Beyaz Peynir 500 g");
+            Assert.IsType<ProductDetailPage>(phone.App.MainPage.Navigation.ModalStack.Last());
+        }
+    }
+}
