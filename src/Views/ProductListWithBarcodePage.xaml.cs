@@ -23,11 +23,6 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             InitializeComponent();
             _oldPage = App.OldPageCP;
 
-            // The search popup that opened the scanner is still open.
-            if (PopupNavigation.Instance.PopupStack.Count > 0)
-            {
-                PopupNavigation.Instance.PopAsync();
-            }
 
             lvFirmList.ItemsSource = listFirma;
             vm = new ProductPageViewModel(listUrun, this);

@@ -72,8 +72,9 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
             Xamarin.Forms.Application.Current.MainPage = new HomePage(firma);
         }
 
-        private void BtnGetProductWithBarcode_Clicked(object sender, EventArgs e)
+        private async void BtnGetProductWithBarcode_Clicked(object sender, EventArgs e)
         {
+            await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync();
             Application.Current.MainPage = new BarcodeReaderListPage();
         }
 
