@@ -39,6 +39,8 @@ namespace Example
                     Console.WriteLine(e is Phone.PhoneException ? e.Message : "error: " + e.GetType().Name + ": " + e.Message);
                 }
                 Show(phone);
+                if (Platform.PhonePlatform.ExitRequests > 0)
+                    return 0;
             }
             return 0;
         }

@@ -49,6 +49,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
 
                         if (result.result_BOOL)
                         {
+                            Settings.UserPassword = entryNewPassword.Text;
                             // The message text shown comes from the service.
                             await this.DisplayAlert(ApplicationResource.lang_bilgilendirme, result.result_STR, "OK");
                         }

@@ -217,8 +217,13 @@ namespace Platform
             app.ModalPushing += (s, e) => Enable(e.Modal);
             app.PropertyChanged += (s, e) =>
             {
-                if (e.PropertyName == nameof(Application.MainPage))
-                    EnableTree(((Application)s).MainPage);
+                if (e.PropertyName != nameof(Application.MainPage))
+                    return;
+                // As on the phone, a new MainPage starts a fresh screen: the modal pages shown over the old one go.
+                var main = ((Application)s).MainPage;
+                while (main != null && main.Navigation.ModalStack.Count > 0)
+                    main.Navigation.PopModalAsync(false);
+                EnableTree(main);
             };
         }
 
