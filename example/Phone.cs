@@ -57,6 +57,9 @@ namespace Example
 
         public void Dispose() => _server?.Dispose();
 
+        /// <summary>The replacement server's state (users, the "SMS" it sent).</summary>
+        public Dratalio.Server.Store Store => (Dratalio.Server.Store)((Microsoft.Extensions.Hosting.IHost)_server).Services.GetService(typeof(Dratalio.Server.Store));
+
         /// <summary>Lines the platform printed since the last call: alerts, action sheets, toasts, opened addresses, errors.</summary>
         public string News() => _news.Take();
 
