@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.Linq;
 using Xunit;
 using Zalvaren.Dratalio.Mobile.App;
