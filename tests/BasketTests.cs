@@ -36,7 +36,8 @@ namespace Tests
             phone.Tap(ApplicationResource.lang_kaydet);
         }
 
-        static JArray PendingOrders() => JArray.Parse(TestPhone.Run(App._ServiceManager.GetPendingOrder("tr-TR")).result_OBJECT.ToString());
+        /// <summary>The demo user's pending orders made by the test (the seed's orders are 1 to 6).</summary>
+        static JToken[] PendingOrders() => JArray.Parse(TestPhone.Run(App._ServiceManager.GetPendingOrder("tr-TR")).result_OBJECT.ToString()).Where(o => (int)o["SiparisId"] > 6).ToArray();
 
         static void AcceptAgreement(Phone phone)
         {

@@ -14,8 +14,9 @@ namespace Tests
     {
         const string Table1 = "http://demo.posservice.example/qr?FirmaNo=2&MasaNo=1";
 
+        /// <summary>The table order made by the test (the seed's orders are 1 to 6).</summary>
         static JObject TableOrder() =>
-            (JObject)JArray.Parse(TestPhone.Run(App._ServiceManager.GetTableOrderHeader(Settings.LanguageCode)).result_OBJECT.ToString()).Single();
+            (JObject)JArray.Parse(TestPhone.Run(App._ServiceManager.GetTableOrderHeader(Settings.LanguageCode)).result_OBJECT.ToString()).Single(o => (int)o["SiparisId"] > 6);
 
         [Fact]
         public void A_code_of_another_form_is_refused_and_the_next_table_code_opens_the_firm_categories_for_the_table()
@@ -86,7 +87,7 @@ namespace Tests
             phone.Tap("İptal Et");
 
             Assert.Contains("Sipariş iptali talebi alınmıştır", phone.News());
-            Assert.DoesNotContain("İptal Et", phone.Screen());
+            Assert.Single(phone.Screen().Split('\n'), l => l.Contains("İptal Et"));   // only the seed's table order keeps its button
             Assert.True((bool)TableOrder()["SiparisIptalIstegi"]);
         }
     }

@@ -17,6 +17,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
     public partial class AddAddress : Rg.Plugins.Popup.Pages.PopupPage
     {
         private int AddressId { get; set; }
+        // True while a saved selection is set in code, so the pickers' change handlers do not start a second load.
+        private bool IsPreselecting { get; set; }
         public AddAddress(mbAddress address)
         {
             InitializeComponent();
@@ -170,9 +172,11 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                         {
                             var sehir = pSehirler.ItemsSource.Cast<mbSehir>().SingleOrDefault(i => i.ID == address.SehirID);
                             // Setting SelectedIndex raises PSehirler_SelectedIndexChanged, which
-                            // starts its own district load with an empty address. The call below
-                            // passes the saved IDs so the district can be preselected.
+                            // loads nothing while preselecting. The call below passes the saved IDs
+                            // so the district can be preselected.
+                            IsPreselecting = true;
                             pSehirler.SelectedIndex = pSehirler.ItemsSource.IndexOf(sehir);
+                            IsPreselecting = false;
 
                             GetListIlce(new mbSehir { ID = sehir.ID, Sehir = sehir.Sehir, SehirKodu = sehir.SehirKodu }, address);
                         }
@@ -191,7 +195,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
         private void PSehirler_SelectedIndexChanged(object sender, EventArgs e)
         {
             mbSehir sehir = (mbSehir)(sender as Picker).SelectedItem;
-            if(sehir !=null)
+            if(sehir !=null && !IsPreselecting)
             {
                 GetListIlce(sehir, new mbAddress());
             }
@@ -212,7 +216,9 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                         if (address.IlceID > 0)
                         {
                             var ilce = pIlceler.ItemsSource.Cast<mbIlce>().SingleOrDefault(i => i.ID == address.IlceID);
+                            IsPreselecting = true;
                             pIlceler.SelectedIndex = pIlceler.ItemsSource.IndexOf(ilce);
+                            IsPreselecting = false;
 
                             GetListMahalle(ilce, address);
                         }
@@ -228,7 +234,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
         private void PIlceler_SelectedIndexChanged(object sender, EventArgs e)
         {
             mbIlce ilce = (mbIlce)(sender as Picker).SelectedItem;
-            if (ilce != null)
+            if (ilce != null && !IsPreselecting)
             {
                 GetListMahalle(ilce, new mbAddress());
             }
@@ -249,7 +255,9 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                         if (address.MahalleID > 0)
                         {
                             var mahalle = pMahalleler.ItemsSource.Cast<mbMahalle>().SingleOrDefault(i => i.ID == address.MahalleID);
+                            IsPreselecting = true;
                             pMahalleler.SelectedIndex = pMahalleler.ItemsSource.IndexOf(mahalle);
+                            IsPreselecting = false;
 
                             GetListSokakCadde(mahalle, address);
                         }
@@ -265,7 +273,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
         private void PMahalleler_SelectedIndexChanged(object sender, EventArgs e)
         {
             mbMahalle mahalle = (mbMahalle)(sender as Picker).SelectedItem;
-            if (mahalle != null)
+            if (mahalle != null && !IsPreselecting)
             {
                 GetListSokakCadde(mahalle, new mbAddress());
             }
