@@ -62,7 +62,7 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
 			if (_mbProduct == null)
 				return;
 
-			// Şefim firms have choices/options, so they get their own detail page. Going back from
+			// Restaurant (IsSefim) firms have choices/options, so they get their own detail page. Going back from
 			// the detail page shows App.OldPageCP.
 			if (App.DefaultFirma.IsSefim)
 				Application.Current.MainPage = new ProductDetailPageSfm(_mbProduct);

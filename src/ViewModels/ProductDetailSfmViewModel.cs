@@ -13,7 +13,7 @@ using Xamarin.Forms;
 namespace Zalvaren.Dratalio.Mobile.App.ViewModels
 {
 	/// <summary>
-	/// BindingContext of ProductDetailPageSfm (Şefim product): loads the product's two choice lists
+	/// BindingContext of ProductDetailPageSfm (restaurant product, IsSefim): loads the product's two choice lists
 	/// and its options, writes the selection into the product (Choice1, Choice2, Options) and
 	/// reprices it with SefimPriceRefresh. The page's add button copies the product into the basket.
 	/// </summary>
@@ -129,7 +129,7 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
 
 		public ProductDetailSfmViewModel(mbFasterProductHelper product)
 		{
-			_product = product ?? new mbFasterProductHelper();
+			_product = product;
 
 			commandPlusClick = new Command(onCommandPlusClick);
 			commandMinusClick = new Command(onCommandMinusClick);

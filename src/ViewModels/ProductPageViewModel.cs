@@ -228,59 +228,16 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
         protected virtual void OpenDetail(mbFasterProductHelper product)
         {
             App.OldPageCP = _page;
-            if (App.DefaultFirma.IsSefim)
-                Application.Current.MainPage = new ProductDetailPageSfm(product);
-            else
-                Application.Current.MainPage = new ProductDetailPage(product);
+            base.onCommandDetail(product);
         }
 
-        protected override async void onCommandFavoriteProduct(object param)
+        /// <summary>
+        /// The login popup and the detail page go back to this list.
+        /// </summary>
+        protected override void onCommandFavoriteProduct(object param)
         {
-            var product = (mbFasterProductHelper)param;
-            if (CrossConnectivity.Current.IsConnected)
-            {
-                if (!string.IsNullOrEmpty(Settings.Token) && Settings.TokenExpiresDate > DateTime.Now && Settings.IsAuthenticated)
-                {
-                    // The server toggles the favourite and answers with the new state.
-                    var responseResult = await App._ServiceManager.SetFavoriteProduct(product.FirmaID, product.ID);
-                    if (responseResult.result_BOOL && responseResult.result_OBJECT != null)
-                    {
-                        var mbResponse = JsonConvert.DeserializeObject<mbFasterUserFavoriteProduct>(responseResult.result_OBJECT.ToString());
-                        if (mbResponse != null)
-                        {
-                            App.User.ListFavoriteProduct = App.User.ListFavoriteProduct.Where(x => !(x.FirmaID == product.FirmaID && x.UrunID == product.ID)).ToList();
-                            if (mbResponse.IsFavorite)
-                            {
-                                App.User.ListFavoriteProduct.Add(mbResponse);
-                                product.FavoriteIcon = "star_active.png";
-                                await _page.DisplayAlert(ApplicationResource.lang_bilgilendirme, ApplicationResource.lang_urun_favorilere_eklenmistir, "OK");
-                            }
-                            else
-                            {
-                                product.FavoriteIcon = "star_passive.png";
-                                await _page.DisplayAlert(ApplicationResource.lang_bilgilendirme, ApplicationResource.lang_urun_favorilerden_cikarildi, "OK");
-                            }
-                        }
-                        else
-                        {
-                            product.FavoriteIcon = "star_passive.png";
-                        }
-                    }
-                    else
-                    {
-                        XFToast.ShortMessage(ApplicationResource.lang_urun_favorilere_eklenemedi);
-                    }
-                }
-                else
-                {
-                    App.OldPageCP = _page;
-                    await PopupNavigation.Instance.PushAsync(new LoginPopupPage());
-                }
-            }
-            else
-            {
-                XFToast.LongMessage(ApplicationResource.lang_internet_baglantinizi_kontrol_ediniz);
-            }
+            App.OldPageCP = _page;
+            base.onCommandFavoriteProduct(param);
         }
 
         protected override void BasketChanged() => SendBasketChanged();

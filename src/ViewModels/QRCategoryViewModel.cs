@@ -42,17 +42,6 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
 			}
 		}
 
-		bool _isRefreshing;
-		public bool IsRefreshing
-		{
-			get { return _isRefreshing; }
-			set
-			{
-				_isRefreshing = value;
-				OnPropertyChanged("IsRefreshing");
-			}
-		}
-
 		public QRCategoryViewModel()
 		{
 			commandCategory = new Command(onCommandCategory);
@@ -63,32 +52,24 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
 		{
 			if (CrossConnectivity.Current.IsConnected)
 			{
-				IsRefreshing = true;
-				try
+				// The cached categories are reused only when they belong to this firm, as on
+				// ProductCategoryPage.
+				if (App.ListCategory == null || App.ListCategory.Count == 0 || App.ListCategory.Select(x => x.FirmaID).FirstOrDefault() != App.DefaultFirma.ID)
 				{
-					// The cached categories are reused only when they belong to this firm, as on
-					// ProductCategoryPage.
-					if (App.ListCategory == null || App.ListCategory.Count == 0 || App.ListCategory.Select(x => x.FirmaID).FirstOrDefault() != App.DefaultFirma.ID)
+					var result = await App._ServiceManager.GetListProductCategory(App.DefaultFirma.ID, Settings.LanguageCode);
+					if (result.result_BOOL && result.result_OBJECT != null)
 					{
-						var result = await App._ServiceManager.GetListProductCategory(App.DefaultFirma.ID, Settings.LanguageCode);
-						if (result.result_BOOL && result.result_OBJECT != null)
-						{
-							App.ListCategory = JsonConvert.DeserializeObject<List<mbFasterProductCategory>>(result.result_OBJECT.ToString());
-						}
-					}
-
-					ListCategory.Clear();
-					if (App.ListCategory != null)
-					{
-						foreach (var item in App.ListCategory.Where(x => x.ParentID == 0))
-						{
-							ListCategory.Add(item);
-						}
+						App.ListCategory = JsonConvert.DeserializeObject<List<mbFasterProductCategory>>(result.result_OBJECT.ToString());
 					}
 				}
-				finally
+
+				ListCategory.Clear();
+				if (App.ListCategory != null)
 				{
-					IsRefreshing = false;
+					foreach (var item in App.ListCategory.Where(x => x.ParentID == 0))
+					{
+						ListCategory.Add(item);
+					}
 				}
 			}
 			else

@@ -16,19 +16,5 @@ namespace Rg.Plugins.Popup.Pages
             get => (bool)GetValue(CloseWhenBackgroundIsClickedProperty);
             set => SetValue(CloseWhenBackgroundIsClickedProperty, value);
         }
-
-        /// <summary>
-        /// What the platform does when the user taps the dimmed background around the popup:
-        /// the popup is closed when it is the top one and CloseWhenBackgroundIsClicked is set.
-        /// Returns whether it was closed.
-        /// </summary>
-        public async Task<bool> SendBackgroundClicked()
-        {
-            var stack = PopupNavigation.Instance.PopupStack;
-            if (!CloseWhenBackgroundIsClicked || stack.Count == 0 || stack[stack.Count - 1] != this)
-                return false;
-            await PopupNavigation.Instance.PopAsync();
-            return true;
-        }
     }
 }

@@ -29,7 +29,6 @@ namespace Dratalio.Server
                 ["MbSetFavoriteFirm"] = SetFavoriteFirm,
                 ["MbSetFavoriteProduct"] = SetFavoriteProduct,
                 ["MbGetListFavoriteProducWithUser"] = FavoriteProducts,
-                ["MbGetListFavoriteProductWithUser"] = FavoriteProducts,
                 ["MbGetListCountry"] = r => Ok(Store.Seed.Countries),
                 ["MbGetListLanguage"] = r => Ok(Store.Seed.Languages),
                 ["MbListSehir"] = r => Ok(Store.Seed.Cities.Select(c => new { c.ID, c.Sehir, SehirKodu = c.ID })),

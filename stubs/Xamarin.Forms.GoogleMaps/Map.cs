@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Forms.GoogleMaps' Map: a View keeping its pins, region and camera; clicks and long presses are raised from outside (SendPinClicked, SendMapLongClicked) instead of by a map renderer.
+// Stand-in for Xamarin.Forms.GoogleMaps' Map: a View keeping its pins, region and camera; pin clicks are raised from outside (SendPinClicked) instead of by a map renderer.
 using System;
 using System.Collections.ObjectModel;
 using Xamarin.Forms;
@@ -79,8 +79,5 @@ namespace Xamarin.Forms.GoogleMaps
             pin.SendClicked();
             return true;
         }
-
-        /// <summary>The user long-presses the map at <paramref name="point"/>.</summary>
-        public void SendMapLongClicked(Position point) => MapLongClicked?.Invoke(this, new MapLongClickedEventArgs(point));
     }
 }

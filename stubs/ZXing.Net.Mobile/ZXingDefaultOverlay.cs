@@ -35,13 +35,5 @@ namespace ZXing.Net.Mobile.Forms
 
         public event EventHandler FlashButtonClicked;
 
-        /// <summary>The user taps the flash button; it exists only while ShowFlashButton is on. Returns whether it was tapped.</summary>
-        public bool SendFlashButtonClicked()
-        {
-            if (!ShowFlashButton)
-                return false;
-            FlashButtonClicked?.Invoke(this, EventArgs.Empty);
-            return true;
-        }
     }
 }
