@@ -12,6 +12,7 @@ using dotMorten.Xamarin.Forms;
 using Platform;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
+using Xamarin.Forms.GoogleMaps;
 using Zalvaren.Dratalio.Mobile.App;
 using ZXing;
 using ZXing.Net.Mobile.Forms;
@@ -187,6 +188,7 @@ namespace Example
                 case Image i when Recognizers(i).Any(): return "[tap: " + Key(i) + "]";
                 case ListView list: return Named(list, "List") + " (" + list.TemplatedItems.Count + " rows)";
                 case ItemsView items: return Named(items, "List") + " (" + (items.ItemsSource?.Cast<object>().Count() ?? 0) + " rows)";
+                case Map m: return Named(m, "Map") + ": pins " + string.Join(" | ", m.Pins.Select(p => p.Label));
                 case ZXingScannerView z: return Named(z, "Camera") + (z.IsScanning ? ": scanning" : ": off");
                 default: return null;
             }
@@ -200,11 +202,17 @@ namespace Example
 
         static IEnumerable<TapGestureRecognizer> Recognizers(View v) => v.GestureRecognizers.OfType<TapGestureRecognizer>();
 
-        /// <summary>Taps the first visible element named <paramref name="target"/> or showing it as text, else the list row containing it.</summary>
+        /// <summary>Taps the map pin labelled <paramref name="target"/>, else the first visible element named it or showing it as text, else the list row containing it.</summary>
         public void Tap(string target)
         {
             var root = Touchable();
             var all = root == null ? new List<Element>() : Visible(root, true).ToList();
+            var map = all.OfType<Map>().FirstOrDefault(m => m.Pins.Any(p => p.Label == target));
+            if (map != null)
+            {
+                Run(() => map.SendPinClicked(map.Pins.First(p => p.Label == target)));
+                return;
+            }
             var hit = all.FirstOrDefault(e => e.StyleId == target || TextOf(e) == target || (e is Image || e is ImageButton) && Key(e) == target)
                 ?? all.FirstOrDefault(c => (c is Cell || c.Parent is ItemsView) && RowText(c).Contains(target));
             if (hit == null)

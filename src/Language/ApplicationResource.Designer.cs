@@ -1728,7 +1728,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Language {
         }
         
         /// <summary>
-        ///   &quot;SON 1 AY&quot; benzeri yerelleştirilmiş bir dize arar.
+        ///   &quot;SON 1 YIL&quot; benzeri yerelleştirilmiş bir dize arar.
         /// </summary>
         public static string lang_son_bir_yil {
             get {

@@ -37,6 +37,9 @@ namespace Platform
         {
             MessagingCenter.Subscribe<Page, AlertArguments>(Subscriber, Page.AlertSignalName, (page, a) =>
             {
+                // As on the phone, only the alerts of the pages on screen are shown; an alert of another page stays unanswered.
+                if (!PhonePlatform.IsShown(page))
+                    return;
                 var alert = new PhoneAlert { Title = a.Title, Message = a.Message, Accept = a.Accept, Cancel = a.Cancel };
                 // A one-button alert only has its cancel button; it does not use up a queued answer.
                 alert.Answer = a.Accept != null && PhonePlatform.TakeAnswer();

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using Xamarin.Forms;
@@ -177,6 +178,16 @@ namespace Platform
                 if (child is Page p)
                     EnableTree(p);
         }
+
+        /// <summary>Whether the page is on screen: in the MainPage tree, its modal stack or the popup stack (as EnablePages walks them).</summary>
+        internal static bool IsShown(Page page)
+        {
+            var main = Application.Current?.MainPage;
+            var roots = main == null ? PopupStack() : new[] { main }.Concat(main.Navigation.ModalStack).Concat(PopupStack());
+            return roots.Any(root => InTree(root, page));
+        }
+
+        static bool InTree(Page root, Page page) => root == page || ((IElementController)root).LogicalChildren.OfType<Page>().Any(p => InTree(p, page));
 
         static Func<IEnumerable> _popupStack;
 
