@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json;
+using Xamarin.Forms;
 using Xunit;
 using Zalvaren.Dratalio.Mobile.App;
 using Zalvaren.Dratalio.Mobile.App.Models;
@@ -32,8 +33,7 @@ namespace Tests
             Assert.Contains("Adresiniz kaydedildi.", phone.News());
             Assert.Contains("lvAddressList (3 rows)", phone.Screen());
             var added = List<mbAddress>(App._ServiceManager.GetListAddress()).Single(a => a.Adres == "Yerebatan Cad. No:7");
-            Assert.StartsWith("41.0", added.Latitude);
-            Assert.StartsWith("28.9", added.Longitude);
+            Assert.Equal(("41.0095", "28.978"), (added.Latitude, added.Longitude));
 
             phone.Tap("Yerebatan Cad. No:7");
             Assert.Contains("Picker pMahalleler: Mahalle = Alemdar", phone.Screen());
@@ -72,6 +72,14 @@ namespace Tests
             phone.Tap("Benim Sayfam");
             phone.Tap("Favori Mağazalarım");
             Assert.DoesNotContain("Divanyolu Kebap Salonu", phone.Screen());
+
+            phone.Tap("Sultanahmet Market");
+            phone.Tap("Kategoriler");
+            phone.Tap("Restoran");
+            phone.Tap("Divanyolu Kebap Salonu");
+            Assert.Equal("icon_favori.png", ((FileImageSource)phone.App.MainPage.FindByName<Image>("imgFavorite").Source).File);
+            phone.Tap("imgFavorite");
+            Assert.Contains("toast: Magaza favorilere eklendi", phone.News());
         }
 
         [Fact]

@@ -426,6 +426,7 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
                             }
                             else
                             {
+                                App.User.ListFavoriteFirm.Remove(App.User.ListFavoriteFirm.Where(x => x.FirmaID == App.DefaultFirma.ID).FirstOrDefault());
                                 IconFavorite = "icon_favori.png";
                                 XFToast.ShortMessage(ApplicationResource.lang_magaza_favorilere_cikarildi);
                             }

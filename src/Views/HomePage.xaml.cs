@@ -306,9 +306,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                         var mb = JsonConvert.DeserializeObject<mbFasterUserFavoriteFirm>(retVal.result_OBJECT.ToString());
                         if (mb != null)
                         {
-                            // The service returns the new favourite state. Only the add case
-                            // updates the user's local favourite list; on removal the local list
-                            // is left as it was.
+                            // The service returns the new favourite state, and the user's local
+                            // favourite list follows it.
                             if (mb.IsFavorite)
                             {
                                 EditListFirm(mb);
@@ -317,6 +316,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                             }
                             else
                             {
+                                App.User.ListFavoriteFirm.Remove(App.User.ListFavoriteFirm.Where(x => x.FirmaID == App.DefaultFirma.ID).FirstOrDefault());
                                 imgFavorite.Source = "icon_favori.png";
                                 XFToast.ShortMessage(ApplicationResource.lang_magaza_favorilere_cikarildi);
                             }

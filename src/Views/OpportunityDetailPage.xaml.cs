@@ -95,6 +95,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views {
 								XFToast.ShortMessage(Zalvaren.Dratalio.Mobile.App.Language.ApplicationResource.lang_magaza_favorilere_eklendi);
 							}
 							else {
+								App.User.ListFavoriteFirm.Remove(App.User.ListFavoriteFirm.Where(x => x.FirmaID == App.DefaultFirma.ID).FirstOrDefault());
 								imgFavorite.Source = "icon_favori.png";
 								XFToast.ShortMessage(Zalvaren.Dratalio.Mobile.App.Language.ApplicationResource.lang_magaza_favorilere_cikarildi);
 							}

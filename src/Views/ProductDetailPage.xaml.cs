@@ -488,6 +488,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                             }
                             else
                             {
+                                App.User.ListFavoriteFirm.Remove(App.User.ListFavoriteFirm.Where(x => x.FirmaID == App.DefaultFirma.ID).FirstOrDefault());
                                 imgFavorite.Source = "icon_favori.png";
                                 XFToast.ShortMessage(ApplicationResource.lang_magaza_favorilere_cikarildi);
                             }

@@ -324,14 +324,13 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                         {
                             if (Item.IsFavorite)
                             {
-                                // The local favourites list is updated only when the store becomes
-                                // a favourite. On removal, only the icon changes.
                                 EditListFirm(Item);
                                 imgFavorite.Source = "star_active.png";
                                 XFToast.ShortMessage(ApplicationResource.lang_magaza_favorilere_eklendi);
                             }
                             else
                             {
+                                App.User.ListFavoriteFirm.Remove(App.User.ListFavoriteFirm.Where(x => x.FirmaID == App.DefaultFirma.ID).FirstOrDefault());
                                 imgFavorite.Source = "icon_favori.png";
                                 XFToast.ShortMessage(ApplicationResource.lang_magaza_favorilere_cikarildi);
                             }

@@ -452,8 +452,6 @@ namespace Dratalio.Server
             return Ok(id, T(r, "Adresiniz silindi.", "Your address has been deleted."));
         }
 
-        static bool IsCoordinate(string s) => double.TryParse(s, NumberStyles.Float, Inv, out _);
-
         object AddAddress(Req r)
         {
             if (r.User == null) return NeedLogin(r);
@@ -476,12 +474,6 @@ namespace Dratalio.Server
             a.SehirID = sehir; a.IlceID = ilce; a.MahalleID = mah; a.SokakCaddeID = s?.ID ?? 0;
             a.Adres = b["Adres"].Str.Trim(); a.AdresTarifi = b["AdresTarifi"].Str ?? ""; a.Baslik = b["Baslik"].Str ?? "";
             string lat = b["Latitude"].Str?.Replace(',', '.'), lng = b["Longitude"].Str?.Replace(',', '.');
-            if (!IsCoordinate(lat) || !IsCoordinate(lng))
-            {
-                // No coordinates from the app's geocoding: the street's, else the neighbourhood's.
-                Place p = (Place)s ?? m;
-                lat = p.Latitude.ToString(Inv); lng = p.Longitude.ToString(Inv);
-            }
             a.Latitude = lat; a.Longitude = lng;
             if (id == 0) Store.Addresses.Add(a);
             return Ok(AddressWire(a), id > 0 ? T(r, "Adresiniz güncellendi.", "Your address has been updated.") : T(r, "Adresiniz kaydedildi.", "Your address has been saved."), a.ID);
