@@ -161,11 +161,8 @@ namespace Zalvaren.Dratalio.Mobile.App
         }
         protected override void OnSleep()
         {
-            if (CrossConnectivity.Current.IsConnected)
-            {
-                Page = this.MainPage;
-            }
-            else
+            Page = this.MainPage;
+            if (!CrossConnectivity.Current.IsConnected)
             {
                 XFToast.LongMessage(ApplicationResource.lang_internet_baglantinizi_kontrol_ediniz);
             }
@@ -174,8 +171,7 @@ namespace Zalvaren.Dratalio.Mobile.App
         {
             if (CrossConnectivity.Current.IsConnected)
             {
-                // Restores the page that OnSleep saved. If no sleep happened while connected, Page
-                // still holds the blank Page created in the constructor.
+                // Restores the page that OnSleep saved.
                 MainPage = Page;
             }
             else

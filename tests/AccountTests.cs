@@ -40,6 +40,26 @@ namespace Tests
             Assert.Equal(0, App.User.ID);
         }
 
+        [Fact]
+        public void A_wrong_password_with_remember_me_is_not_kept_and_the_login_page_opens_again()
+        {
+            using var phone = LoginPage();
+            phone.Type("xUserName", "demo");
+            phone.Type("xPassword", "wrong");
+            phone.Tap("xRememberMe");
+            phone.Tap("Giriş Yap");
+            Assert.Contains("Hatalı Kullanıcı Adı ya da Şifre", phone.News());
+
+            phone.Tap("btnBackImage");
+            phone.Tap("slImageProfile");
+            Assert.DoesNotContain("error:", phone.News());
+            Assert.IsType<ProfileLoginPage>(phone.App.MainPage);
+            phone.Type("xUserName", "demo");
+            phone.Type("xPassword", "demo123");
+            phone.Tap("Giriş Yap");
+            Assert.IsType<ProfilePage>(phone.App.MainPage);
+        }
+
         static void Register(Example.Phone phone, string country, string user, string gsm)
         {
             phone.Tap("Üye Ol");

@@ -51,17 +51,15 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                     }
                     else
                     {
-                        if (xRememberMe.IsToggled)
-                        {
-                            Settings.RememberMe = true;
-                            Settings.UserName = xUserName.Text;
-                            Settings.UserPassword = xPassword.Text;
-                        }
                         if (await App._ServiceManager.GetLoginStatus(xUserName.Text, xPassword.Text))
                         {
                             Settings.IsAuthenticated = true;
                             Settings.UserName = xUserName.Text;
                             Settings.UserPassword = xPassword.Text;
+                            if (xRememberMe.IsToggled)
+                            {
+                                Settings.RememberMe = true;
+                            }
                             mbActionResult ActionResult = await App._ServiceManager.GetProfile();
 
                             if (ActionResult.result_BOOL && ActionResult.result_OBJECT != null)

@@ -121,13 +121,6 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                         return;
                     }
 
-                    if (xRememberMe.IsToggled)
-                    {
-                        Zalvaren.Dratalio.Mobile.App.Helper.Settings.RememberMe = true;
-                        Zalvaren.Dratalio.Mobile.App.Helper.Settings.UserName = xUserName.Text;
-                        Zalvaren.Dratalio.Mobile.App.Helper.Settings.UserPassword = xPassword.Text;
-                    }
-
                     bool result = await App._ServiceManager.GetLoginStatus(xUserName.Text, xPassword.Text);
 
                     if (result)
@@ -135,6 +128,10 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                         Zalvaren.Dratalio.Mobile.App.Helper.Settings.IsAuthenticated = true;
                         Zalvaren.Dratalio.Mobile.App.Helper.Settings.UserName = xUserName.Text;
                         Zalvaren.Dratalio.Mobile.App.Helper.Settings.UserPassword = xPassword.Text;
+                        if (xRememberMe.IsToggled)
+                        {
+                            Zalvaren.Dratalio.Mobile.App.Helper.Settings.RememberMe = true;
+                        }
                         mbActionResult res = await App._ServiceManager.GetProfile();
                         if (res.result_BOOL && res.result_OBJECT != null)
                         {

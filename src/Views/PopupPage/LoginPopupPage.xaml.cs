@@ -38,13 +38,6 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                     }
                     if (CrossConnectivity.Current.IsConnected)
                     {
-                        if (xRememberMe.IsToggled)
-                        {
-                            Settings.RememberMe = true;
-                            Settings.UserName = xUserName.Text;
-                            Settings.UserPassword = xPassword.Text;
-                        }
-
                         bool getLoginStatus = await App._ServiceManager.GetLoginStatus(xUserName.Text, xPassword.Text);
 
                         if (getLoginStatus)
@@ -52,6 +45,10 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                             Settings.IsAuthenticated = true;
                             Settings.UserName = xUserName.Text;
                             Settings.UserPassword = xPassword.Text;
+                            if (xRememberMe.IsToggled)
+                            {
+                                Settings.RememberMe = true;
+                            }
 
                             mbActionResult actionGetProfile = await App._ServiceManager.GetProfile();
 

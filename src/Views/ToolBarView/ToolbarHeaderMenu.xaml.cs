@@ -102,12 +102,6 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.ToolBarView
             {
                 if (CrossConnectivity.Current.IsConnected)
                 {
-                    // Both fetches are async void and not awaited. Each one assigns its App list
-                    // only after its service call returns, which lands after the reset lines below
-                    // have cleared that list. So the fetched data replaces the empty list, not the
-                    // other way round.
-                    GetListProductName();
-                    GetListDiller();
                     // An empty token alone is enough to fail the profile check. The one-minute
                     // expiry and the cleared flag also make the session read as signed out.
                     Settings.Token = string.Empty;
@@ -160,6 +154,11 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.ToolBarView
                         DependencyService.Get<IOneSignalCode>().SetOneSignalCode("YOUR_ONESIGNAL_DEMO_APP_ID");
                         XFToast.LongMessage("Demo moduna geçilmiştir...");
                     }
+                    // Both fetches are async void and not awaited. They start after the flag has
+                    // flipped, so they go to the backend of the new mode, and each one assigns its
+                    // App list after the reset lines above have cleared it.
+                    GetListProductName();
+                    GetListDiller();
 
                     // Resets the counter only after a successful toggle, so the next toggle again
                     // needs a full run of taps.

@@ -46,13 +46,6 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.ToolBarView
             {
                 if (CrossConnectivity.Current.IsConnected)
                 {
-                    // Push is initialised with the demo id before the mode flag is read. This
-                    // happens on every toggle, in both directions.
-                    Com.OneSignal.OneSignal.Current.StartInit("YOUR_ONESIGNAL_DEMO_APP_ID").EndInit();
-                    // Not awaited. Each fetch assigns its list after its call returns, so the
-                    // result replaces the empty list set by the reset below.
-                    GetListProductName();
-                    GetListDiller();
                     // Clearing the token makes the profile check fail, so the next profile tap
                     // opens the login page.
                     Settings.Token = string.Empty;
@@ -96,21 +89,22 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.ToolBarView
                     {
                         btnImageTabbedLogo.Source = "logo_faster.png";
                         Settings.IsBeta = false;
-                       
+                        Com.OneSignal.OneSignal.Current.StartInit("YOUR_ONESIGNAL_APP_ID").EndInit();
                         XFToast.LongMessage("Demo modundan çıkılmıştır...");
                     }
                     else
                     {
                         btnImageTabbedLogo.Source = "logo_faster_demo.png";
                         Settings.IsBeta = true;
+                        DependencyService.Get<IOneSignalCode>().SetOneSignalCode("YOUR_ONESIGNAL_DEMO_APP_ID");
                         XFToast.LongMessage("Demo moduna geçilmiştir...");
                     }
-
+                    // Not awaited, and started after the flag has flipped, so they go to the
+                    // backend of the new mode. Each fetch assigns its list after the reset above.
+                    GetListProductName();
+                    GetListDiller();
 
                     ClickForDemo = 5;
-                    // Runs after either branch, so the demo id is handed to the platform service
-                    // whether the app enters or leaves demo mode.
-                    DependencyService.Get<IOneSignalCode>().SetOneSignalCode("YOUR_ONESIGNAL_DEMO_APP_ID");
                     Application.Current.MainPage = new MainCategoryPage();
                 }
                 else
