@@ -70,6 +70,31 @@ namespace Tests
         }
 
         [Fact]
+        public void Two_lines_of_one_restaurant_product_and_a_bag_keep_the_total_through_plus_and_remove()
+        {
+            using var phone = TestPhone.Start();
+            phone.Tap("Restoran");
+            phone.Tap("Divanyolu Kebap Salonu");
+            phone.Tap("btnImageTabbedSearch");
+            phone.Tap("Yemekler");
+            phone.Tap("Image");
+            phone.Tap("btnAddBasket");                            // Adana Kebap, 220.00
+            phone.Pick("cmbChoice1", "1,5 Porsiyon");
+            phone.Tap("btnAddBasket");                            // Adana Kebap 1,5 Porsiyon, 330.00
+            phone.Tap("btnImageTabbedBasket");
+            phone.Type("xUserName", "demo");
+            phone.Type("xPassword", "demo123");
+            phone.Tap(ApplicationResource.lang_giris_yap);
+            phone.Tap("btnImageTabbedBasket");
+            phone.Pick("pickerPosetCanta", "Paket Çantası");      // 1 × 2.00
+
+            phone.Tap("+");                                       // 2 × 220.00 + 330.00 + 2.00
+            Assert.Contains("lblTotolProductPayment: 772", phone.Screen());
+            phone.Tap(ApplicationResource.lang_sepetten_cikar);   // the 220.00 line goes
+            Assert.Contains("lblTotolProductPayment: 332", phone.Screen());
+        }
+
+        [Fact]
         public void An_address_outside_the_firms_zone_is_refused()
         {
             using var phone = Basket();

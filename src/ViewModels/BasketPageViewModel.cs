@@ -672,12 +672,12 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
 				_mbProduct.ToplamTutar = (decimal)_mbProduct.Count * _mbProduct.SatisFiyati;
 
 
-				if (App.BasketFasterProduct.Where(x => x.ID == _mbProduct.ID).FirstOrDefault() != null)
+				if (App.BasketFasterProduct.Where(x => x == _mbProduct).FirstOrDefault() != null)
 				{
 					// Filtering out the item and adding it back moves it to the end of
 					// App.BasketFasterProduct. The total is recalculated only when the item was
 					// already in the basket, but Count is raised either way.
-					App.BasketFasterProduct = App.BasketFasterProduct.Where(x => x.ID != _mbProduct.ID).ToList();
+					App.BasketFasterProduct = App.BasketFasterProduct.Where(x => x != _mbProduct).ToList();
 					App.BasketFasterProduct.Add(_mbProduct);
 					HesaplaToplamTutar();
 				}
@@ -711,7 +711,7 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
 
 				if (adet == 0)
 				{
-					App.BasketFasterProduct = App.BasketFasterProduct.Where(x => x.ID != _mbProduct.ID).ToList();
+					App.BasketFasterProduct = App.BasketFasterProduct.Where(x => x != _mbProduct).ToList();
 					onRefresh();
 				}
 				else

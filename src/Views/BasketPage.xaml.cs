@@ -48,21 +48,21 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             });
 
 
-            // The three refresh messages come from different view models and all recompute the
-            // label from App.BasketFasterProduct, without bag costs.
+            // The three refresh messages come from different view models and all have the view
+            // model recompute TotalTutar, which the label is bound to, bag included.
             MessagingCenter.Subscribe<RelatedProductViewModel, bool>(this, "Basket_Refresh", (page, val) =>
             {
-                lblTotolProductPayment.Text = App.BasketFasterProduct.Sum(x => x.ToplamTutar).ToString();
+                (BindingContext as BasketPageViewModel).HesaplaToplamTutar();
             });
 
             MessagingCenter.Subscribe<BasketPageViewModel, bool>(this, "Basket_Refresh2", (page, val) =>
             {
-                lblTotolProductPayment.Text = App.BasketFasterProduct.Sum(x => x.ToplamTutar).ToString();
+                (BindingContext as BasketPageViewModel).HesaplaToplamTutar();
             });
 
             MessagingCenter.Subscribe<ProductPageViewModel, bool>(this, "Basket_Refresh3", (page, val) =>
             {
-                lblTotolProductPayment.Text = App.BasketFasterProduct.Sum(x => x.ToplamTutar).ToString();
+                (BindingContext as BasketPageViewModel).HesaplaToplamTutar();
             });
 
             // Closes a popup left open by an earlier page so it does not cover the basket.

@@ -77,7 +77,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                     App.BasketOrderCard.FaturaAddressModel = new mbAddress();
                     App.BasketOrderCard.IsPaid = false;
                     App.BasketOrderCard.MasaNo = App.MasaNo;
-                    App.BasketOrderCard.PosetCanta = null;
+                    App.BasketOrderCard.PosetCanta = new mbFasterProductHelper();
                     App.BasketOrderCard.SiparisTeslimatZamani = string.Empty;
 
                     // Every field of the shared order card is overwritten before sending, so
@@ -88,7 +88,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                     if (result.result_BOOL)
                     {
                         // Only a successful send empties the basket and order card; on failure
-                        // both stay as they were so the guest can retry.
+                        // both stay as set above (an empty bag) so the guest can retry.
                         App.BasketFasterProduct = new List<mbFasterProductHelper>();
                         App.BasketOrderCard = new mbBasketCardModel();
                         App.BasketOrderCard.ListProduct = new List<mbFasterProductHelper>();

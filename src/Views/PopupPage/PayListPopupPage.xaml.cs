@@ -114,10 +114,11 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                         {
                             // When the customer picks a bag, it is added to the shared basket list
                             // itself before the order goes out, so the order carries it as a line
-                            // item. A second press after a failed send adds it again, because
-                            // nothing removes it.
+                            // item. It is taken out first, so a second press after a failed send
+                            // still carries it once.
                             if (App.BasketOrderCard.PosetCanta != null && App.BasketOrderCard.PosetCanta.ID > 0 && App.BasketOrderCard.PosetCanta.Count > 0)
                             {
+                                App.BasketFasterProduct.Remove(App.BasketOrderCard.PosetCanta);
                                 App.BasketFasterProduct.Add(App.BasketOrderCard.PosetCanta);
                                 decimal toplamUcret = 0;
                                 foreach (mbFasterProductHelper item in App.BasketFasterProduct)
