@@ -508,7 +508,7 @@ namespace Dratalio.Server
 
             var order = new Order { KullaniciID = r.User.ID, Tarih = Store.Now, Aciklama = card["Aciklama"].Str ?? "", IsPaid = card["IsPaid"].Bool };
             Firm firm = null;
-            // The app puts the chosen bag into ListProduct as well as PosetCanta, and once more on each retry: a bag counts once.
+            // The app puts the chosen bag into ListProduct as well as PosetCanta: a bag counts once.
             var bag = card["PosetCanta"];
             if (bag.Exists && bag["ID"].Int > 0 && bag["Count"].Int > 0) items.Add(bag);
             var seenBags = new HashSet<int>();
