@@ -78,6 +78,31 @@ namespace Tests
         }
 
         [Fact]
+        public void A_product_on_two_home_cards_is_one_line_and_a_restaurant_line_keeps_the_options_it_was_added_with()
+        {
+            using var phone = TestPhone.Start();
+            phone.Tap("Market");
+            phone.Tap("Sultanahmet Market");
+            for (int i = 0; i < 5; i++)
+                phone.Tap("SEPETE EKLE");   // offers: Ezine, Maden Suyu; best sellers: Doğal Kaynak Suyu, Tam Yağlı Süt, Maden Suyu again
+            Assert.Equal(2, Assert.Single(App.BasketFasterProduct, x => x.ID == 105).Count);
+
+            phone.Back();                   // leaving the firm empties the basket
+            phone.Tap("Kategoriler");
+            phone.Tap("Restoran");
+            phone.Tap("Divanyolu Kebap Salonu");
+            phone.Tap("btnImageTabbedSearch");
+            phone.Tap("Yemekler");
+            phone.Tap("Image");
+            phone.Tap("+");                 // Ekstra Lavaş
+            phone.Tap("btnAddBasket");
+            phone.Tap("-");                 // no Lavaş on the next line
+            phone.Tap("btnAddBasket");
+            Assert.Equal(1, Assert.Single(App.BasketFasterProduct[0].Options).Adet);
+            Assert.Empty(App.BasketFasterProduct[1].Options);
+        }
+
+        [Fact]
         public void Search_inside_the_firm_finds_products_by_name()
         {
             using var phone = TestPhone.Start();

@@ -7,7 +7,7 @@ namespace Tests
     public class PriceTests
     {
         [Fact]
-        public void SefimPriceRefresh_adds_both_choices_and_each_option_once_to_the_base_price()
+        public void SefimPriceRefresh_adds_both_choices_and_each_option_times_its_count_to_the_base_price()
         {
             var product = new mbFasterProductHelper
             {
@@ -22,9 +22,9 @@ namespace Tests
 
             product.SefimPriceRefresh();
 
-            Assert.Equal(10.5m, product.EkTutar);
-            Assert.Equal(50.5m, product.SatisFiyati);
-            Assert.Equal(50.5m, product.TempSatisPlusEkFiyat);   // what a restaurant product card shows
+            Assert.Equal(13.5m, product.EkTutar);
+            Assert.Equal(53.5m, product.SatisFiyati);
+            Assert.Equal(53.5m, product.TempSatisPlusEkFiyat);   // what a restaurant product card shows
             Assert.Contains("SatisFiyati", changed);
 
             product.Options.RemoveAt(0);

@@ -172,7 +172,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Models
         /// <summary>
         /// TempSatisFiyati must already hold the base price. A null choice adds nothing, and with
         /// no options the extra is zero, so SatisFiyati equals TempSatisFiyati. Example: base 40,
-        /// Choice1 5, options 1.5 and 2 give EkTutar 8.5 and SatisFiyati 48.5.
+        /// Choice1 5, options 1.5 with Adet 3 and 2 with Adet 1 give EkTutar 11.5 and SatisFiyati 51.5.
         /// </summary>
         public void SefimPriceRefresh()
         {
@@ -188,8 +188,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Models
             }
             foreach (var option in Options)
             {
-                // Each option adds its Price once; Adet is not multiplied in.
-                price += option.Price;
+                price += option.Price * option.Adet;
             }
             // EkTutar must be set before SatisFiyati is computed from it. Swapping the two lines
             // prices with the previous extra.

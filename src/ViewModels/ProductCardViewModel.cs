@@ -138,6 +138,13 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
 			_mbProduct.IsShowAddButton = false;
 			_mbProduct.IsShowUpDownButton = true;
 			_mbProduct.BorderColor = Color.FromHex("#2e3092");
+			// A product already in the basket (a firm's home page lists it under offers and best
+			// sellers) keeps its one basket line: that line is raised as + does.
+			if (App.BasketFasterProduct.Any(x => x.ID == _mbProduct.ID))
+			{
+				onCommandUp(_mbProduct);
+				return;
+			}
 			App.BasketFasterProduct.Add(_mbProduct);
 
 			BasketChanged();

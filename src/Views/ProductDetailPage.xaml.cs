@@ -71,9 +71,10 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                 }
             }
 
-            // All three buttons carry this same instance, and adding puts that instance in the
-            // basket. Count and ToplamTutar changed by up/down are therefore the basket entry's
-            // values.
+            // A product already in the basket is shown through the basket's own line, and adding
+            // puts this instance in the basket. All three buttons carry it, so Count and
+            // ToplamTutar changed by up/down are the basket entry's values.
+            mbProduct = App.BasketFasterProduct.FirstOrDefault(x => x.ID == mbProduct.ID) ?? mbProduct;
             btnAddBasket.CommandParameter = mbProduct;
             btnUp.CommandParameter = mbProduct;
             btnDown.CommandParameter = mbProduct;

@@ -248,7 +248,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                 KalanGun = (btnClicked.CommandParameter as mbFasterProductHelper).KalanGun,
                 Choice1 = (btnClicked.CommandParameter as mbFasterProductHelper).Choice1,
                 Choice2 = (btnClicked.CommandParameter as mbFasterProductHelper).Choice2,
-                Options = (btnClicked.CommandParameter as mbFasterProductHelper).Options,
+                Options = JsonConvert.DeserializeObject<System.Collections.ObjectModel.ObservableCollection<Option>>(JsonConvert.SerializeObject((btnClicked.CommandParameter as mbFasterProductHelper).Options)),
                 Count = 1,
                 EkTutar = (btnClicked.CommandParameter as mbFasterProductHelper).EkTutar,
                 FirmaID = (btnClicked.CommandParameter as mbFasterProductHelper).FirmaID,

@@ -77,7 +77,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                 if (App.BasketFasterProduct.Where(x => x.ID == mbProduct.ID).Count() > 0)
                 {
                     slAddedBasketScreen.IsVisible = true;
-                    txtCount.Text = mbProduct.Count.ToString();
+                    txtCount.Text = App.BasketFasterProduct.Count(x => x.ID == mbProduct.ID).ToString();
                 }
 
                 // A discount is shown only for a positive discounted price, formatted with two
@@ -193,7 +193,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                     KalanGun = (btn.CommandParameter as mbFasterProductHelper).KalanGun,
                     Choice1 = (btn.CommandParameter as mbFasterProductHelper).Choice1,
                     Choice2 = (btn.CommandParameter as mbFasterProductHelper).Choice2,
-                    Options = (btn.CommandParameter as mbFasterProductHelper).Options,
+                    Options = Newtonsoft.Json.JsonConvert.DeserializeObject<System.Collections.ObjectModel.ObservableCollection<Option>>(Newtonsoft.Json.JsonConvert.SerializeObject((btn.CommandParameter as mbFasterProductHelper).Options)),
                     Count = 1,                  
                     EkTutar = (btn.CommandParameter as mbFasterProductHelper).EkTutar,
                     FirmaID = (btn.CommandParameter as mbFasterProductHelper).FirmaID,
@@ -242,9 +242,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                         App.BasketFasterProduct.Add(mb);
 
                         var stList = (StackLayout)btn.Parent;
-                        // This shows the Count of the product the page opened with, not the number
-                        // of basket lines.
-                        txtCount.Text = _mbProduct.Count.ToString();
+                        // The counter shows the number of basket lines of this product.
+                        txtCount.Text = App.BasketFasterProduct.Count(x => x.ID == _mbProduct.ID).ToString();
                         // Listeners receive the number of basket lines, which counts repeated
                         // additions of the same product separately.
                         MessagingCenter.Send(this, "BasketCountProductDetailQR", App.BasketFasterProduct.Count);
@@ -269,7 +268,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                     App.BasketFasterProduct.Add(mb);
 
                     var stList = (StackLayout)btn.Parent;
-                    txtCount.Text = _mbProduct.Count.ToString();
+                    txtCount.Text = App.BasketFasterProduct.Count(x => x.ID == _mbProduct.ID).ToString();
                     MessagingCenter.Send(this, "BasketCountProductDetailQR", App.BasketFasterProduct.Count);
                 }
             }

@@ -542,7 +542,7 @@ namespace Dratalio.Server
                 {
                     var op = p.Options.FirstOrDefault(o => o.Name == sent["Name"].Str || (o.Title == sent["Title"].Str && !string.IsNullOrEmpty(o.Title)));
                     if (op == null) return Fail(T(r, "Geçersiz seçenek: ", "Invalid option: ") + p.UrunAdi + " / " + sent["Name"].Str);
-                    unit += op.Price; parts.Add(op.Title);
+                    unit += op.Price * sent["Adet"].Int; parts.Add(op.Title);
                 }
                 order.Lines.Add(new OrderLine { UrunID = p.ID, UrunAdi = p.UrunAdi, KategoriID = p.KategoriID, Adet = count, BirimFiyat = unit, Toplam = unit * count, Secenekler = string.Join(" + ", parts), ImageUrl = p.ImageUrl });
             }
