@@ -100,5 +100,24 @@ namespace Tests
             Assert.Contains("toast: Sipariş iptali talebi alınmıştır", phone.News());
             Assert.True(Orders(App._ServiceManager.GetTableOrderHeader("tr-TR")).Single().SiparisIptalIstegi);
         }
+
+        [Fact]
+        public void A_declined_cancel_on_the_QR_table_orders_is_not_sent_with_a_later_confirmed_one()
+        {
+            using var phone = TestPhone.Start();
+            Assert.True(TestPhone.Run(App._ServiceManager.GetLoginStatus("demo", "demo123")));
+            phone.Tap("btnReadQR");
+            phone.Scan("http://demo.posservice.example/qr?FirmaNo=2&MasaNo=1");
+            phone.Tap("lblOrderPage");
+            phone.Answer(false);
+            phone.Tap("İptal Et");                        // the seed's table order
+            var card = new mbBasketCardModel { MasaNo = "1", ListProduct = new List<mbFasterProductHelper> { new mbFasterProductHelper { ID = 203, Count = 1 } } };
+            Assert.True(TestPhone.Run(App._ServiceManager.GetSendOrderProduct(card)).result_BOOL);
+            phone.Back();
+            phone.Tap("lblOrderPage");
+            phone.Answer(true);
+            phone.Tap("İptal Et");                        // the new order, listed first
+            Assert.Equal(new[] { true, false }, Orders(App._ServiceManager.GetTableOrderHeader("tr-TR")).Select(o => o.SiparisIptalIstegi));
+        }
     }
 }

@@ -49,6 +49,9 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                 // Shows the empty-list message when the call fails, returns no object or returns
                 // zero orders.
                 mbActionResult _result = await App._ServiceManager.GetOrderHistory(filter, Helper.Settings.LanguageCode);
+                // Cleared on each load, so a new filter's results replace the old ones and a period
+                // without orders shows only the empty message.
+                xHistory.Children.Clear();
 
                 if (_result.result_BOOL)
                 {
@@ -59,9 +62,6 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                         if (Orders.Count > 0)
                         {
                             slEmptylistMessage.IsVisible = false;
-                            // Cleared only when orders arrive, so a new filter's results replace
-                            // the old ones rather than being appended.
-                            xHistory.Children.Clear();
                             foreach (mbOrder order in Orders)
                             {
                                 xHistory.Children.Add(new HistoryDetailView(order));

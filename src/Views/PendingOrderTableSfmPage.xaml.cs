@@ -65,11 +65,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
         public async void IsConfirm()
         {
             var answer = await DisplayAlert(ApplicationResource.lang_uyari, ApplicationResource.lang_siparis_iptal_confirm, ApplicationResource.lang_evet, ApplicationResource.lang_hayir);
-            if (answer)
-            {
-                // Sent only after the guest confirms; declining sends nothing.
-                MessagingCenter.Send<PendingOrderTableSfmPage, bool>(this, "CancelOrder", true);
-            }
+            // Sent for both answers so the asking card always gets its reply and unsubscribes.
+            MessagingCenter.Send<PendingOrderTableSfmPage, bool>(this, "CancelOrder", answer);
         }
         #endregion
 
