@@ -41,13 +41,15 @@ namespace Tests
         }
 
         [Fact]
-        public void A_scanned_barcode_lists_the_firms_that_carry_it()
+        public void A_scanned_barcode_lists_the_firms_that_carry_it_also_after_one_that_finds_nothing()
         {
             using var phone = SearchPopup();
             phone.Tap("Barkod");
             Assert.IsType<BarcodeReaderListPage>(phone.App.MainPage);
             Assert.DoesNotContain("popup", phone.Screen());
 
+            phone.Scan("1234567890123");
+            Assert.Contains("toast: Barkoda Ait Ürün Bulunamdı", phone.News());
             phone.Scan("8690000000101");
             Assert.IsType<ProductListWithBarcodePage>(phone.App.MainPage);
             var screen = phone.Screen();

@@ -29,11 +29,12 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.Barcode {
             zxing.OnScanResult += result =>
                 Device.BeginInvokeOnMainThread(async () => {
                     // Analysis stops before the lookup so repeated scans do not start parallel
-                    // requests. If the lookup fails, analysis stays off and nothing more is
-                    // scanned.
+                    // requests. It is turned back on once the code is handled, so a code that
+                    // finds nothing does not stop the scanner.
                     zxing.IsAnalyzing = false;
                     
                     await OnBarcodeScanned(result.Text);
+                    zxing.IsAnalyzing = true;
                 });
 
             // The flash button is shown only when the device reports a torch.
