@@ -46,7 +46,7 @@ namespace Tests
 
             phone.Back();
 
-            Assert.IsType<MapMainPage>(phone.App.MainPage);
+            Assert.StartsWith("== MapMainPage", phone.Screen());   // the page shown, not a modal detail over it
         }
 
         [Fact]

@@ -74,11 +74,11 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.Maps
         {
             App.OldPageCP = page;
             var frame = (Frame)sender;
-            // The frame grows before the detail page opens and shrinks back after the push
-            // finishes, as tap feedback.
+            // The frame grows before the detail page opens and shrinks back after the page
+            // is swapped in, as tap feedback; the detail's back returns to App.OldPageCP.
             await frame.ScaleTo(1.2, 60, Easing.Linear);
             mbFasterAnnouncement _announcement = (mbFasterAnnouncement)((TappedEventArgs)e).Parameter;
-            await Navigation.PushModalAsync(new AnnouncementDetail(_announcement));
+            Application.Current.MainPage = new AnnouncementDetail(_announcement);
             await frame.ScaleTo(1, 60, Easing.Linear);
         }
     }
