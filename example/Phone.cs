@@ -61,7 +61,7 @@ namespace Example
         /// <summary>The replacement server's state (users, the "SMS" it sent).</summary>
         public Dratalio.Server.Store Store => (Dratalio.Server.Store)((Microsoft.Extensions.Hosting.IHost)_server).Services.GetService(typeof(Dratalio.Server.Store));
 
-        /// <summary>Lines the platform printed since the last call: alerts, action sheets, toasts, opened addresses, errors.</summary>
+        /// <summary>Lines the platform printed since the last call: alerts, toasts, opened addresses, errors.</summary>
         public string News() => _news.Take();
 
         /// <summary>The page on top and the popup on top as text: visible labels, entries, buttons, pickers, list rows.</summary>
@@ -95,14 +95,7 @@ namespace Example
             if (page == null)
                 return null;
             var modals = page.Navigation.ModalStack;
-            if (modals.Count > 0)
-                page = modals[modals.Count - 1];
-            while (true)
-            {
-                if (page is NavigationPage nav && nav.CurrentPage != null) page = nav.CurrentPage;
-                else if (page is TabbedPage tabs && tabs.CurrentPage != null) page = tabs.CurrentPage;
-                else return page;
-            }
+            return modals.Count > 0 ? modals[modals.Count - 1] : page;
         }
 
         static Page TopPopup() => PopupNavigation.Instance.PopupStack.LastOrDefault();
@@ -143,8 +136,7 @@ namespace Example
                 yield break;
             foreach (var item in items.ItemsSource)
             {
-                var template = items.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, items) : items.ItemTemplate;
-                if (template.CreateContent() is View view)
+                if (items.ItemTemplate.CreateContent() is View view)
                 {
                     view.BindingContext = item;
                     view.Parent = items;
@@ -153,12 +145,7 @@ namespace Example
             }
         }
 
-        static string RowText(Element cell)
-        {
-            if (cell is TextCell t)
-                return string.Join(" | ", new[] { t.Text, t.Detail }.Where(s => !string.IsNullOrEmpty(s)));
-            return string.Join(" | ", Visible(cell, true).Select(TextOf).Where(s => !string.IsNullOrEmpty(s)));
-        }
+        static string RowText(Element cell) => string.Join(" | ", Visible(cell, true).Select(TextOf).Where(s => !string.IsNullOrEmpty(s)));
 
         static string TextOf(Element e) => e switch
         {
@@ -177,13 +164,12 @@ namespace Example
                 case Button b: return Named(b, "Button") + ": [" + b.Text + "]" + (b.IsEnabled ? "" : " (disabled)");
                 case InputView x: return Named(x, x.GetType().Name) + ": " + Input(x.Text, x.Placeholder) + (x is Entry { IsPassword: true } ? " (password)" : "");
                 case AutoSuggestBox x:
-                    return Named(x, "AutoSuggestBox") + ": " + Input(x.Text, x.PlaceholderText)
+                    return Named(x, "AutoSuggestBox") + ": " + Input(x.Text, null)
                         + (x.ItemsSource == null ? "" : " suggestions: " + string.Join(" | ", x.ItemsSource.Cast<object>()));
                 case Picker p:
                     return Named(p, "Picker") + ": " + p.Title + " = " + (p.SelectedIndex >= 0 && p.SelectedIndex < p.Items.Count ? p.Items[p.SelectedIndex] : "-")
                         + " (" + p.Items.Count + " items)";
                 case Switch s: return Named(s, "Switch") + ": " + (s.IsToggled ? "on" : "off");
-                case CheckBox c: return Named(c, "CheckBox") + ": " + (c.IsChecked ? "[x]" : "[ ]");
                 case ImageButton ib: return "[tap: " + Key(ib) + "]";
                 case Image i when Recognizers(i).Any(): return "[tap: " + Key(i) + "]";
                 case ListView list: return Named(list, "List") + " (" + list.TemplatedItems.Count + " rows)";
@@ -227,7 +213,6 @@ namespace Example
             if (hit is Button b) { b.SendClicked(); return; }
             if (hit is ImageButton ib) { ib.SendClicked(); return; }
             if (hit is Switch sw) { sw.IsToggled = !sw.IsToggled; return; }
-            if (hit is CheckBox cb) { cb.IsChecked = !cb.IsChecked; return; }
             for (var e = hit; e != null && !(e is Page); e = e.Parent)
             {
                 if (e is View v && Recognizers(v).Any())
@@ -321,7 +306,7 @@ namespace Example
             });
         }
 
-        /// <summary>How the next alert (yes/no), action sheet or prompt is answered.</summary>
+        /// <summary>How the next yes/no alert is answered.</summary>
         public void Answer(bool yes) => PhonePlatform.AnswerNext(yes);
 
         /// <summary>The first visible element of the page the user touches named <paramref name="name"/> (or showing it as placeholder).</summary>
@@ -329,7 +314,7 @@ namespace Example
         {
             var root = Touchable();
             return (root == null ? null : Visible(root, true).FirstOrDefault(e => e.StyleId == name
-                    || (e as InputView)?.Placeholder == name || (e as AutoSuggestBox)?.PlaceholderText == name || (e as Picker)?.Title == name))
+                    || (e as InputView)?.Placeholder == name || (e as Picker)?.Title == name))
                 ?? throw new PhoneException("not on screen: " + name);
         }
 

@@ -1,35 +1,20 @@
-// Stand-in for the OneSignal SDK's client and init builder (Com.OneSignal.Abstractions): records the registration instead of talking to the push service.
+// Stand-in for the OneSignal SDK's client and init builder (Com.OneSignal.Abstractions): takes the registration and keeps nothing, there is no push service here.
 namespace Com.OneSignal.Abstractions
 {
     public sealed class OneSignalClient
     {
         internal OneSignalClient() { }
 
-        /// <summary>App id the device was last registered with (EndInit); null before.</summary>
-        public string AppId { get; private set; }
+        /// <summary>Registering the device for push with <paramref name="appId"/> (EndInit): nothing to register with here.</summary>
+        public OneSignalBuilder StartInit(string appId) => new OneSignalBuilder();
 
-        /// <summary>Id the logged-in user was last bound with; null before.</summary>
-        public string ExternalUserId { get; private set; }
-
-        /// <summary>Starts registering the device for push with <paramref name="appId"/>; EndInit completes it.</summary>
-        public OneSignalBuilder StartInit(string appId) => new OneSignalBuilder(this, appId);
-
-        public void SetExternalUserId(string externalId) => ExternalUserId = externalId;
-
-        internal void Register(string appId) => AppId = appId;
+        public void SetExternalUserId(string externalId) { }
     }
 
     public sealed class OneSignalBuilder
     {
-        readonly OneSignalClient _client;
-        readonly string _appId;
+        internal OneSignalBuilder() { }
 
-        internal OneSignalBuilder(OneSignalClient client, string appId)
-        {
-            _client = client;
-            _appId = appId;
-        }
-
-        public void EndInit() => _client.Register(_appId);
+        public void EndInit() { }
     }
 }

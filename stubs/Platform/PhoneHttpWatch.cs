@@ -14,8 +14,6 @@ namespace Platform
 
         public event Action Changed;
 
-        public void Start() { }
-
         protected override void OnEventSourceCreated(EventSource source)
         {
             if (source.Name == "System.Net.Http")

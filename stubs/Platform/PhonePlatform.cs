@@ -16,7 +16,7 @@ namespace Platform
     /// <summary>
     /// The phone: call <see cref="Init"/> before <c>new App()</c> (on the thread that will pump), then drive the pages
     /// and call <see cref="RunUntilIdle"/> after each step. Alerts, toasts and opened addresses are printed to
-    /// <see cref="Out"/> and recorded.
+    /// <see cref="Out"/>.
     /// Pages become platform-enabled (needed for DisplayAlert to complete) without help from the caller: Application's
     /// constructor asks for the system resources right after it became Application.Current, and there the platform hooks
     /// the application (MainPage changes, DescendantAdded, ModalPushing); whenever the loop runs dry it also enables the
@@ -35,8 +35,6 @@ namespace Platform
         /// <summary>The main thread's loop (installed as SynchronizationContext by Init / RunUntilIdle).</summary>
         public static PhoneSyncContext Context { get; } = new PhoneSyncContext();
 
-        public static PhonePlatformServices Services { get; private set; }
-
         /// <summary>Where "alert: ...", "toast: ...", "open: ..." and "error: ..." lines go (Console.Out by default).</summary>
         public static TextWriter Out
         {
@@ -50,27 +48,11 @@ namespace Platform
         /// <summary>Answer used for a yes/no alert when no answer is queued by <see cref="AnswerNext"/>.</summary>
         public static bool DefaultAnswer { get; set; } = true;
 
-        /// <summary>Text typed into the next prompt (DisplayPromptAsync); null = its initial value.</summary>
-        public static string PromptText { get; set; }
-
         /// <summary>Folder of the application's file store (image cache).</summary>
         public static string StoreFolder { get; set; } = Path.Combine(Path.GetTempPath(), "phone-platform-store");
 
-        public static List<PhoneAlert> Alerts { get; } = new List<PhoneAlert>();
-        public static List<PhoneChoice> Choices { get; } = new List<PhoneChoice>();
-        public static List<string> Toasts { get; } = new List<string>();
-        public static List<Uri> OpenedUris { get; } = new List<Uri>();
-        /// <summary>Exceptions that escaped the app's async void methods / posted work.</summary>
-        public static List<Exception> Errors { get; } = new List<Exception>();
         /// <summary>Times the app asked to close (ICloseAppHelper.Exit, Application quit).</summary>
         public static int ExitRequests { get; private set; }
-        /// <summary>Times the app opened the system settings (IDeviceLocationSettings).</summary>
-        public static int AppSettingsOpened { get; private set; }
-        /// <summary>The push app id last set by the app (IOneSignalCode).</summary>
-        public static string OneSignalAppId { get; set; }
-
-        /// <summary>HTTP requests of the app still waiting for their response.</summary>
-        public static int HttpInFlight => HttpWatch.InFlight;
 
         /// <summary>
         /// Sets up the platform once per process (later calls only install the main loop on the calling thread).
@@ -82,8 +64,7 @@ namespace Platform
                 if (!_initialized)
                 {
                     _initialized = true;
-                    Services = new PhonePlatformServices(Context);
-                    Device.PlatformServices = Services;
+                    Device.PlatformServices = new PhonePlatformServices(Context);
                     Device.Info = new PhoneDeviceInfo();
                     Device.SetIdiom(TargetIdiom.Phone);
                     Device.SetFlowDirection(FlowDirection.LeftToRight);
@@ -98,7 +79,6 @@ namespace Platform
                     PhoneDialogs.Attach();
 
                     HttpWatch.Changed += Context.Touch;
-                    HttpWatch.Start();
                     Context.IsBusy = () => HttpWatch.InFlight > 0;
                     Context.Idling += EnablePages;
                     Context.UnhandledException += RecordError;
@@ -116,7 +96,7 @@ namespace Platform
             return idle;
         }
 
-        /// <summary>Queues the answers (true = yes/accept) for the next yes/no alerts, action sheets and prompts.</summary>
+        /// <summary>Queues the answers (true = yes/accept) for the next yes/no alerts.</summary>
         public static void AnswerNext(params bool[] answers)
         {
             lock (Gate)
@@ -124,26 +104,19 @@ namespace Platform
                     Answers.Enqueue(a);
         }
 
-        /// <summary>Forgets recorded alerts, toasts, addresses, errors and queued answers.</summary>
+        /// <summary>Forgets queued answers and exit requests.</summary>
         public static void Clear()
         {
             lock (Gate)
             {
                 Answers.Clear();
-                Alerts.Clear();
-                Choices.Clear();
-                Toasts.Clear();
-                OpenedUris.Clear();
-                Errors.Clear();
                 ExitRequests = 0;
-                AppSettingsOpened = 0;
-                PromptText = null;
             }
         }
 
         /// <summary>
-        /// Marks a page as shown by the platform (a renderer exists). Xamarin.Forms holds back DisplayAlert /
-        /// DisplayActionSheet of a page until then; pending ones are sent now.
+        /// Marks a page as shown by the platform (a renderer exists). Xamarin.Forms holds back DisplayAlert of a page
+        /// until then; pending ones are sent now.
         /// </summary>
         public static void Enable(Page page)
         {
@@ -244,29 +217,9 @@ namespace Platform
                 return Answers.Count > 0 ? Answers.Dequeue() : DefaultAnswer;
         }
 
-        internal static void RecordAlert(PhoneAlert alert)
-        {
-            lock (Gate) Alerts.Add(alert);
-            Print($"alert: {alert}" + (alert.Accept == null ? "" : " -> " + (alert.Answer ? alert.Accept : alert.Cancel)));
-        }
+        internal static void RecordToast(string message) => Print($"toast: {message}");
 
-        internal static void RecordChoice(PhoneChoice choice, string line)
-        {
-            lock (Gate) Choices.Add(choice);
-            Print(line + " -> " + (choice.Answer ?? "(cancel)"));
-        }
-
-        internal static void RecordToast(string message)
-        {
-            lock (Gate) Toasts.Add(message);
-            Print($"toast: {message}");
-        }
-
-        internal static void RecordOpenUri(Uri uri)
-        {
-            lock (Gate) OpenedUris.Add(uri);
-            Print($"open: {uri}");
-        }
+        internal static void RecordOpenUri(Uri uri) => Print($"open: {uri}");
 
         internal static void RecordExit(string what)
         {
@@ -274,19 +227,11 @@ namespace Platform
             Print($"{what}: the app asked to close");
         }
 
-        internal static void RecordAppSettings()
-        {
-            lock (Gate) AppSettingsOpened++;
-            Print("settings: the app's system settings were opened");
-        }
+        internal static void RecordAppSettings() => Print("settings: the app's system settings were opened");
 
-        static void RecordError(Exception e)
-        {
-            lock (Gate) Errors.Add(e);
-            Print($"error: {e.GetType().Name}: {e.Message}");
-        }
+        static void RecordError(Exception e) => Print($"error: {e.GetType().Name}: {e.Message}");
 
-        static void Print(string line)
+        internal static void Print(string line)
         {
             lock (Gate)
             {

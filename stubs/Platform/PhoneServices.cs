@@ -31,7 +31,7 @@ namespace Platform
         }
     }
 
-    /// <summary>The native toast: printed as "toast: ..." and recorded.</summary>
+    /// <summary>The native toast: printed as "toast: ...".</summary>
     public sealed class PhoneToast : IToastMessage
     {
         public void LongAlert(string message) => PhonePlatform.RecordToast(message);
@@ -50,15 +50,15 @@ namespace Platform
         public void Exit() => PhonePlatform.RecordExit("exit");
     }
 
-    /// <summary>The system's settings screen for this app: printed and counted.</summary>
+    /// <summary>The system's settings screen for this app: printed.</summary>
     public sealed class PhoneDeviceLocationSettings : IDeviceLocationSettings
     {
         public void OpenAppSettings() => PhonePlatform.RecordAppSettings();
     }
 
-    /// <summary>Push registration: keeps the app id the app switches to.</summary>
+    /// <summary>Push registration: no push service here, the app id the app switches to goes nowhere.</summary>
     public sealed class PhoneOneSignalCode : IOneSignalCode
     {
-        public void SetOneSignalCode(string appId) => PhonePlatform.OneSignalAppId = appId;
+        public void SetOneSignalCode(string appId) { }
     }
 }

@@ -95,13 +95,6 @@ namespace Platform
         /// <summary>Marks activity now (restarts the quiet period).</summary>
         public void Touch() => Interlocked.Exchange(ref _lastActivityMs, _clock.ElapsedMilliseconds);
 
-        /// <summary>Runs everything queued (including work queued meanwhile) and returns without waiting.</summary>
-        public void RunPending()
-        {
-            Attach();
-            while (RunOne()) { }
-        }
-
         /// <summary>
         /// Runs queued work on the calling thread until the app is idle: queue empty, nothing busy (HTTP in flight) and
         /// no new work for <see cref="QuietMs"/> (<see cref="PendingQuietMs"/> while async void methods are still

@@ -568,8 +568,8 @@ namespace Dratalio.Server
                     var slot = Store.Seed.DeliverySlots.FirstOrDefault(s => s.TeslimatAciklama == slotText);
                     if (slot == null || !SlotOpen(slot)) return Fail(T(r, "Seçilen teslimat zamanı geçerli değil.", "The chosen delivery time is not available."));
                 }
-                order.AdresID = adr.ID; order.FaturaAdresID = invoice; order.Adres = (adr.Baslik + " " + adr.Adres).Trim();
-                order.OdemeTuruID = pt.ID; order.OdemeTuru = pt.OdemeTuru; order.SiparisTeslimatZamani = slotText;
+                order.Adres = (adr.Baslik + " " + adr.Adres).Trim();
+                order.OdemeTuru = pt.OdemeTuru; order.SiparisTeslimatZamani = slotText;
             }
 
             order.SiparisId = Store.NewOrderId();

@@ -14,7 +14,7 @@ namespace Dratalio.Server
     {
         public static async Task Main(string[] args)
         {
-            var app = ServerHost.Build(args, null);
+            var app = ServerHost.Build(args);
             await app.RunAsync();
         }
     }
@@ -22,22 +22,21 @@ namespace Dratalio.Server
     /// <summary>In-process start for the example and the tests.</summary>
     public static class ServerHost
     {
-        /// <summary>Starts the server on <paramref name="url"/> (e.g. "http://127.0.0.1:5080"); seed.json beside the assembly unless <paramref name="seedPath"/> is given.
+        /// <summary>Starts the server on <paramref name="url"/> (e.g. "http://127.0.0.1:5080"), seeded from seed.json beside the assembly.
         /// The <see cref="Store"/> is in <c>app.Services</c>. Stop with <c>app.StopAsync()</c>.</summary>
-        public static async Task<WebApplication> StartAsync(string url, string seedPath = null)
+        public static async Task<WebApplication> StartAsync(string url)
         {
-            var app = Build(new[] { "--urls", url }, seedPath);
+            var app = Build(new[] { "--urls", url });
             await app.StartAsync();
             return app;
         }
 
-        public static WebApplication Build(string[] args, string seedPath)
+        public static WebApplication Build(string[] args)
         {
             var baseDir = Path.GetDirectoryName(typeof(ServerHost).Assembly.Location) ?? AppContext.BaseDirectory;
             var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = baseDir });
             builder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
-            seedPath ??= builder.Configuration["seed"] ?? Path.Combine(baseDir, "seed.json");
-            builder.Services.AddSingleton(new Store(seedPath));
+            builder.Services.AddSingleton(new Store(Path.Combine(baseDir, "seed.json")));
             var app = builder.Build();
             var store = app.Services.GetRequiredService<Store>();
             var log = app.Services.GetRequiredService<ILoggerFactory>().CreateLogger("Dratalio.Server");

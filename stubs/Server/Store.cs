@@ -15,7 +15,7 @@ namespace Dratalio.Server
     public class Street : Place { public int MahalleID { get; set; } public string SokakCadde { get; set; } }
     public class FirmCategory { public int ID { get; set; } public string KategoriAd { get; set; } public string KategoriAdEn { get; set; } public string Icon { get; set; } }
     public class Zone { public int SehirID { get; set; } public int IlceID { get; set; } public int MahalleID { get; set; } }
-    public class Table { public string MasaNo { get; set; } public string QrMetni { get; set; } }
+    public class Table { public string MasaNo { get; set; } }
     public class Firm
     {
         public int ID { get; set; }
@@ -95,7 +95,7 @@ namespace Dratalio.Server
     public class Order
     {
         public int SiparisId; public string SiparisNo; public int KullaniciID; public int FirmaID; public string FirmaAd; public DateTime Tarih;
-        public string Durum = "Bekliyor"; public string OdemeTuru = ""; public int OdemeTuruID; public bool IsPaid; public int AdresID; public int FaturaAdresID; public string Adres = "";
+        public string Durum = "Bekliyor"; public string OdemeTuru = ""; public bool IsPaid; public string Adres = "";
         public string Aciklama = ""; public string SiparisTeslimatZamani = ""; public string MasaNo = ""; public bool SiparisIptalIstegi; public decimal Toplam; public List<OrderLine> Lines = new();
     }
     public class PendingSms { public string KullaniciAdi; public string Telefon; public int Kod; public DateTime Bitis; }
@@ -161,7 +161,7 @@ namespace Dratalio.Server
                 var o = new Order
                 {
                     SiparisId = so.SiparisId, KullaniciID = so.KullaniciID, FirmaID = so.FirmaID, FirmaAd = firm?.Adi ?? "", Tarih = now.AddDays(-so.GunOnce).AddHours(-1),
-                    Durum = so.Durum ?? "Teslim", OdemeTuruID = so.OdemeTuruID, OdemeTuru = pt?.OdemeTuru ?? "", AdresID = so.AdresID, Adres = adr == null ? "" : (adr.Baslik + " " + adr.Adres).Trim(),
+                    Durum = so.Durum ?? "Teslim", OdemeTuru = pt?.OdemeTuru ?? "", Adres = adr == null ? "" : (adr.Baslik + " " + adr.Adres).Trim(),
                     SiparisTeslimatZamani = so.SiparisTeslimatZamani ?? "", MasaNo = so.MasaNo ?? ""
                 };
                 foreach (var l in so.Satirlar)

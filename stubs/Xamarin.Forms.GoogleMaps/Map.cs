@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Forms.GoogleMaps' Map: a View keeping its pins, region and camera; pin clicks are raised from outside (SendPinClicked) instead of by a map renderer.
+// Stand-in for Xamarin.Forms.GoogleMaps' Map: a View keeping its pins and camera; pin clicks are raised from outside (SendPinClicked) instead of by a map renderer.
 using System;
 using System.Collections.ObjectModel;
 using Xamarin.Forms;
@@ -60,16 +60,9 @@ namespace Xamarin.Forms.GoogleMaps
         /// <summary>The markers on the map.</summary>
         public ObservableCollection<Pin> Pins { get; } = new ObservableCollection<Pin>();
 
-        /// <summary>The region last moved to (null until MoveToRegion).</summary>
-        public MapSpan VisibleRegion { get; private set; }
-
         public event EventHandler<MapLongClickedEventArgs> MapLongClicked;
 
-        public void MoveToRegion(MapSpan mapSpan, bool animate = true)
-        {
-            VisibleRegion = mapSpan;
-            OnPropertyChanged(nameof(VisibleRegion));
-        }
+        public void MoveToRegion(MapSpan mapSpan, bool animate = true) { }
 
         /// <summary>The user taps a marker of this map: the pin raises its Clicked. Returns false for a pin not on the map.</summary>
         public bool SendPinClicked(Pin pin)

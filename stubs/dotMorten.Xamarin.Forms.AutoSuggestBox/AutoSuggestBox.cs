@@ -56,9 +56,6 @@ namespace dotMorten.Xamarin.Forms
             BindableProperty.Create(nameof(Text), typeof(string), typeof(AutoSuggestBox), string.Empty, BindingMode.TwoWay,
                 propertyChanged: (b, o, n) => ((AutoSuggestBox)b).OnTextChanged());
 
-        public static readonly BindableProperty PlaceholderTextProperty =
-            BindableProperty.Create(nameof(PlaceholderText), typeof(string), typeof(AutoSuggestBox), string.Empty);
-
         public static readonly BindableProperty ItemsSourceProperty =
             BindableProperty.Create(nameof(ItemsSource), typeof(IList), typeof(AutoSuggestBox), null);
 
@@ -68,12 +65,6 @@ namespace dotMorten.Xamarin.Forms
         {
             get => (string)GetValue(TextProperty);
             set => SetValue(TextProperty, value);
-        }
-
-        public string PlaceholderText
-        {
-            get => (string)GetValue(PlaceholderTextProperty);
-            set => SetValue(PlaceholderTextProperty, value);
         }
 
         /// <summary>The suggestions shown under the box.</summary>
