@@ -120,7 +120,7 @@ namespace Tests
             Assert.Contains("0: Ayran 1 L", screen);              // the cheapest product covering 23.00 comes first
             phone.Tap("SEPETE EKLE");
             phone.Tap(ApplicationResource.lang_sepete_geri_don);
-            Assert.Contains("55", phone.Screen());
+            Assert.Contains("lblTotolProductPayment: 55" + System.Environment.NewLine, phone.Screen());   // 3 × 9.00 + Ayran 1 L 28.00
             phone.Tap("btnConfirmOrder");
             Assert.IsType<PaymentTypePage>(phone.App.MainPage);
         }
@@ -143,7 +143,7 @@ namespace Tests
             phone.Tap("btnSaveOrder");
 
             Assert.IsType<PaymentTypePage>(phone.App.MainPage);   // no bank form
-            Assert.False((bool)PendingOrders().Single()["IsPaid"]);
+            Assert.Equal(198.90m, (decimal)PendingOrders().Single()["SiparisToplamTutar"]);   // 189.90 + 9.00
             Assert.Equal(2, App.BasketFasterProduct.Count);
         }
     }

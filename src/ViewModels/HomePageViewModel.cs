@@ -14,11 +14,8 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
 		ICommand commandAnnouncement;
 		public ICommand CommandAnnouncement { get { return commandAnnouncement; } set { if (commandAnnouncement == null) return; commandAnnouncement = value; } }
 
-		mbFirma _firma;
-
 		public HomePageViewModel(mbFirma firma)
 		{
-			_firma = firma;
 			commandAnnouncement = new Command(onCommandAnnouncement);
 		}
 

@@ -7,8 +7,8 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
 {
 	/// <summary>
 	/// BindingContext of the RelatedProducts popup, shown when the basket is below the firm's
-	/// minimum order: tutar is the amount still missing, total the minimum. The popup loads the
-	/// suggested products itself; adding them here refreshes the basket page behind it.
+	/// minimum order: tutar is the amount still missing, total the minimum; neither is kept, the
+	/// popup loads the suggested products itself. Adding them here refreshes the basket page behind it.
 	/// </summary>
 	public class RelatedProductViewModel : ProductCardViewModel
 	{
@@ -33,13 +33,8 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
 			}
 		}
 
-		decimal _tutar;
-		decimal _total;
-
 		public RelatedProductViewModel(decimal tutar, decimal total)
 		{
-			_tutar = tutar;
-			_total = total;
 			// Tapping a product opens its detail page, like the tap on its picture.
 			commandProductTap = new Command(onCommandDetail);
 		}

@@ -14,17 +14,22 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             InitializeComponent();
             if (mbOrder != null)
             {
-                lblSiparisNo.Text = mbOrder.SiparisNo;
-                lblOdemeTutari.Text = "₺ " + mbOrder.SiparisToplamTutar.ToString("n2");
-                lblSiparisTarihi.Text = mbOrder.SiparisTarihi.ToString("dd.MM.yyyy HH:mm");
-                lblFirma.Text = mbOrder.FirmaAd;
-                lblOdemeTuru.Text = mbOrder.OdemeTuru;
-                btnSendCancelOrder.CommandParameter = mbOrder;
+                FillCard(mbOrder, lblSiparisNo, lblOdemeTutari, lblSiparisTarihi, lblFirma, lblOdemeTuru, btnSendCancelOrder);
                 foreach (var item in mbOrder.Urunler)
                 {
                     xHistoryDetail.Children.Add(new PendingOrderDetailSubView(item));
                 }
             }
+        }
+
+        internal static void FillCard(mbOrder order, Label no, Label tutar, Label tarih, Label firma, Label tur, Button iptal)
+        {
+            no.Text = order.SiparisNo;
+            tutar.Text = "₺ " + order.SiparisToplamTutar.ToString("n2");
+            tarih.Text = order.SiparisTarihi.ToString("dd.MM.yyyy HH:mm");
+            firma.Text = order.FirmaAd;
+            tur.Text = order.OdemeTuru;
+            iptal.CommandParameter = order;
         }
 
         private void TapGestureRecognizer_Tapped(object sender, EventArgs e)

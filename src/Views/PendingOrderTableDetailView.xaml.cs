@@ -24,12 +24,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             _mbOrder = mbOrder;
             if (mbOrder != null)
             {
-                lblSiparisNo.Text = mbOrder.SiparisNo;
-                lblOdemeTutari.Text = "₺ " + mbOrder.SiparisToplamTutar.ToString("n2");
-                lblSiparisTarihi.Text = mbOrder.SiparisTarihi.ToString("dd.MM.yyyy HH:mm");
-                lblFirma.Text = mbOrder.FirmaAd;
-                lblOdemeTuru.Text = mbOrder.OdemeTuru;
-                btnSendCancelOrder.CommandParameter = mbOrder;
+                PendingOrderDetailView.FillCard(mbOrder, lblSiparisNo, lblOdemeTutari, lblSiparisTarihi, lblFirma, lblOdemeTuru, btnSendCancelOrder);
             }
         }
 

@@ -1,4 +1,3 @@
-using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
 using Zalvaren.Dratalio.Mobile.App.Models;
@@ -47,24 +46,15 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
 
         protected override bool OnBackButtonPressed()
         {
-            GoBack();
+            ProductPage2.GoBack(_oldPage);
             return true;
         }
 
         private async void BtnBack_Clicked(object sender, EventArgs e)
         {
             await btnBackImage.ScaleTo(1.2, 200, Easing.Linear);
-            GoBack();
+            OnBackButtonPressed();
             await btnBackImage.ScaleTo(1.0, 200, Easing.Linear);
-        }
-
-        void GoBack()
-        {
-            if (PopupNavigation.Instance.PopupStack.Count > 0)
-            {
-                PopupNavigation.Instance.PopAsync();
-            }
-            Application.Current.MainPage = _oldPage;
         }
     }
 }

@@ -36,24 +36,26 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
 
         protected override bool OnBackButtonPressed()
         {
-            GoBack();
+            GoBack(_oldPage);
             return true;
         }
 
         private async void BtnBack_Clicked(object sender, EventArgs e)
         {
             await btnBackImage.ScaleTo(1.2, 200, Easing.Linear);
-            GoBack();
+            OnBackButtonPressed();
             await btnBackImage.ScaleTo(1.0, 200, Easing.Linear);
         }
 
-        void GoBack()
+        // Back closes an open popup and shows the page given; ProductListWithBarcodePage and
+        // ProductQRPage go back through this too.
+        internal static void GoBack(Page page)
         {
             if (PopupNavigation.Instance.PopupStack.Count > 0)
             {
                 PopupNavigation.Instance.PopAsync();
             }
-            Application.Current.MainPage = _oldPage;
+            Application.Current.MainPage = page;
         }
     }
 }

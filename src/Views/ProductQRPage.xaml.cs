@@ -1,4 +1,3 @@
-using Rg.Plugins.Popup.Services;
 using System;
 using Zalvaren.Dratalio.Mobile.App.Models;
 using Zalvaren.Dratalio.Mobile.App.ViewModels;
@@ -30,27 +29,18 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             vm.RefreshBasketState();
         }
 
+        // Back goes to the table's categories, as BasketQRPage does.
         protected override bool OnBackButtonPressed()
         {
-            GoBack();
+            ProductPage2.GoBack(new QRCategoryPage());
             return true;
         }
 
         private async void BtnBack_Clicked(object sender, EventArgs e)
         {
             await btnBackImage.ScaleTo(1.2, 200, Easing.Linear);
-            GoBack();
+            OnBackButtonPressed();
             await btnBackImage.ScaleTo(1.0, 200, Easing.Linear);
-        }
-
-        // Back goes to the table's categories, as BasketQRPage does.
-        void GoBack()
-        {
-            if (PopupNavigation.Instance.PopupStack.Count > 0)
-            {
-                PopupNavigation.Instance.PopAsync();
-            }
-            Application.Current.MainPage = new QRCategoryPage();
         }
     }
 }

@@ -12,11 +12,5 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
         {
             InitializeComponent();
         }
-
-        protected override bool OnBackButtonPressed()
-        {
-            // The page that pushed the indicator pops it; back does not close it.
-            return true;
-        }
     }
 }
