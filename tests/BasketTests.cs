@@ -73,11 +73,7 @@ namespace Tests
         public void Two_lines_of_one_restaurant_product_and_a_bag_keep_the_total_through_plus_and_remove()
         {
             using var phone = TestPhone.Start();
-            phone.Tap("Restoran");
-            phone.Tap("Divanyolu Kebap Salonu");
-            phone.Tap("btnImageTabbedSearch");
-            phone.Tap("Yemekler");
-            phone.Tap("Image");
+            FirmMenuTests.AdanaKebap(phone);
             phone.Tap("btnAddBasket");                            // Adana Kebap, 220.00
             phone.Pick("cmbChoice1", "1,5 Porsiyon");
             phone.Tap("btnAddBasket");                            // Adana Kebap 1,5 Porsiyon, 330.00

@@ -8,6 +8,16 @@ namespace Tests
 {
     public class FirmMenuTests
     {
+        /// <summary>From the categories: Divanyolu Kebap Salonu → Yemekler → the detail of Adana Kebap (220.00).</summary>
+        internal static void AdanaKebap(Example.Phone phone)
+        {
+            phone.Tap("Restoran");
+            phone.Tap("Divanyolu Kebap Salonu");
+            phone.Tap("btnImageTabbedSearch");
+            phone.Tap("Yemekler");
+            phone.Tap("Image");
+        }
+
         [Fact]
         public void Firm_home_lists_its_offers_and_a_category_product_goes_into_the_basket_and_its_detail()
         {
@@ -57,11 +67,7 @@ namespace Tests
         public void A_restaurant_product_is_priced_by_its_choice_and_option_and_the_line_keeps_them()
         {
             using var phone = TestPhone.Start();
-            phone.Tap("Restoran");
-            phone.Tap("Divanyolu Kebap Salonu");
-            phone.Tap("btnImageTabbedSearch");
-            phone.Tap("Yemekler");
-            phone.Tap("Image");
+            AdanaKebap(phone);
             Assert.IsType<ProductDetailPageSfm>(phone.App.MainPage);
             Assert.Contains("lblProductTitle: Adana Kebap", phone.Screen());
 
@@ -89,11 +95,7 @@ namespace Tests
 
             phone.Back();                   // leaving the firm empties the basket
             phone.Tap("Kategoriler");
-            phone.Tap("Restoran");
-            phone.Tap("Divanyolu Kebap Salonu");
-            phone.Tap("btnImageTabbedSearch");
-            phone.Tap("Yemekler");
-            phone.Tap("Image");
+            AdanaKebap(phone);
             phone.Tap("+");                 // Ekstra Lavaş
             phone.Tap("btnAddBasket");
             phone.Tap("-");                 // no Lavaş on the next line
