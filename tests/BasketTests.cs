@@ -54,7 +54,15 @@ namespace Tests
             Details(phone, 0);
             phone.Tap("btnConfirmOrder");
             Assert.IsType<PaymentTypePage>(phone.App.MainPage);
+            phone.Tap(ApplicationResource.lang_kredi_banka_karti);
+            phone.Tap("Kart ile Öde");
+            AcceptAgreement(phone);
+            phone.Tap("btnSaveOrder");
+            phone.Tap("btnSaveOrder");                            // the empty card form refuses
+            phone.Back();
+            phone.Back();
             phone.Tap(ApplicationResource.lang_kapida_ode);
+            Assert.Contains("lblTotolProductPayment: 213.9" + System.Environment.NewLine, phone.Screen());   // 189.90 + 9.00 + the bag 15.00 once
             phone.Tap("Kapıda Nakit");
             AcceptAgreement(phone);
             phone.Tap("btnSaveOrder");
@@ -67,6 +75,7 @@ namespace Tests
             Assert.Equal(new[] { "Ezine Beyaz Peynir 500 g", "Maden Suyu 200 ml", "Bez Çanta" }, order["Urunler"].Select(l => (string)l["UrunAdi"]));
             Assert.Equal("Ev Alemdar Cad. No:3 D:4", (string)order["Adres"]);
             Assert.Equal("Kapıda Nakit", (string)order["OdemeTuru"]);
+            Assert.Equal(213.90m, (decimal)order["SiparisToplamTutar"]);
         }
 
         [Fact]

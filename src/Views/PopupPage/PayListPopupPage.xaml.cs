@@ -112,20 +112,20 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                     {
                         if (App.BasketOrderCard.OdemeTuruModel != null)
                         {
-                            // When the customer picks a bag, it is added to the shared basket list
-                            // itself before the order goes out, so the order carries it as a line
-                            // item. It is taken out first, so a second press after a failed send
-                            // still carries it once.
+                            // When the customer picks a bag, the order's list becomes a copy of the
+                            // basket list with the bag added, so the order carries it as a line
+                            // item once and the basket list itself never holds it, even after a
+                            // send that fails.
                             if (App.BasketOrderCard.PosetCanta != null && App.BasketOrderCard.PosetCanta.ID > 0 && App.BasketOrderCard.PosetCanta.Count > 0)
                             {
-                                App.BasketFasterProduct.Remove(App.BasketOrderCard.PosetCanta);
-                                App.BasketFasterProduct.Add(App.BasketOrderCard.PosetCanta);
+                                App.BasketOrderCard.ListProduct = App.BasketFasterProduct.ToList();
+                                App.BasketOrderCard.ListProduct.Add(App.BasketOrderCard.PosetCanta);
                                 decimal toplamUcret = 0;
-                                foreach (mbFasterProductHelper item in App.BasketFasterProduct)
+                                foreach (mbFasterProductHelper item in App.BasketOrderCard.ListProduct)
                                 {
                                     toplamUcret += item.SatisFiyati * item.Count;
                                 }
-                                // This recomputes the total from the basket, which now holds the
+                                // This recomputes the total from the order's list, which holds the
                                 // bag, so the bag is not added twice. This label uses ToString()
                                 // with no format, unlike the "0.##" used in the constructor.
                                 lblTotolProductPayment.Text = toplamUcret.ToString();

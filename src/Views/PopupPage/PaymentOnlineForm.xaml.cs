@@ -35,7 +35,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
             cpSonKullanimTarihiYil.ItemsSource = listYear;
 
             decimal toplamTutar = 0;
-            foreach (mbFasterProductHelper item in App.BasketFasterProduct)
+            foreach (mbFasterProductHelper item in App.BasketOrderCard.ListProduct)
             {
                 toplamTutar += item.SatisFiyati * item.Count;
             }
@@ -161,8 +161,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
             {
                 Locale = "TR",
                 ConversationId = guid.ToString(),
-                Price = App.BasketFasterProduct.Sum(x => x.ToplamTutar).ToString(),
-                PaidPrice = App.BasketFasterProduct.Sum(x => x.ToplamTutar).ToString(),
+                Price = App.BasketOrderCard.ListProduct.Sum(x => x.ToplamTutar).ToString(),
+                PaidPrice = App.BasketOrderCard.ListProduct.Sum(x => x.ToplamTutar).ToString(),
                 Currency = "TRY",
                 Installment = 1,
                 BasketId = guid.ToString(),
