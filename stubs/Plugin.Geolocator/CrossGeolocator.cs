@@ -1,4 +1,4 @@
-// Stand-in for the Xam.Plugin.Geolocator package (Plugin.Geolocator): the GPS fix is DRATALIO_POSITION="lat,lon" (default 41.0082,28.9784).
+// Stand-in for the Xam.Plugin.Geolocator package (Plugin.Geolocator): the GPS fix is DRATALIO_POSITION="lat,lon" (default 41.0082,28.9784; "off": no fix, the request times out).
 using System;
 using System.Globalization;
 using System.Threading;
@@ -46,10 +46,12 @@ namespace Plugin.Geolocator
 
         public Task<Position> GetLastKnownLocationAsync() => Task.FromResult(DevicePosition());
 
-        /// <summary>The device's position: DRATALIO_POSITION as "latitude,longitude" with a dot decimal separator.</summary>
+        /// <summary>The device's position: DRATALIO_POSITION as "latitude,longitude" with a dot decimal separator; with "off" no fix comes and the request times out.</summary>
         static Position DevicePosition()
         {
             var text = Environment.GetEnvironmentVariable("DRATALIO_POSITION");
+            if (text == "off")
+                throw new TaskCanceledException("No position within the timeout: location services are off.");
             if (string.IsNullOrWhiteSpace(text))
                 text = "41.0082,28.9784";
             var parts = text.Split(',');

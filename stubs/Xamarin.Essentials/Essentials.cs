@@ -1,4 +1,4 @@
-// Stand-in for the Xamarin.Essentials package (its netstandard build throws on every device call): permissions granted, GPS fix from DRATALIO_POSITION="lat,lon" (default 41.0082,28.9784), network state of this machine.
+// Stand-in for the Xamarin.Essentials package (its netstandard build throws on every device call): permissions granted, GPS fix from DRATALIO_POSITION="lat,lon" (default 41.0082,28.9784; "off": location services off), network state of this machine.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -75,10 +75,12 @@ namespace Xamarin.Essentials
 
         public static Task<Location> GetLocationAsync(GeolocationRequest request) => Task.FromResult(DeviceLocation());
 
-        /// <summary>The device's position: DRATALIO_POSITION as "latitude,longitude" with a dot decimal separator.</summary>
+        /// <summary>The device's position: DRATALIO_POSITION as "latitude,longitude" with a dot decimal separator; "off" when location services are off.</summary>
         static Location DeviceLocation()
         {
             var text = Environment.GetEnvironmentVariable("DRATALIO_POSITION");
+            if (text == "off")
+                throw new FeatureNotEnabledException("Location services are not enabled on the device.");
             if (string.IsNullOrWhiteSpace(text))
                 text = "41.0082,28.9784";
             var parts = text.Split(',');
