@@ -1,8 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using Example;
 using Newtonsoft.Json;
 using Platform;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xunit;
 using Zalvaren.Dratalio.Mobile.App;
@@ -83,6 +86,25 @@ namespace Tests
             Assert.Equal(4, Shown());
             phone.Pick("pickerHistory", "SON 1 YIL");
             Assert.Equal(6, Shown());
+        }
+
+        [Fact]
+        public void History_whose_load_fails_or_is_left_by_back_closes_its_overlay_without_a_crash()
+        {
+            using var phone = Demo.OnProfilePage();
+            phone.Tap("GEÇMİŞ SİPARİŞLERİM");
+            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:1");     // the server can't be reached
+            phone.Pick("pickerHistory", "SON 3 AY");
+            HttpClient.DefaultProxy = new WebProxy(phone.ServerUrl);
+            Assert.DoesNotContain("error:", phone.News());
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
+            Assert.Contains("Ürün Bulunamadı", phone.Screen());
+            Assert.DoesNotContain("lblSiparisNo", phone.Screen());
+
+            phone.App.MainPage = new HistoryPage();     // back closes the overlay before the load returns
+            phone.Back();
+            Assert.DoesNotContain("error:", phone.News());
+            Assert.Equal(3, phone.Screen().Split('\n').Count(l => l.Contains("lblSiparisNo")));
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using Plugin.Connectivity;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Zalvaren.Dratalio.Mobile.App.HelperPlugin;
 using Zalvaren.Dratalio.Mobile.App.Language;
 using Zalvaren.Dratalio.Mobile.App.Models;
@@ -40,11 +41,12 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
 
         async void ListOrderHistoryView(int filter)
         {
+            var loading = new PopupPage.LoadingPage();
             try
             {
-                // The loading overlay stays until the pop below, so every path through the fetch
-                // must reach it.
-                await PopupNavigation.Instance.PushAsync(new PopupPage.LoadingPage());
+                // The loading overlay stays until the pop in finally, which every path through the
+                // fetch reaches.
+                await PopupNavigation.Instance.PushAsync(loading);
 
                 // Shows the empty-list message when the call fails, returns no object or returns
                 // zero orders.
@@ -81,12 +83,20 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                 {
                     slEmptylistMessage.IsVisible = true;
                 }
-
-                await PopupNavigation.Instance.PopAsync(true);
             }
             catch (Exception)
             {
-                throw;
+                // A request that fails or a reply that can't be read shows the empty-list message too.
+                xHistory.Children.Clear();
+                slEmptylistMessage.IsVisible = true;
+            }
+            finally
+            {
+                // Back may have closed the overlay while the fetch ran.
+                if (PopupNavigation.Instance.PopupStack.Contains(loading))
+                {
+                    await PopupNavigation.Instance.PopAsync(true);
+                }
             }
         }
 
