@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using Newtonsoft.Json.Linq;
+using Rg.Plugins.Popup.Services;
 using Xunit;
 using Zalvaren.Dratalio.Mobile.App;
 using Zalvaren.Dratalio.Mobile.App.Helper;
@@ -89,6 +92,26 @@ namespace Tests
             Assert.Contains("Sipariş iptali talebi alınmıştır", phone.News());
             Assert.Single(phone.Screen().Split('\n'), l => l.Contains("İptal Et"));   // only the seed's table order keeps its button
             Assert.True((bool)TableOrder()["SiparisIptalIstegi"]);
+        }
+
+        [Fact]
+        public void The_table_orders_whose_load_fails_or_is_left_by_back_close_their_overlay_without_a_crash()
+        {
+            using var phone = TestPhone.Start();
+            Assert.True(TestPhone.Run(App._ServiceManager.GetLoginStatus("demo", "demo123")));
+            phone.Tap("btnReadQR");
+            phone.Scan(Table1);
+            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:1");     // the server can't be reached
+            phone.Tap("lblOrderPage");
+            HttpClient.DefaultProxy = new WebProxy(phone.ServerUrl);
+            Assert.DoesNotContain("error:", phone.News());
+            Assert.Empty(PopupNavigation.Instance.PopupStack);
+            Assert.DoesNotContain("lblSiparisNo", phone.Screen());
+
+            phone.App.MainPage = new PendingOrderTableSfmPage(false);     // back closes the overlay before the load returns
+            phone.Back();
+            Assert.DoesNotContain("error:", phone.News());
+            Assert.Contains("lblSiparisNo", phone.Screen());
         }
     }
 }

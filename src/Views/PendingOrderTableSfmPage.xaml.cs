@@ -1,6 +1,7 @@
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Zalvaren.Dratalio.Mobile.App.HelperPlugin;
 using Zalvaren.Dratalio.Mobile.App.Helper;
 using Zalvaren.Dratalio.Mobile.App.Language;
@@ -73,24 +74,32 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
         #region GetOrderHistory
         protected async void GetOrderHistory()
         {
-            // The final PopAsync assumes this loading popup is still on top; every branch below
-            // reaches that call unless deserialization throws.
-            await PopupNavigation.Instance.PushAsync(new LoadingPage());
-            mbActionResult result = await App._ServiceManager.GetTableOrderHeader(Settings.LanguageCode);
-            if (result.result_BOOL && result.result_OBJECT != null)
+            // The final PopAsync closes this loading popup on every path, unless back has already
+            // closed it.
+            var loading = new LoadingPage();
+            await PopupNavigation.Instance.PushAsync(loading);
+            try
             {
-                // The result object is re-serialized with ToString and parsed as a JSON array; a
-                // null parse result would throw on Count.
-                List<mbOrder> _Response = Newtonsoft.Json.JsonConvert.DeserializeObject<List<mbOrder>>(result.result_OBJECT.ToString());
-                if (_Response.Count > 0)
+                mbActionResult result = await App._ServiceManager.GetTableOrderHeader(Settings.LanguageCode);
+                if (result.result_BOOL && result.result_OBJECT != null)
                 {
-                    slEmptylistMessage.IsVisible = false;
-                    // Cleared only when orders exist, so an empty or failed reply leaves earlier
-                    // rows visible under the empty notice.
-                    xPendingOrder.Children.Clear();
-                    foreach (mbOrder orderDetailItem in _Response)
+                    // The result object is re-serialized with ToString and parsed as a JSON array; a
+                    // null parse result would throw on Count.
+                    List<mbOrder> _Response = Newtonsoft.Json.JsonConvert.DeserializeObject<List<mbOrder>>(result.result_OBJECT.ToString());
+                    if (_Response.Count > 0)
                     {
-                        xPendingOrder.Children.Add(new PendingOrderTableDetailView(orderDetailItem));
+                        slEmptylistMessage.IsVisible = false;
+                        // Cleared only when orders exist, so an empty or failed reply leaves earlier
+                        // rows visible under the empty notice.
+                        xPendingOrder.Children.Clear();
+                        foreach (mbOrder orderDetailItem in _Response)
+                        {
+                            xPendingOrder.Children.Add(new PendingOrderTableDetailView(orderDetailItem));
+                        }
+                    }
+                    else
+                    {
+                        slEmptylistMessage.IsVisible = true;
                     }
                 }
                 else
@@ -98,11 +107,15 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                     slEmptylistMessage.IsVisible = true;
                 }
             }
-            else
+            catch (Exception)
             {
+                // A request that fails or a reply that can't be read shows the empty notice too.
                 slEmptylistMessage.IsVisible = true;
             }
-            await PopupNavigation.Instance.PopAsync(true);
+            if (PopupNavigation.Instance.PopupStack.Contains(loading))
+            {
+                await PopupNavigation.Instance.PopAsync(true);
+            }
         }
         #endregion
 
