@@ -40,8 +40,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             }
             else if (xHistoryDetail.IsVisible == false)
             {
-                // Only reached while the list is hidden and nothing has been loaded, so each
-                // successful load runs at most once per view.
+                // Only reached while the list is hidden and nothing has been loaded; a second tap
+                // before the first reply also gets here, so the rows are cleared before adding.
                 mbActionResult result = await App._ServiceManager.GetTableOrderProducts(_mbOrder.SiparisId, Settings.LanguageCode);
 
                 if (result.result_BOOL && result.result_OBJECT != null)
@@ -52,6 +52,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                     {
                         // Setting this before adding rows makes later taps skip the service call.
                         countProduct = data.Count;
+                        xHistoryDetail.Children.Clear();
                         foreach (var item in data)
                         {
                             xHistoryDetail.Children.Add(new PendingOrderTableDetailSubView(item));
