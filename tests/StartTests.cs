@@ -1,3 +1,4 @@
+using System;
 using Xunit;
 using Zalvaren.Dratalio.Mobile.App;
 using Zalvaren.Dratalio.Mobile.App.Views;
@@ -18,6 +19,26 @@ namespace Tests
             Assert.Contains("btnReadQR", screen);
             Assert.Contains(App.ListLanguage, l => l.DilKodu == "en-US");
             Assert.Contains("Maden Suyu 200 ml", App.ListProductName);
+        }
+
+        [Fact]
+        public void With_location_off_the_start_and_the_map_open_without_an_error()
+        {
+            var position = Environment.GetEnvironmentVariable("DRATALIO_POSITION");
+            Environment.SetEnvironmentVariable("DRATALIO_POSITION", "off");
+            try
+            {
+                using var phone = TestPhone.Start();
+                phone.Tap("Market");
+                Assert.IsType<MapMainPage>(phone.App.MainPage);
+                var news = phone.News();
+                Assert.Contains("Mevcut Konuma Ulaşılamadı", news);
+                Assert.DoesNotContain("error:", news);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("DRATALIO_POSITION", position);
+            }
         }
     }
 }
