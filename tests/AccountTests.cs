@@ -1,9 +1,13 @@
+using System;
 using System.Linq;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
 using Xunit;
 using Zalvaren.Dratalio.Mobile.App;
 using Zalvaren.Dratalio.Mobile.App.Helper;
 using Zalvaren.Dratalio.Mobile.App.Language;
 using Zalvaren.Dratalio.Mobile.App.Views;
+using Zalvaren.Dratalio.Mobile.App.Views.PopupPage;
 
 namespace Tests
 {
@@ -34,6 +38,14 @@ namespace Tests
             Assert.Contains("demo@posservice.example", phone.Screen());
             Assert.Equal("demo", App.User.KullaniciAdi);
 
+            phone.Tap("Adreslerim");
+            phone.Back();
+            phone.Back();
+            Assert.IsType<ProfileLoginPage>(phone.App.MainPage);
+            phone.Back();
+            Assert.IsType<MapMainPage>(phone.App.MainPage);
+            phone.Tap("slImageProfile");
+
             phone.Tap("ÇIKIŞ");
             Assert.IsType<ProfileLoginPage>(phone.App.MainPage);
             Assert.Equal("", Settings.Token);
@@ -58,6 +70,47 @@ namespace Tests
             phone.Type("xPassword", "demo123");
             phone.Tap("Giriş Yap");
             Assert.IsType<ProfilePage>(phone.App.MainPage);
+        }
+
+        [Fact]
+        public void With_location_off_the_login_page_and_the_profile_open_without_an_error()
+        {
+            var position = Environment.GetEnvironmentVariable("DRATALIO_POSITION");
+            Environment.SetEnvironmentVariable("DRATALIO_POSITION", "off");
+            try
+            {
+                using var phone = LoginPage();
+                phone.Type("xUserName", "demo");
+                phone.Type("xPassword", "demo123");
+                phone.Tap("Giriş Yap");
+                Assert.IsType<ProfilePage>(phone.App.MainPage);
+                Assert.DoesNotContain("error:", phone.News());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("DRATALIO_POSITION", position);
+            }
+        }
+
+        [Fact]
+        public void A_login_whose_profile_has_no_valid_user_stops_the_indicator_and_says_so_on_each_login_form()
+        {
+            using var phone = LoginPage();
+            phone.Store.Users.Single(u => u.KullaniciAdi == "demo").ID = 0;
+            void LogIn(Page form)
+            {
+                phone.Type("xUserName", "demo");
+                phone.Type("xPassword", "demo123");
+                phone.Tap("Giriş Yap");
+                Assert.Contains("Hatalı Kullanıcı Adı ya da Şifre", phone.News());
+                Assert.False(form.FindByName<ActivityIndicator>("xActivity").IsRunning);
+            }
+            LogIn(phone.App.MainPage);
+            phone.App.MainPage = new LoginPage();
+            LogIn(phone.App.MainPage);
+            var popup = new LoginPopupPage();
+            PopupNavigation.Instance.PushAsync(popup);
+            LogIn(popup);
         }
 
         static void Register(Example.Phone phone, string country, string user, string gsm)

@@ -75,8 +75,13 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                                     Application.Current.MainPage = new MainCategoryPage();
                                     xActivity.IsVisible = false;
                                     xActivity.IsRunning = false;
+                                    return;
                                 }
                             }
+                            // The profile request failed or gave no valid user.
+                            await DisplayAlert(ApplicationResource.lang_uyari, ApplicationResource.lang_hatali_kullanici, ApplicationResource.lang_tamam);
+                            xActivity.IsVisible = false;
+                            xActivity.IsRunning = false;
                         }
                         else
                         {

@@ -74,6 +74,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                 catch (Exception)
                 {
                     slEmptylistMessage.IsVisible = true;
+                    if (PopupNavigation.Instance.PopupStack.Count > 0)
+                        await PopupNavigation.Instance.PopAsync();
                 }
                 finally
                 {

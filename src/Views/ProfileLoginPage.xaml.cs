@@ -19,6 +19,10 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProfileLoginPage : ContentPage
     {
+        // The page that opened this one; App.OldPageCP is set to this page while a page opened
+        // from here is shown, so back needs its own target.
+        ContentPage _oldPage;
+
         public ProfileLoginPage()
         {
 
@@ -29,6 +33,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             InitializeComponent();
             On<iOS>().SetUseSafeArea(true);
             slMainContent.HeightRequest = App.ScreenSize.ScreenHeight;
+            _oldPage = App.OldPageCP;
             GetPosition();
             if (PopupNavigation.Instance.PopupStack.Count > 0)
             {
@@ -73,11 +78,18 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
         Position Position { get; set; }
         public async void GetPosition()
         {
-            var locator = CrossGeolocator.Current;
-            locator.DesiredAccuracy = 50;
+            // Location off, denied or timed out: the page works on without a position.
+            try
+            {
+                var locator = CrossGeolocator.Current;
+                locator.DesiredAccuracy = 50;
 
-            var position = await locator.GetPositionAsync();
-            Position = position;
+                var position = await locator.GetPositionAsync();
+                Position = position;
+            }
+            catch (Exception)
+            {
+            }
         }
 
         protected override bool OnBackButtonPressed()
@@ -86,7 +98,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             {
                 PopupNavigation.Instance.PopAsync(true);
             }
-            Application.Current.MainPage = App.OldPageCP;
+            Application.Current.MainPage = _oldPage;
             return true;
         }
 
@@ -101,7 +113,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             {
                 await PopupNavigation.Instance.PopAsync(true);
             }
-            Application.Current.MainPage = App.OldPageCP;
+            Application.Current.MainPage = _oldPage;
 
             await btnBackImage.ScaleTo(1, 200, Easing.Linear);
         }
@@ -151,6 +163,10 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
 
                             }
                         }
+                        // The profile request failed or gave no valid user.
+                        await DisplayAlert(ApplicationResource.lang_uyari, ApplicationResource.lang_hatali_kullanici, ApplicationResource.lang_tamam);
+                        xActivity.IsVisible = false;
+                        xActivity.IsRunning = false;
                     }
                     else
                     {

@@ -22,9 +22,14 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProfilePage : ContentPage
     {
+        // The page that opened this one; App.OldPageCP is set to this page while a page opened
+        // from here is shown, so back needs its own target.
+        ContentPage _oldPage;
+
         public ProfilePage()
         {
             InitializeComponent();
+            _oldPage = App.OldPageCP;
             On<iOS>().SetUseSafeArea(true);
 
             GetPosition();
@@ -176,11 +181,18 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
         Position Position { get; set; }
         public async void GetPosition()
         {
-            var locator = CrossGeolocator.Current;
-            locator.DesiredAccuracy = 50;
+            // Location off, denied or timed out: the page works on without a position.
+            try
+            {
+                var locator = CrossGeolocator.Current;
+                locator.DesiredAccuracy = 50;
 
-            var position = await locator.GetPositionAsync();
-            Position = position;
+                var position = await locator.GetPositionAsync();
+                Position = position;
+            }
+            catch (Exception)
+            {
+            }
         }
 
         protected override bool OnBackButtonPressed()
@@ -189,7 +201,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             {
                 PopupNavigation.Instance.PopAsync(true);
             }
-            Application.Current.MainPage = App.OldPageCP;
+            Application.Current.MainPage = _oldPage;
             return true;
         }
 
@@ -202,7 +214,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             {
                 await PopupNavigation.Instance.PopAsync(true);
             }
-            Application.Current.MainPage = App.OldPageCP;
+            Application.Current.MainPage = _oldPage;
 
             MessagingCenter.Send(this, "HideToplamTutarProfile", true);
 

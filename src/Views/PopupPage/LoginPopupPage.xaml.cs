@@ -66,8 +66,13 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                                     await PopupNavigation.Instance.PopAsync(true);
                                     xActivity.IsVisible = false;
                                     xActivity.IsRunning = false;
+                                    return;
                                 }
                             }
+                            // The profile request failed or gave no valid user.
+                            await DisplayAlert(ApplicationResource.lang_uyari, ApplicationResource.lang_hatali_kullanici, ApplicationResource.lang_tamam);
+                            xActivity.IsVisible = false;
+                            xActivity.IsRunning = false;
                         }
                         else
                         {
