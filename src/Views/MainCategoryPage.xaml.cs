@@ -89,8 +89,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
         }
 
         /// <summary>
-        /// Async void: the constructor cannot await it, so exceptions not caught here are lost, and
-        /// the position may be set after the page is shown.
+        /// Async void: the constructor cannot await it, so every exception is caught here, and the
+        /// position may be set after the page is shown.
         /// </summary>
         private async void GetPosition()
         {
@@ -169,21 +169,29 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             {
                 DependencyService.Get<IDeviceLocationSettings>().OpenAppSettings();
 
-                var locator = Plugin.Geolocator.CrossGeolocator.Current;
-                locator.DesiredAccuracy = 50;
-
-                var newLocation = await locator.GetPositionAsync(null, null, false);
-
-                App.DefaultPosition = new Plugin.Geolocator.Abstractions.Position
+                // With location services still off this request fails too; the page then goes on
+                // without a position, as the catches below do.
+                try
                 {
-                    Latitude = newLocation.Latitude,
-                    Longitude = newLocation.Longitude
-                };
+                    var locator = Plugin.Geolocator.CrossGeolocator.Current;
+                    locator.DesiredAccuracy = 50;
 
-                if (newLocation.Latitude > 0 && newLocation.Longitude > 0)
+                    var newLocation = await locator.GetPositionAsync(null, null, false);
+
+                    App.DefaultPosition = new Plugin.Geolocator.Abstractions.Position
+                    {
+                        Latitude = newLocation.Latitude,
+                        Longitude = newLocation.Longitude
+                    };
+
+                    if (newLocation.Latitude > 0 && newLocation.Longitude > 0)
+                    {
+                        Settings.LastLatitude = newLocation.Latitude;
+                        Settings.LastLongitude = newLocation.Longitude;
+                    }
+                }
+                catch (Exception)
                 {
-                    Settings.LastLatitude = newLocation.Latitude;
-                    Settings.LastLongitude = newLocation.Longitude;
                 }
             }
             catch (PermissionException pEx)

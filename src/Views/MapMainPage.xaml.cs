@@ -156,17 +156,24 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             catch (FeatureNotEnabledException ex)
             {
                 // Location services are off: open the app settings, then still try
-                // Plugin.Geolocator for a position.
+                // Plugin.Geolocator for a position; if that fails too, say so as below.
                 DependencyService.Get<IDeviceLocationSettings>().OpenAppSettings();
 
-                var locator = CrossGeolocator.Current;
-                locator.DesiredAccuracy = 50;
-                var positionX = await locator.GetPositionAsync();
-                App.DefaultPosition = new Position() { Latitude = positionX.Latitude, Longitude = positionX.Longitude };
-                if (positionX.Latitude > 0 && positionX.Longitude > 0)
+                try
                 {
-                    Zalvaren.Dratalio.Mobile.App.Helper.Settings.LastLatitude = positionX.Latitude;
-                    Zalvaren.Dratalio.Mobile.App.Helper.Settings.LastLongitude = positionX.Longitude;
+                    var locator = CrossGeolocator.Current;
+                    locator.DesiredAccuracy = 50;
+                    var positionX = await locator.GetPositionAsync();
+                    App.DefaultPosition = new Position() { Latitude = positionX.Latitude, Longitude = positionX.Longitude };
+                    if (positionX.Latitude > 0 && positionX.Longitude > 0)
+                    {
+                        Zalvaren.Dratalio.Mobile.App.Helper.Settings.LastLatitude = positionX.Latitude;
+                        Zalvaren.Dratalio.Mobile.App.Helper.Settings.LastLongitude = positionX.Longitude;
+                    }
+                }
+                catch (Exception)
+                {
+                    await DisplayAlert(ApplicationResource.lang_konum_bilgisi, ApplicationResource.lang_mevcut_konuma_ulasilamadi, ApplicationResource.lang_tamam);
                 }
             }
             catch (PermissionException ex)
