@@ -1,3 +1,5 @@
+using System.Net;
+using System.Net.Http;
 using Xunit;
 using Zalvaren.Dratalio.Mobile.App;
 using Zalvaren.Dratalio.Mobile.App.Views;
@@ -24,6 +26,35 @@ namespace Tests
             Assert.IsType<ProductDetailPage>(phone.App.MainPage);
             Assert.Equal(1, App.DefaultFirma.ID);
             Assert.Contains("7.25", phone.Screen());
+        }
+
+        [Fact]
+        public void Failed_requests_of_the_offers_tab_and_of_an_offer_say_so_and_the_offer_opens_again()
+        {
+            using var phone = TestPhone.Start();
+            phone.Tap("Market");
+            var server = HttpClient.DefaultProxy;
+            var closed = new WebProxy("http://127.0.0.1:1");
+            try
+            {
+                HttpClient.DefaultProxy = closed;
+                phone.Tap("Fırsatlar");                 // the offers request fails
+                HttpClient.DefaultProxy = server;
+                phone.Tap("Fırsatlar");
+                HttpClient.DefaultProxy = closed;
+                phone.Tap("Maden Suyu 200 ml");         // the seller lookup fails
+            }
+            finally
+            {
+                HttpClient.DefaultProxy = server;
+            }
+
+            var news = phone.News();
+            Assert.DoesNotContain("error:", news);
+            Assert.Contains("toast: İnternet Bağlantınızı Kontrol Ediniz", news);
+            Assert.IsType<MapMainPage>(phone.App.MainPage);
+            phone.Tap("Maden Suyu 200 ml");
+            Assert.IsType<ProductDetailPage>(phone.App.MainPage);
         }
 
         [Fact]

@@ -32,8 +32,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.Maps {
             }
         }
         /// <summary>
-        /// Async void: exceptions from the service call are not caught here, but the finally block
-        /// still clears App.IsBusy whether the request succeeds or throws.
+        /// Async void: a failed request is caught here, and App.IsBusy is cleared on every path.
         /// </summary>
         protected async void GetListOpportunity() {
             if (Plugin.Connectivity.CrossConnectivity.Current.IsConnected) {
@@ -54,6 +53,9 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.Maps {
 
                     }
                 }
+                catch (Exception) {
+                    XFToast.LongMessage(ApplicationResource.lang_internet_baglantinizi_kontrol_ediniz);
+                }
                 finally {
                     App.IsBusy = false;
 
@@ -61,7 +63,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.Maps {
 
             }
             else {
-                // When offline, App.IsBusy is not reset on this path.
+                App.IsBusy = false;
                 XFToast.LongMessage(ApplicationResource.lang_internet_baglantinizi_kontrol_ediniz);
             }
         }
@@ -82,7 +84,16 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.Maps {
                 // The Frame's CommandParameter is bound to the whole row item, so the parameter is
                 // the offer itself.
                 var temp = (mbFasterOpportunity)ee.Parameter;
-                var setResultDetail = await App._ServiceManager.GetSingleCompanyWithFirmNo(temp.FirmaID);
+                mbActionResult setResultDetail;
+                try {
+                    setResultDetail = await App._ServiceManager.GetSingleCompanyWithFirmNo(temp.FirmaID);
+                }
+                catch (Exception) {
+                    // The request failed (e.g. the network dropped): the offers stay and take taps again.
+                    App.IsBusy = false;
+                    XFToast.LongMessage(ApplicationResource.lang_internet_baglantinizi_kontrol_ediniz);
+                    return;
+                }
                 if (setResultDetail.result_BOOL && setResultDetail.result_OBJECT != null) {
                     var nModel = JsonConvert.DeserializeObject<mbFirma>(setResultDetail.result_OBJECT.ToString());
                     if (nModel != null) {
@@ -108,11 +119,13 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.Maps {
                         // The seller becomes the current firm; the barcode scanner looks products
                         // up against App.DefaultFirma.ID.
                         App.DefaultFirma = nModel;
+                        // App.IsBusy is left set here; the detail page clears it once it has loaded.
+                        Application.Current.MainPage = new ProductDetailPage(mbProduct);
+                        return;
                     }
                 }
-                // Runs even if the seller lookup fails, and then shows an empty product helper.
-                // App.IsBusy is left set here.
-                Application.Current.MainPage = new ProductDetailPage(mbProduct);
+                // The seller was not found: the offers stay and take taps again.
+                App.IsBusy = false;
             }
             else {
                 XFToast.LongMessage(ApplicationResource.lang_internet_baglantinizi_kontrol_ediniz);
