@@ -83,6 +83,20 @@ namespace Tests
         }
 
         [Fact]
+        public void The_favourite_firms_are_listed_nearest_to_the_user_first_not_to_the_stored_default_position()
+        {
+            using var phone = Demo.OnProfilePage();
+            TestPhone.Run(App._ServiceManager.SetFavoriteFirm(4));
+            App.DefaultPosition = new Plugin.Geolocator.Abstractions.Position { Latitude = 41.0330, Longitude = 28.9770 };   // at Beyoğlu Süpermarket
+
+            phone.Tap("Favori Mağazalarım");
+
+            var screen = phone.Screen();
+            Assert.Contains("0: Sultanahmet Market", screen);   // the user is at 41.0082,28.9784
+            Assert.Contains("1: Beyoğlu Süpermarket", screen);
+        }
+
+        [Fact]
         public void A_favourite_product_goes_to_the_basket_moves_the_badge_opens_its_detail_and_can_be_unstarred()
         {
             using var phone = Demo.OnProfilePage();

@@ -28,11 +28,12 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
         {
             if (CrossConnectivity.Current.IsConnected)
             {
-                // Searches around App.DefaultPosition, not the passed position, with fixed
-                // arguments "0.5" and "0". The coordinates are formatted with the current
-                // culture's ToString.
-                mbActionResult _mbActionResult = await App._ServiceManager.GetListFavoriteCompanyWithUser(App.DefaultPosition.Latitude.ToString(),
-                                                                                                           App.DefaultPosition.Longitude.ToString(), "0.5", "0");
+                // Searches around the passed position (App.DefaultPosition while the caller has no
+                // fix yet), with fixed arguments "0.5" and "0". The coordinates are formatted with
+                // the current culture's ToString; the service manager turns a decimal comma into a dot.
+                var position = _position ?? App.DefaultPosition;
+                mbActionResult _mbActionResult = await App._ServiceManager.GetListFavoriteCompanyWithUser(position.Latitude.ToString(),
+                                                                                                           position.Longitude.ToString(), "0.5", "0");
                 if (_mbActionResult.result_BOOL && _mbActionResult.result_OBJECT != null)
                 {
                     List<mbFirma> _getCompany = JsonConvert.DeserializeObject<List<mbFirma>>(_mbActionResult.result_OBJECT.ToString());
