@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using Newtonsoft.Json.Linq;
 using Xunit;
 using Zalvaren.Dratalio.Mobile.App;
@@ -19,13 +21,20 @@ namespace Tests
             (JObject)JArray.Parse(TestPhone.Run(App._ServiceManager.GetTableOrderHeader(Settings.LanguageCode)).result_OBJECT.ToString()).Single(o => (int)o["SiparisId"] > 6);
 
         [Fact]
-        public void A_code_of_another_form_is_refused_and_the_next_table_code_opens_the_firm_categories_for_the_table()
+        public void A_code_of_another_form_or_a_failed_request_is_refused_and_the_next_table_code_opens_the_firm_categories_for_the_table()
         {
             using var phone = TestPhone.Start();
             phone.Tap("btnReadQR");
 
             phone.Scan("Masa 1");
             Assert.Contains("QR Kod uygun değil", phone.News());
+            phone.Scan("http://demo.posservice.example/qr?FirmaNo=iki&MasaNo=1");
+            Assert.Contains("QR Kod uygun değil", phone.News());
+            var server = HttpClient.DefaultProxy;
+            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:1");
+            try { phone.Scan(Table1); }
+            finally { HttpClient.DefaultProxy = server; }
+            Assert.Contains("toast: İnternet Bağlantınızı Kontrol Ediniz", phone.News());
             Assert.IsType<QRCodeReaderPage>(phone.App.MainPage);
 
             phone.Scan(Table1);

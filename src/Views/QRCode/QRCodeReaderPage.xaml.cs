@@ -70,18 +70,26 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.QRCode
                                     string[] arrTable = _arrFirm[1].ToString().Split('=');//index 1 - masaNo
 
 
-                                    if (arrFirm.Length > 1 && arrTable.Length > 1)
+                                    if (arrFirm.Length > 1 && arrTable.Length > 1 && int.TryParse(arrFirm[1], out int firmNo))
                                     {
-                                        mbActionResult firm = await App._ServiceManager.GetSingleCompanyWithFirmNo(Convert.ToInt32(arrFirm[1]));
-
-                                        if (firm.result_BOOL == true && firm.result_OBJECT != null)
+                                        try
                                         {
-                                            App.DefaultFirma = JsonConvert.DeserializeObject<mbFirma>(firm.result_OBJECT.ToString());
-                                            App.MasaNo = arrTable[1].ToString();
-                                            // MainPage is replaced rather than pushed, so there is
-                                            // no navigation stack. The back key restores
-                                            // App.OldPageCP instead.
-                                            Xamarin.Forms.Application.Current.MainPage = new QRCategoryPage();
+                                            mbActionResult firm = await App._ServiceManager.GetSingleCompanyWithFirmNo(firmNo);
+
+                                            if (firm.result_BOOL == true && firm.result_OBJECT != null)
+                                            {
+                                                App.DefaultFirma = JsonConvert.DeserializeObject<mbFirma>(firm.result_OBJECT.ToString());
+                                                App.MasaNo = arrTable[1].ToString();
+                                                // MainPage is replaced rather than pushed, so there is
+                                                // no navigation stack. The back key restores
+                                                // App.OldPageCP instead.
+                                                Xamarin.Forms.Application.Current.MainPage = new QRCategoryPage();
+                                            }
+                                        }
+                                        catch (Exception)
+                                        {
+                                            // The request failed (e.g. the network dropped); the scanner reads on below.
+                                            XFToast.LongMessage(ApplicationResource.lang_internet_baglantinizi_kontrol_ediniz);
                                         }
                                     }
                                     else
