@@ -1,3 +1,5 @@
+using System.Net;
+using System.Net.Http;
 using Xunit;
 using Zalvaren.Dratalio.Mobile.App;
 using Zalvaren.Dratalio.Mobile.App.Views;
@@ -41,7 +43,7 @@ namespace Tests
         }
 
         [Fact]
-        public void A_scanned_barcode_lists_the_firms_that_carry_it_also_after_one_that_finds_nothing()
+        public void A_scanned_barcode_lists_the_firms_that_carry_it_also_after_one_that_finds_nothing_or_a_failed_request()
         {
             using var phone = SearchPopup();
             phone.Tap("Barkod");
@@ -50,6 +52,11 @@ namespace Tests
 
             phone.Scan("1234567890123");
             Assert.Contains("toast: Barkoda Ait Ürün Bulunamdı", phone.News());
+            var server = HttpClient.DefaultProxy;
+            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:1");
+            try { phone.Scan("8690000000101"); }
+            finally { HttpClient.DefaultProxy = server; }
+            Assert.Contains("toast: İnternet Bağlantınızı Kontrol Ediniz", phone.News());
             phone.Scan("8690000000101");
             Assert.IsType<ProductListWithBarcodePage>(phone.App.MainPage);
             var screen = phone.Screen();

@@ -30,10 +30,15 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.Barcode {
                 Device.BeginInvokeOnMainThread(async () => {
                     // Analysis stops before the lookup so repeated scans do not start parallel
                     // requests. It is turned back on once the code is handled, so a code that
-                    // finds nothing does not stop the scanner.
+                    // finds nothing or a failed request does not stop the scanner.
                     zxing.IsAnalyzing = false;
                     
-                    await OnBarcodeScanned(result.Text);
+                    try {
+                        await OnBarcodeScanned(result.Text);
+                    }
+                    catch (Exception) {
+                        HelperPlugin.XFToast.LongMessage(ApplicationResource.lang_internet_baglantinizi_kontrol_ediniz);
+                    }
                     zxing.IsAnalyzing = true;
                 });
 
