@@ -22,18 +22,20 @@ namespace Tests
         }
 
         [Fact]
-        public void With_location_off_the_start_and_the_map_open_without_an_error()
+        public void With_location_services_off_the_start_and_a_category_go_on_without_a_position()
         {
             var position = Environment.GetEnvironmentVariable("DRATALIO_POSITION");
             Environment.SetEnvironmentVariable("DRATALIO_POSITION", "off");
             try
             {
                 using var phone = TestPhone.Start();
+                Assert.Contains("Market", phone.Screen());
                 phone.Tap("Market");
-                Assert.IsType<MapMainPage>(phone.App.MainPage);
+
                 var news = phone.News();
-                Assert.Contains("Mevcut Konuma Ulaşılamadı", news);
                 Assert.DoesNotContain("error:", news);
+                Assert.Contains("alert: Konum Bilgisi | Mevcut Konuma Ulaşılamadı", news);
+                Assert.IsType<MapMainPage>(phone.App.MainPage);
             }
             finally
             {

@@ -89,7 +89,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
         }
 
         /// <summary>
-        /// Async void: the constructor cannot await it, so its exceptions are caught here, and the
+        /// Async void: the constructor cannot await it, so every exception is caught here, and the
         /// position may be set after the page is shown.
         /// </summary>
         private async void GetPosition()
@@ -169,8 +169,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             {
                 DependencyService.Get<IDeviceLocationSettings>().OpenAppSettings();
 
-                // With location still off the plugin's request times out; the page goes on
-                // without a position.
+                // With location services still off this request fails too; the page then goes on
+                // without a position, as the catches below do.
                 try
                 {
                     var locator = Plugin.Geolocator.CrossGeolocator.Current;

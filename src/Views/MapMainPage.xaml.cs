@@ -156,7 +156,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             catch (FeatureNotEnabledException ex)
             {
                 // Location services are off: open the app settings, then still try
-                // Plugin.Geolocator for a position.
+                // Plugin.Geolocator for a position; if that fails too, say so as below.
                 DependencyService.Get<IDeviceLocationSettings>().OpenAppSettings();
 
                 try
