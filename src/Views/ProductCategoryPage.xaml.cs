@@ -19,8 +19,13 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProductCategoryPage : ContentPage
     {
+        // The page that opened this one. App.OldPageCP is set to this page when a category, the
+        // search, the login or the directions are opened, so back needs its own target.
+        ContentPage _oldPage;
+
         public ProductCategoryPage()
         {
+            _oldPage = App.OldPageCP;
             PopupNavigation.Instance.PopupStack.Any();
 
             InitializeComponent();
@@ -133,6 +138,13 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
 
                 await PopupNavigation.Instance.PopAsync();
             }
+            catch (Exception)
+            {
+                // The request failed or its answer could not be read: the loading popup goes and
+                // the connection message shows.
+                await PopupNavigation.Instance.PopAsync();
+                XFToast.LongMessage(ApplicationResource.lang_internet_baglantinizi_kontrol_ediniz);
+            }
             finally
             {
                 App.IsBusy = false;
@@ -146,9 +158,10 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                 PopupNavigation.Instance.PopAsync(true);
             }
 
-            // Back navigation swaps MainPage for the remembered page. Returning true stops the
-            // platform from closing the app. An open popup is popped first without awaiting.
-            Application.Current.MainPage = App.OldPageCP;
+            // Back navigation swaps MainPage for the page that opened this one. Returning true
+            // stops the platform from closing the app. An open popup is popped first without
+            // awaiting.
+            Application.Current.MainPage = _oldPage;
             return true;
         }
 
