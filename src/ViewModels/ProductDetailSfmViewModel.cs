@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -129,7 +130,8 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
 
 		public ProductDetailSfmViewModel(mbFasterProductHelper product)
 		{
-			_product = product;
+			// A product that was not found (the page shows the message) is worked on as an empty one.
+			_product = product ?? new mbFasterProductHelper();
 
 			commandPlusClick = new Command(onCommandPlusClick);
 			commandMinusClick = new Command(onCommandMinusClick);
@@ -148,31 +150,40 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
 		{
 			if (CrossConnectivity.Current.IsConnected)
 			{
-				var result1 = await App._ServiceManager.GetListChoise1(_product);
-				if (result1.result_BOOL && result1.result_OBJECT != null)
+				try
 				{
-					foreach (var item in JsonConvert.DeserializeObject<List<Choice1>>(result1.result_OBJECT.ToString()))
-						ChoicesList1.Add(item);
-				}
-
-				var result2 = await App._ServiceManager.GetListChoise2(_product);
-				if (result2.result_BOOL && result2.result_OBJECT != null)
-				{
-					foreach (var item in JsonConvert.DeserializeObject<List<Choice2>>(result2.result_OBJECT.ToString()))
-						ChoicesList2.Add(item);
-				}
-
-				var resultOptions = await App._ServiceManager.GetListOptions(_product);
-				if (resultOptions.result_BOOL && resultOptions.result_OBJECT != null)
-				{
-					foreach (var item in JsonConvert.DeserializeObject<List<Option>>(resultOptions.result_OBJECT.ToString()))
+					var result1 = await App._ServiceManager.GetListChoise1(_product);
+					if (result1.result_BOOL && result1.result_OBJECT != null)
 					{
-						OptionsList.Add(item);
-						// An option that comes with a count is already chosen.
-						if (item.Adet > 0)
-							_product.Options.Add(item);
+						foreach (var item in JsonConvert.DeserializeObject<List<Choice1>>(result1.result_OBJECT.ToString()))
+							ChoicesList1.Add(item);
 					}
-					PriceRefresh();
+
+					var result2 = await App._ServiceManager.GetListChoise2(_product);
+					if (result2.result_BOOL && result2.result_OBJECT != null)
+					{
+						foreach (var item in JsonConvert.DeserializeObject<List<Choice2>>(result2.result_OBJECT.ToString()))
+							ChoicesList2.Add(item);
+					}
+
+					var resultOptions = await App._ServiceManager.GetListOptions(_product);
+					if (resultOptions.result_BOOL && resultOptions.result_OBJECT != null)
+					{
+						foreach (var item in JsonConvert.DeserializeObject<List<Option>>(resultOptions.result_OBJECT.ToString()))
+						{
+							OptionsList.Add(item);
+							// An option that comes with a count is already chosen.
+							if (item.Adet > 0)
+								_product.Options.Add(item);
+						}
+						PriceRefresh();
+					}
+				}
+				catch (Exception)
+				{
+					// A request that failed or an answer that could not be read leaves the lists as
+					// they are and shows the connection message.
+					XFToast.LongMessage(ApplicationResource.lang_internet_baglantinizi_kontrol_ediniz);
 				}
 			}
 			else

@@ -26,10 +26,14 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
         }
         List<Models.ImageSource> Items = new List<Models.ImageSource>();
         mbFasterProductHelper _product = new mbFasterProductHelper();
+        // The page that opened this one. App.OldPageCP is set to this page when the search, the
+        // login or the directions are opened, so back needs its own target.
+        ContentPage _oldPage;
 
         public ProductDetailPageSfm(mbFasterProductHelper mbProduct)
         {
             InitializeComponent();
+            _oldPage = App.OldPageCP;
             // The option buttons in the list bind CommandPlusClick and CommandMinusClick through
             // the page's BindingContext. Those commands therefore have to exist on this view
             // model, not on the page.
@@ -140,6 +144,9 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
 
         protected async void GetProductForFirma(mbFasterProductHelper product)
         {
+            // A product that was not found (SetScreen shows the message) has no similar products.
+            if (product == null)
+                return;
             // Without a connection, the similar products are never requested and only a toast is
             // shown.
             if (CrossConnectivity.Current.IsConnected)
@@ -188,12 +195,20 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                                 }
                             }
                         }
+
+                        lvSimilarProduct.ItemsSource = Items;
                     }
+                }
+                catch (Exception)
+                {
+                    // The request failed or its answer could not be read: the list stays empty and
+                    // the connection message shows.
+                    XFToast.LongMessage(Zalvaren.Dratalio.Mobile.App.Language.ApplicationResource
+                        .lang_internet_baglantinizi_kontrol_ediniz);
                 }
                 finally
                 {
-                    // IsBusy is reset even when the service call or deserialization throws. In an
-                    // async void method, the exception still escapes after this point.
+                    // IsBusy is reset even when the service call or deserialization throws.
                     Zalvaren.Dratalio.Mobile.App.App.IsBusy = false;
                 }
             }
@@ -379,9 +394,10 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                 await PopupNavigation.Instance.PopAsync(true);
             }
 
-            // Going back swaps the app's MainPage for the page saved in App.OldPageCP, not a
-            // navigation pop. Any page that opens this one must set OldPageCP first.
-            Application.Current.MainPage = App.OldPageCP;
+            // Going back swaps the app's MainPage for the page saved in App.OldPageCP when this
+            // page was built, not a navigation pop. Any page that opens this one must set
+            // OldPageCP first.
+            Application.Current.MainPage = _oldPage;
             await btnBackImage.ScaleTo(1.0, 200, Easing.Linear);
         }
 
