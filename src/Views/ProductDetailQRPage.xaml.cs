@@ -105,6 +105,9 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
         }
         protected async void GetProductForFirma(mbFasterProductHelper product)
         {
+            // A product that was not found (SetScreen shows the message) has no similar products.
+            if (product == null)
+                return;
             // Without a connection only a toast is shown and App.IsBusy is left as it is.
             if (CrossConnectivity.Current.IsConnected)
             {
@@ -144,13 +147,20 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                             }
 
                         }
+
+                        lvSimilarProduct.ItemsSource = lstProducts;
                     }
 
                 }
+                catch (Exception)
+                {
+                    // The request failed or its answer could not be read: the list stays empty and
+                    // the connection message shows.
+                    XFToast.LongMessage(ApplicationResource.lang_internet_baglantinizi_kontrol_ediniz);
+                }
                 finally
                 {
-                    // App.IsBusy is cleared even when the call or deserialisation throws. The
-                    // exception itself still escapes this async void method.
+                    // App.IsBusy is cleared even when the call or deserialisation throws.
                     App.IsBusy = false;
                 }
             }
