@@ -22,9 +22,13 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
     {
         List<Models.ImageSource> Items = new List<Models.ImageSource>();
         mbFasterProductHelper _product = new mbFasterProductHelper();
+        // The page that opened this one. App.OldPageCP is set to this page when the search, the
+        // login or the directions are opened, so back needs its own target.
+        ContentPage _oldPage;
         public ProductDetailPage(mbFasterProductHelper mbProduct)
         {
             InitializeComponent();
+            _oldPage = App.OldPageCP;
             On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
 
             // Both panels start hidden, and GenerateSampleData makes exactly one of them visible.
@@ -74,7 +78,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             // A product already in the basket is shown through the basket's own line, and adding
             // puts this instance in the basket. All three buttons carry it, so Count and
             // ToplamTutar changed by up/down are the basket entry's values.
-            mbProduct = App.BasketFasterProduct.FirstOrDefault(x => x.ID == mbProduct.ID) ?? mbProduct;
+            mbProduct = App.BasketFasterProduct.FirstOrDefault(x => x.ID == mbProduct?.ID) ?? mbProduct;
             btnAddBasket.CommandParameter = mbProduct;
             btnUp.CommandParameter = mbProduct;
             btnDown.CommandParameter = mbProduct;
@@ -253,6 +257,10 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
 
         protected async void GetProductForFirma(mbFasterProductHelper product)
         {
+            // A product that was not found (GenerateSampleData shows the message) has no similar
+            // products.
+            if (product == null)
+                return;
             if (CrossConnectivity.Current.IsConnected)
             {
                 try
@@ -303,6 +311,12 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                         lvSimilarProduct.ItemsSource = list;
                     }
 
+                }
+                catch (Exception)
+                {
+                    // The request failed or its answer could not be read: the list keeps its
+                    // previous ItemsSource and the connection message shows.
+                    Zalvaren.Dratalio.Mobile.App.HelperPlugin.XFToast.LongMessage(ApplicationResource.lang_internet_baglantinizi_kontrol_ediniz);
                 }
                 finally
                 {
@@ -458,9 +472,9 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             {
                 PopupNavigation.Instance.PopAsync();
             }
-            // Returning true stops the platform's own back handling; the previous page comes back
-            // by replacing MainPage. Only the top popup is closed.
-            App.Current.MainPage = App.OldPageCP;
+            // Returning true stops the platform's own back handling; the page that opened this one
+            // comes back by replacing MainPage. Only the top popup is closed.
+            App.Current.MainPage = _oldPage;
             return true;
         }
 
@@ -533,7 +547,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             {
                 await PopupNavigation.Instance.PopAsync();
             }
-            App.Current.MainPage = App.OldPageCP;
+            App.Current.MainPage = _oldPage;
 
             await btnBackImage.ScaleTo(1.0, 200, Easing.Linear);
         }
