@@ -67,9 +67,9 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                                 // Basket items replace the freshly loaded copies so the list shows
                                 // the basket's own objects, keeping their Count and the up/down
                                 // buttons; IsSefim basket items are left out of this swap.
-                                if (productDeserialize.FirstOrDefault(x => x.ID == basketBest.ID) != null)
+                                if (productDeserialize.FirstOrDefault(x => x.ID == basketBest.ID && x.FirmaID == basketBest.FirmaID) != null)
                                 {
-                                    var indexVal = productDeserialize.FindIndex(x => x.ID == basketBest.ID);
+                                    var indexVal = productDeserialize.FindIndex(x => x.ID == basketBest.ID && x.FirmaID == basketBest.FirmaID);
                                     productDeserialize[indexVal] = basketBest;
                                 }
                             }

@@ -59,6 +59,11 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
 
                 searchText = sender.Text;
             }
+            else if (sender.Text.Length < 3)
+            {
+                btnGetProduct.IsEnabled = false;
+                btnGetProduct.BackgroundColor = Xamarin.Forms.Color.FromHex("#9597fc");
+            }
         }
 
         private void AutoSuggestBox_SuggestionChosen(dotMorten.Xamarin.Forms.AutoSuggestBox sender, dotMorten.Xamarin.Forms.AutoSuggestBoxSuggestionChosenEventArgs args)
