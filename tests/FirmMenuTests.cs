@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using Xunit;
 using Zalvaren.Dratalio.Mobile.App;
 using Zalvaren.Dratalio.Mobile.App.Models;
@@ -17,6 +19,10 @@ namespace Tests
             phone.Tap("Yemekler");
             phone.Tap("Image");
         }
+
+        /// <summary>The app's requests go to a closed port (the server can't be reached), or to the server again.</summary>
+        internal static void Reachable(Example.Phone phone, bool reachable) =>
+            HttpClient.DefaultProxy = new WebProxy(reachable ? phone.ServerUrl : "http://127.0.0.1:9");
 
         [Fact]
         public void Firm_home_lists_its_offers_and_a_category_product_goes_into_the_basket_and_its_detail()
@@ -47,6 +53,14 @@ namespace Tests
             Assert.Contains("lblProductTitle: Ezine Beyaz Peynir 500 g", detail);
             Assert.Contains("txtCount: \"2\"", detail);
             Assert.Contains("lblTotalTutar: Para Birimi 379.8", detail);
+
+            phone.Tap("gridMapLocation");       // directions; back still leaves the detail
+            phone.Tap("gridBackButton");
+            Assert.IsType<ProductPage2>(phone.App.MainPage);
+            Reachable(phone, false);
+            phone.Tap("Image");
+            Assert.IsType<ProductDetailPage>(phone.App.MainPage);
+            Assert.DoesNotContain("error:", phone.News());
         }
 
         [Fact]
@@ -70,6 +84,7 @@ namespace Tests
             AdanaKebap(phone);
             Assert.IsType<ProductDetailPageSfm>(phone.App.MainPage);
             Assert.Contains("lblProductTitle: Adana Kebap", phone.Screen());
+            Assert.Contains("Urfa Kebap | 210.00 | Para Birimi", phone.Screen());   // the similar products
 
             phone.Pick("cmbChoice1", "1");
             phone.Tap("+");
@@ -102,6 +117,43 @@ namespace Tests
             phone.Tap("btnAddBasket");
             Assert.Equal(1, Assert.Single(App.BasketFasterProduct[0].Options).Adet);
             Assert.Empty(App.BasketFasterProduct[1].Options);
+        }
+
+        [Fact]
+        public void Back_after_the_directions_or_a_category_leaves_the_restaurant_detail_and_the_categories()
+        {
+            using var phone = TestPhone.Start();
+            AdanaKebap(phone);
+            phone.Tap("gridMapLocation");
+            phone.Tap("gridBackButton");
+            Assert.IsType<ProductPage2>(phone.App.MainPage);
+
+            phone.Back();                       // the categories, after a category
+            phone.Tap("gridMapLocation");
+            phone.Back();
+            Assert.IsType<HomePage>(phone.App.MainPage);
+        }
+
+        [Fact]
+        public void A_server_that_cannot_be_reached_leaves_the_categories_and_the_restaurant_detail_without_a_crash()
+        {
+            using var phone = TestPhone.Start();
+            phone.Tap("Restoran");
+            phone.Tap("Divanyolu Kebap Salonu");
+            Reachable(phone, false);
+            phone.Tap("btnImageTabbedSearch");
+            Assert.DoesNotContain("== popup", phone.Screen());
+            var news = phone.News();
+            Assert.Contains("toast: İnternet Bağlantınızı Kontrol Ediniz", news);
+            Assert.DoesNotContain("error:", news);
+
+            Reachable(phone, true);
+            phone.Tap("btnImageTabbedSearch");
+            phone.Tap("Yemekler");
+            Reachable(phone, false);
+            phone.Tap("Image");
+            Assert.Contains("lblProductTitle: Adana Kebap", phone.Screen());
+            Assert.DoesNotContain("error:", phone.News());
         }
 
         [Fact]

@@ -74,6 +74,23 @@ namespace Tests
         }
 
         [Fact]
+        public void A_table_product_detail_lists_similar_products_and_opens_when_the_server_cannot_be_reached()
+        {
+            using var phone = TestPhone.Start();
+            phone.Tap("btnReadQR");
+            phone.Scan(Table1);
+            phone.Tap("Yemekler");
+            phone.Tap("Adana Kebap");
+            Assert.Contains("Urfa Kebap | 210.00 | Para Birimi", phone.Screen());   // the similar products
+
+            phone.Tap("gridBackButton");
+            FirmMenuTests.Reachable(phone, false);
+            phone.Tap("Adana Kebap");
+            Assert.IsType<ProductDetailQRPage>(phone.App.MainPage);
+            Assert.DoesNotContain("error:", phone.News());
+        }
+
+        [Fact]
         public void A_table_order_is_cancelled_from_the_table_orders()
         {
             using var phone = TestPhone.Start();
