@@ -142,6 +142,14 @@ namespace Tests
             phone.Tap("slImageProfile");
             Assert.IsType<ProfilePage>(phone.App.MainPage);
             Assert.NotEqual("", Settings.Token);
+
+            // Changed elsewhere: the remembered password is refused, the login page stays.
+            Dratalio.Server.Store.SetPassword(phone.Store.UserByName("demo"), "demo123");
+            Settings.Token = "";
+            phone.Tap("slImageProfile");
+            Assert.DoesNotContain("error:", phone.News());
+            Assert.IsType<ProfileLoginPage>(phone.App.MainPage);
+            Assert.False(Settings.IsAuthenticated);
         }
 
         [Fact]

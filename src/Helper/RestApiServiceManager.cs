@@ -41,7 +41,14 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
                     var httpResponse = await loginClient.PostAsync(Settings.Server + "FasterPos", tokenParameter);
 
                     var content = await httpResponse.Content.ReadAsStringAsync();
-                    Settings.Token = JObject.Parse(content)["access_token"].ToString();
+                    // A refused login (wrong user name or password) answers without a token: it returns false.
+                    var accessToken = httpResponse.IsSuccessStatusCode ? JObject.Parse(content)["access_token"] : null;
+                    if (accessToken == null)
+                    {
+                        Settings.IsAuthenticated = false;
+                        return false;
+                    }
+                    Settings.Token = accessToken.ToString();
                     int expiresin = (Convert.ToInt32(JObject.Parse(content)["expires_in"]));
                     Settings.TokenExpiresDate = DateTime.Now.AddSeconds(expiresin);
                     Settings.IsAuthenticated = true;

@@ -68,7 +68,14 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
                     #endregion
 
                     string jsonString = await RespMsg.Content.ReadAsStringAsync();
-                    Settings.Token = JObject.Parse(jsonString)["access_token"].ToString();
+                    // A refused login (wrong user name or password) answers without a token: it returns false.
+                    JToken accessToken = RespMsg.IsSuccessStatusCode ? JObject.Parse(jsonString)["access_token"] : null;
+                    if (accessToken == null)
+                    {
+                        Settings.IsAuthenticated = false;
+                        return false;
+                    }
+                    Settings.Token = accessToken.ToString();
                     int TimeSpan = Convert.ToInt32(JObject.Parse(jsonString)["expires_in"]);
                     Settings.TokenExpiresDate = DateTime.Now.AddSeconds((double)TimeSpan);
                     Settings.IsAuthenticated = true;
