@@ -65,7 +65,7 @@ namespace Tests
             phone.Tap("Üye Ol");
             phone.Pick("pUlke", country);
             phone.Type("txtUserName", user);
-            phone.Type("txtPassword", user + "123");
+            phone.Type("txtPassword", user + "#1+&");
             phone.Type("txtGsmNo", gsm);
             phone.Tap("Üye Ol");
         }
@@ -77,7 +77,7 @@ namespace Tests
             Register(phone, "TUR", "ayse", "5551112233");
             phone.Type("txtSmsKodu", "0");
             phone.Tap("Tamam");
-            Assert.Contains("Lütfen sms kodunuzu girin", phone.News());
+            Assert.Contains("SMS doğrulama kodu hatalı veya süresi dolmuş.", phone.News());
             Assert.DoesNotContain(phone.Store.Users, u => u.KullaniciAdi == "ayse");
 
             phone.Type("txtSmsKodu", phone.Store.SentSms.Last().Split("code ")[1]);
@@ -128,8 +128,8 @@ namespace Tests
             phone.Tap("Giriş Yap");
             phone.Tap("ŞİFRE DEĞİŞTİR");
             phone.Type("entryPassword", "wrong");
-            phone.Type("entryNewPassword", "yeni123");
-            phone.Type("entryNewPassword2", "yeni123");
+            phone.Type("entryNewPassword", "yeni+&1");
+            phone.Type("entryNewPassword2", "yeni+&1");
             phone.Tap("btnChangePassword");
             Assert.Contains("Mevcut Şifreyi Yanlış Girdiniz", phone.News());
 

@@ -73,7 +73,12 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
             if (!string.IsNullOrEmpty(oldPassword) && !string.IsNullOrEmpty(newPassword) && IsConnected)
             {
                 client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", Settings.Token);
-                var response = await client.GetStringAsync(Url + $"MbChangePassword?Password={Uri.EscapeDataString(oldPassword)}&NewPassword={Uri.EscapeDataString(newPassword)}&LangCode={LangCode}");
+                var httpResponse = await client.PostAsync(Url + $"MbChangePassword?LangCode={LangCode}", new FormUrlEncodedContent(new[]
+                {
+                    new KeyValuePair<string, string>("Password", oldPassword),
+                    new KeyValuePair<string, string>("NewPassword", newPassword)
+                }));
+                var response = await httpResponse.Content.ReadAsStringAsync();
                 return await Task.Run(() => JsonConvert.DeserializeObject<mbActionResult>(response));
             }
             return null;
@@ -94,7 +99,13 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
         {
             if (IsConnected && !string.IsNullOrEmpty(userName) && !string.IsNullOrEmpty(password) && !string.IsNullOrEmpty(gsm))
             {
-                var response = await client.GetStringAsync(Url + $"MbSendSmsConfirmForNewUser?userName={Uri.EscapeDataString(userName)}&password={Uri.EscapeDataString(password)}&number={Uri.EscapeDataString(gsm)}");
+                var httpResponse = await client.PostAsync(Url + $"MbSendSmsConfirmForNewUser", new FormUrlEncodedContent(new[]
+                {
+                    new KeyValuePair<string, string>("userName", userName),
+                    new KeyValuePair<string, string>("password", password),
+                    new KeyValuePair<string, string>("number", gsm)
+                }));
+                var response = await httpResponse.Content.ReadAsStringAsync();
                 return await Task.Run(() => JsonConvert.DeserializeObject<mbActionResult>(response));
             }
             return null;

@@ -100,7 +100,13 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
         {
             HttpClient client = await GetClient();
             client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", Settings.Token);
-            var json = await client.GetStringAsync(Url + "MbChangePassword" + "?Password=" + oldPassword + "&NewPassword=" + newPassword + "&LangCode=" + LangCode);
+            var values = new List<KeyValuePair<string, string>>
+                         {
+                           new KeyValuePair<string, string>("Password", oldPassword),
+                           new KeyValuePair<string, string>("NewPassword", newPassword)
+                         };
+            var result = await client.PostAsync(Url + "MbChangePassword" + "?LangCode=" + LangCode, new FormUrlEncodedContent(values));
+            string json = await result.Content.ReadAsStringAsync();
             var profile = JsonConvert.DeserializeObject<mbActionResult>(json);
 
             return profile;
@@ -116,7 +122,14 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
         public async Task<mbActionResult> SendSmsForNewUser(string userName, string password, string gsm)
         {
             HttpClient client = await GetClient();
-            var json = await client.GetStringAsync(Url + "MbSendSmsConfirmForNewUser?userName=" + userName + "&password=" + password + "&number=" + gsm);
+            var values = new List<KeyValuePair<string, string>>
+                         {
+                           new KeyValuePair<string, string>("userName", userName),
+                           new KeyValuePair<string, string>("password", password),
+                           new KeyValuePair<string, string>("number", gsm)
+                         };
+            var result = await client.PostAsync(Url + "MbSendSmsConfirmForNewUser", new FormUrlEncodedContent(values));
+            string json = await result.Content.ReadAsStringAsync();
             var profile = JsonConvert.DeserializeObject<mbActionResult>(json);
 
             return profile;

@@ -126,7 +126,7 @@ namespace Dratalio.Server
         object ChangePassword(Req r)
         {
             if (r.User == null) return NeedLogin(r);
-            string old = r.Q("Password"), neu = r.Q("NewPassword");
+            string old = r.F("Password"), neu = r.F("NewPassword");
             if (!Store.CheckPassword(r.User, old)) return Fail(T(r, "Mevcut şifreniz hatalı.", "Your current password is wrong."));
             if (string.IsNullOrEmpty(neu)) return Fail(T(r, "Yeni şifre boş olamaz.", "The new password cannot be empty."));
             Store.SetPassword(r.User, neu);
@@ -154,14 +154,14 @@ namespace Dratalio.Server
 
         object SmsForNewUser(Req r)
         {
-            string name = r.Q("userName")?.Trim(), gsm = r.Q("number")?.Trim(), pass = r.Q("password");
+            string name = r.F("userName")?.Trim(), gsm = r.F("number")?.Trim(), pass = r.F("password");
             if (string.IsNullOrEmpty(name) || string.IsNullOrEmpty(pass) || string.IsNullOrEmpty(gsm)) return Fail(T(r, "Kullanıcı adı, şifre ve GSM numarası gereklidir.", "User name, password and mobile number are required."));
             if (Store.UserByName(name) != null) return Fail(T(r, "Bu kullanıcı adı kullanılmaktadır.", "This user name is taken."));
             if (Store.Users.Any(u => u.Telefon == gsm)) return Fail(T(r, "Bu GSM numarası ile kayıtlı bir üye var.", "This mobile number is already registered."));
             int code = RandomNumberGenerator.GetInt32(1000, 10000);
             Store.PendingSms[name] = new PendingSms { KullaniciAdi = name, Telefon = gsm, Kod = code, Bitis = DateTime.UtcNow.AddMinutes(10) };
             Sms(gsm, "code " + code);
-            return Ok(true, T(r, "Doğrulama kodu GSM numaranıza gönderildi.", "A confirmation code has been sent to your mobile number."), code);
+            return Ok(true, T(r, "Doğrulama kodu GSM numaranıza gönderildi.", "A confirmation code has been sent to your mobile number."));
         }
 
         object AddShortUser(Req r)

@@ -80,7 +80,9 @@ namespace Dratalio.Server
                     else
                     {
                         var req = new Req(ctx, api.Store);
-                        if (HttpMethods.IsPost(ctx.Request.Method) || HttpMethods.IsPut(ctx.Request.Method))
+                        if (ctx.Request.HasFormContentType)
+                            req.Form = await ctx.Request.ReadFormAsync();
+                        else if (HttpMethods.IsPost(ctx.Request.Method) || HttpMethods.IsPut(ctx.Request.Method))
                         {
                             using var reader = new StreamReader(ctx.Request.Body);
                             req.SetBody(await reader.ReadToEndAsync());
@@ -103,7 +105,7 @@ namespace Dratalio.Server
         }
     }
 
-    /// <summary>One request: query (raw, names case-insensitive, '+' kept as '+'), JSON body, bearer user, language.</summary>
+    /// <summary>One request: query (raw, names case-insensitive, '+' kept as '+'), JSON or form body, bearer user, language.</summary>
     public class Req
     {
         readonly Dictionary<string, string> query = new(StringComparer.OrdinalIgnoreCase);
@@ -112,12 +114,14 @@ namespace Dratalio.Server
         bool userResolved;
         User user;
         public J Body { get; private set; } = J.Empty;
+        /// <summary>The fields of a form body (application/x-www-form-urlencoded), as the app posts passwords.</summary>
+        public IFormCollection Form { get; set; } = FormCollection.Empty;
 
         public Req(HttpContext ctx, Store store)
         {
             this.ctx = ctx;
             this.store = store;
-            // The app concatenates query values without escaping them; read them raw so a '+' in a password stays '+'.
+            // The app concatenates some query values without escaping them; read them raw so a '+' stays '+'.
             foreach (var pair in (ctx.Request.QueryString.Value ?? "").TrimStart('?').Split('&', StringSplitOptions.RemoveEmptyEntries))
             {
                 int eq = pair.IndexOf('=');
@@ -134,6 +138,7 @@ namespace Dratalio.Server
         }
 
         public string Q(string name) => query.TryGetValue(name, out var v) ? v : null;
+        public string F(string name) => Form.TryGetValue(name, out var v) ? v.ToString() : null;
         public int QInt(string name) => int.TryParse(Q(name)?.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out var i) ? i : 0;
         public double? QDouble(string name) => double.TryParse(Q(name)?.Trim().Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out var d) ? d : null;
         public decimal QDec(string name) => decimal.TryParse(Q(name)?.Trim().Replace(',', '.'), NumberStyles.Number, CultureInfo.InvariantCulture, out var d) ? d : 0;

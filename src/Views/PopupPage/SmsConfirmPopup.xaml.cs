@@ -43,8 +43,10 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
             {
                 if (!string.IsNullOrEmpty(txtSmsKodu.Text))
                 {
-                    if (int.TryParse(txtSmsKodu.Text, out int girilenKod) && user.Code == girilenKod)
+                    if (int.TryParse(txtSmsKodu.Text, out int girilenKod))
                     {
+                        // The server checks the code typed here against the one it sent by SMS.
+                        user.Code = girilenKod;
                         var result = await App._ServiceManager.AddShortNewUser(user);
                         if (result.result_BOOL && result.result_OBJECT != null && result.result_INT > 0)
                         {
@@ -60,7 +62,14 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                                 await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync();
                                 Xamarin.Forms.Application.Current.MainPage = new NewUserAllInfo(user);
                             }
-
+                            else
+                            {
+                                await DisplayAlert(ApplicationResource.lang_uyari, ApplicationResource.lang_hatali_kullanici, ApplicationResource.lang_tamam);
+                            }
+                        }
+                        else
+                        {
+                            await DisplayAlert(ApplicationResource.lang_uyari, result.result_STR, "OK");
                         }
                     }
                     else
