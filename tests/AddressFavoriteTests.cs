@@ -37,10 +37,11 @@ namespace Tests
 
             phone.Tap("Yerebatan Cad. No:7");
             Assert.Contains("Picker pMahalleler: Mahalle = Alemdar", phone.Screen());
-            phone.Type("txtAdres", "Yerebatan Cad. No:9");
+            phone.Type("txtAdres", "Blok #2 Hüdavendigar Caddesi No:9");
             phone.Tap("KAYDET");
             Assert.Contains("Adresiniz güncellendi.", phone.News());
-            Assert.Equal("Yerebatan Cad. No:9", List<mbAddress>(App._ServiceManager.GetListAddress()).Single(a => a.ID == added.ID).Adres);
+            var edited = List<mbAddress>(App._ServiceManager.GetListAddress()).Single(a => a.ID == added.ID);
+            Assert.Equal(("Blok #2 Hüdavendigar Caddesi No:9", "41.012", "28.979"), (edited.Adres, edited.Latitude, edited.Longitude));
 
             phone.Answer(true);
             phone.Tap("btnAddressDelete");

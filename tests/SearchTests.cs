@@ -38,6 +38,9 @@ namespace Tests
             phone.Type("txtAutoSuggest", "Zürafa");
             phone.Tap("btnGetMagaza");
             Assert.Contains("Seçtiğiniz kriterler ile uyumlu mağaza bulunamamıştır", phone.News());
+            phone.Type("txtAutoSuggest", "Ayran & Zürafa");
+            phone.Tap("btnGetMagaza");
+            Assert.Contains("Seçtiğiniz kriterler ile uyumlu mağaza bulunamamıştır", phone.News());
         }
 
         [Fact]

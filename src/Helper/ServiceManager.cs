@@ -114,7 +114,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
         public async Task<mbActionResult> SendSmsForForgetPassword(string userName)
         {
             HttpClient client = await GetClient();
-            var json = await client.GetStringAsync(Url + "MbSendSmsConfirmForForgetPassword?UserName=" + userName);
+            var json = await client.GetStringAsync(Url + "MbSendSmsConfirmForForgetPassword?UserName=" + Uri.EscapeDataString(userName));
             var profile = JsonConvert.DeserializeObject<mbActionResult>(json);
 
             return profile;
@@ -258,7 +258,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
         public async Task<mbActionResult> GetListCompanyWithProductName(string productName, string latitude, string longitude, string domainArea, string geoType)
         {
             HttpClient client = await GetClient();
-            var json = await client.GetStringAsync(Url + "MbGetListCompanyWithProductName?productName=" + productName + "&latitude=" + latitude.Replace(",", ".") + "&longitude=" + longitude.Replace(",", ".") + "&domainArea=" + domainArea.Replace(",", ".") + "&geoType=" + geoType);
+            var json = await client.GetStringAsync(Url + "MbGetListCompanyWithProductName?productName=" + Uri.EscapeDataString(productName) + "&latitude=" + latitude.Replace(",", ".") + "&longitude=" + longitude.Replace(",", ".") + "&domainArea=" + domainArea.Replace(",", ".") + "&geoType=" + geoType);
             var result = JsonConvert.DeserializeObject<mbActionResult>(json);
 
             return result;
@@ -684,7 +684,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
         public async Task<string> GetLocationFromAddress(string Address)
         {
             HttpClient client = await GetClient();
-            var json = await client.GetStringAsync(Url + "MbGetLocationFromAddress?Address=" + Address);
+            var json = await client.GetStringAsync(Url + "MbGetLocationFromAddress?Address=" + Uri.EscapeDataString(Address));
             var result = JsonConvert.DeserializeObject<string>(json);
             return result;
         }
