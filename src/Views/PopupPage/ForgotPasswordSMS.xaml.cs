@@ -38,10 +38,10 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                 {
                     if (Helper.Settings.ForgetPasswordControlCount > 0)
                     {
-                        var result = await App._ServiceManager.SendSmsForForgetPassword(txtUserName.Text);
-                        // The count drops only after the service call returns, and at zero no
-                        // request is sent.
+                        // The count drops before the service call, so a second tap while it runs
+                        // sees the lower count; at zero no request is sent.
                         Helper.Settings.ForgetPasswordControlCount -= 1;
+                        var result = await App._ServiceManager.SendSmsForForgetPassword(txtUserName.Text);
                         await DisplayAlert(ApplicationResource.lang_uyari, result.result_STR, "OK");
                         await PopupNavigation.Instance.PopAsync(true);
                     }
