@@ -118,7 +118,7 @@ namespace Tests
             phone.Tap("Üye Ol");
             phone.Pick("pUlke", country);
             phone.Type("txtUserName", user);
-            phone.Type("txtPassword", user + "123");
+            phone.Type("txtPassword", user + "#1+&");
             phone.Type("txtGsmNo", gsm);
             phone.Tap("Üye Ol");
         }
@@ -130,7 +130,7 @@ namespace Tests
             Register(phone, "TUR", "ayse", "5551112233");
             phone.Type("txtSmsKodu", "0");
             phone.Tap("Tamam");
-            Assert.Contains("Lütfen sms kodunuzu girin", phone.News());
+            Assert.Contains("SMS doğrulama kodu hatalı veya süresi dolmuş.", phone.News());
             Assert.DoesNotContain(phone.Store.Users, u => u.KullaniciAdi == "ayse");
 
             phone.Type("txtSmsKodu", phone.Store.SentSms.Last().Split("code ")[1]);
@@ -181,8 +181,8 @@ namespace Tests
             phone.Tap("Giriş Yap");
             phone.Tap("ŞİFRE DEĞİŞTİR");
             phone.Type("entryPassword", "wrong");
-            phone.Type("entryNewPassword", "yeni123");
-            phone.Type("entryNewPassword2", "yeni123");
+            phone.Type("entryNewPassword", "yeni+&1");
+            phone.Type("entryNewPassword2", "yeni+&1");
             phone.Tap("btnChangePassword");
             Assert.Contains("Mevcut Şifreyi Yanlış Girdiniz", phone.News());
 
@@ -195,6 +195,14 @@ namespace Tests
             phone.Tap("slImageProfile");
             Assert.IsType<ProfilePage>(phone.App.MainPage);
             Assert.NotEqual("", Settings.Token);
+
+            // Changed elsewhere: the remembered password is refused, the login page stays.
+            Dratalio.Server.Store.SetPassword(phone.Store.UserByName("demo"), "demo123");
+            Settings.Token = "";
+            phone.Tap("slImageProfile");
+            Assert.DoesNotContain("error:", phone.News());
+            Assert.IsType<ProfileLoginPage>(phone.App.MainPage);
+            Assert.False(Settings.IsAuthenticated);
         }
 
         [Fact]

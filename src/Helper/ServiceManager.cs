@@ -68,7 +68,14 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
                     #endregion
 
                     string jsonString = await RespMsg.Content.ReadAsStringAsync();
-                    Settings.Token = JObject.Parse(jsonString)["access_token"].ToString();
+                    // A refused login (wrong user name or password) answers without a token: it returns false.
+                    JToken accessToken = RespMsg.IsSuccessStatusCode ? JObject.Parse(jsonString)["access_token"] : null;
+                    if (accessToken == null)
+                    {
+                        Settings.IsAuthenticated = false;
+                        return false;
+                    }
+                    Settings.Token = accessToken.ToString();
                     int TimeSpan = Convert.ToInt32(JObject.Parse(jsonString)["expires_in"]);
                     Settings.TokenExpiresDate = DateTime.Now.AddSeconds((double)TimeSpan);
                     Settings.IsAuthenticated = true;
@@ -93,7 +100,13 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
         {
             HttpClient client = await GetClient();
             client.DefaultRequestHeaders.Authorization = new System.Net.Http.Headers.AuthenticationHeaderValue("Bearer", Settings.Token);
-            var json = await client.GetStringAsync(Url + "MbChangePassword" + "?Password=" + oldPassword + "&NewPassword=" + newPassword + "&LangCode=" + LangCode);
+            var values = new List<KeyValuePair<string, string>>
+                         {
+                           new KeyValuePair<string, string>("Password", oldPassword),
+                           new KeyValuePair<string, string>("NewPassword", newPassword)
+                         };
+            var result = await client.PostAsync(Url + "MbChangePassword" + "?LangCode=" + LangCode, new FormUrlEncodedContent(values));
+            string json = await result.Content.ReadAsStringAsync();
             var profile = JsonConvert.DeserializeObject<mbActionResult>(json);
 
             return profile;
@@ -101,7 +114,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
         public async Task<mbActionResult> SendSmsForForgetPassword(string userName)
         {
             HttpClient client = await GetClient();
-            var json = await client.GetStringAsync(Url + "MbSendSmsConfirmForForgetPassword?UserName=" + userName);
+            var json = await client.GetStringAsync(Url + "MbSendSmsConfirmForForgetPassword?UserName=" + Uri.EscapeDataString(userName));
             var profile = JsonConvert.DeserializeObject<mbActionResult>(json);
 
             return profile;
@@ -109,7 +122,14 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
         public async Task<mbActionResult> SendSmsForNewUser(string userName, string password, string gsm)
         {
             HttpClient client = await GetClient();
-            var json = await client.GetStringAsync(Url + "MbSendSmsConfirmForNewUser?userName=" + userName + "&password=" + password + "&number=" + gsm);
+            var values = new List<KeyValuePair<string, string>>
+                         {
+                           new KeyValuePair<string, string>("userName", userName),
+                           new KeyValuePair<string, string>("password", password),
+                           new KeyValuePair<string, string>("number", gsm)
+                         };
+            var result = await client.PostAsync(Url + "MbSendSmsConfirmForNewUser", new FormUrlEncodedContent(values));
+            string json = await result.Content.ReadAsStringAsync();
             var profile = JsonConvert.DeserializeObject<mbActionResult>(json);
 
             return profile;
@@ -238,7 +258,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
         public async Task<mbActionResult> GetListCompanyWithProductName(string productName, string latitude, string longitude, string domainArea, string geoType)
         {
             HttpClient client = await GetClient();
-            var json = await client.GetStringAsync(Url + "MbGetListCompanyWithProductName?productName=" + productName + "&latitude=" + latitude.Replace(",", ".") + "&longitude=" + longitude.Replace(",", ".") + "&domainArea=" + domainArea.Replace(",", ".") + "&geoType=" + geoType);
+            var json = await client.GetStringAsync(Url + "MbGetListCompanyWithProductName?productName=" + Uri.EscapeDataString(productName) + "&latitude=" + latitude.Replace(",", ".") + "&longitude=" + longitude.Replace(",", ".") + "&domainArea=" + domainArea.Replace(",", ".") + "&geoType=" + geoType);
             var result = JsonConvert.DeserializeObject<mbActionResult>(json);
 
             return result;
@@ -664,7 +684,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
         public async Task<string> GetLocationFromAddress(string Address)
         {
             HttpClient client = await GetClient();
-            var json = await client.GetStringAsync(Url + "MbGetLocationFromAddress?Address=" + Address);
+            var json = await client.GetStringAsync(Url + "MbGetLocationFromAddress?Address=" + Uri.EscapeDataString(Address));
             var result = JsonConvert.DeserializeObject<string>(json);
             return result;
         }
