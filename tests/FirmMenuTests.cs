@@ -50,6 +50,19 @@ namespace Tests
         }
 
         [Fact]
+        public void Back_while_the_firm_home_loads_closes_its_loading_popup_and_nothing_fails()
+        {
+            using var phone = TestPhone.Start();
+            phone.Tap("Market");
+            phone.Tap("Sultanahmet Market");
+            phone.App.MainPage = new HomePage(App.DefaultFirma);   // its lists still loading
+            phone.Back();
+
+            Assert.DoesNotContain("error:", phone.News());
+            Assert.Empty(Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack);
+        }
+
+        [Fact]
         public void A_product_of_another_firm_is_refused()
         {
             using var phone = TestPhone.Start();

@@ -232,7 +232,11 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                     lvBestSellingProduct.ItemsSource = ListCokSatanlar;
 
                 }
-                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync(true);
+                // Back may already have closed the loading popup.
+                if (Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Count > 0)
+                {
+                    await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync(true);
+                }
             }
             finally
             {
