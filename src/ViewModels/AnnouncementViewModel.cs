@@ -5,6 +5,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using System.Windows.Input;
 using Zalvaren.Dratalio.Mobile.App.Helper;
 using Zalvaren.Dratalio.Mobile.App.HelperPlugin;
@@ -241,7 +242,7 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
         /// When online, exactly one of IsVisibleList and IsVisibleEmptyList ends up true. Offline,
         /// only a toast is shown and the visibility flags keep their previous values.
         /// </summary>
-        private async void BindDataAsync()
+        private async Task BindDataAsync()
         {
             if (Plugin.Connectivity.CrossConnectivity.Current.IsConnected)
             {
@@ -359,10 +360,10 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
             }
         }
 
-        private void onRefresh()
+        private async void onRefresh()
         {
             IsRefreshing = true;
-            BindDataAsync();
+            await BindDataAsync();
             IsRefreshing = false;
         }
 
