@@ -1,5 +1,8 @@
+using Newtonsoft.Json;
+using Xamarin.Forms;
 using Xunit;
 using Zalvaren.Dratalio.Mobile.App;
+using Zalvaren.Dratalio.Mobile.App.Models;
 using Zalvaren.Dratalio.Mobile.App.Views;
 
 namespace Tests
@@ -68,6 +71,37 @@ namespace Tests
 
             Assert.IsType<OpportunityDetailPage>(phone.App.MainPage);
             Assert.Contains("lblContent: Cam şişe", phone.Screen());
+
+            phone.Tap("gridMapLocation");   // directions, then back to the app
+            phone.Back();
+            Assert.IsType<OpportunityPage>(phone.App.MainPage);
+        }
+
+        [Fact]
+        public void A_user_whose_last_favourite_firm_is_unstarred_can_star_it_from_its_announcements_and_offers_and_back_leads_home()
+        {
+            using var phone = Demo.OnProfilePage();
+            App.DefaultFirma = JsonConvert.DeserializeObject<mbFirma>(TestPhone.Run(App._ServiceManager.GetSingleCompanyWithFirmNo(1)).result_OBJECT.ToString());
+            phone.App.MainPage = new HomePage(App.DefaultFirma);
+            Platform.PhonePlatform.RunUntilIdle();
+            phone.Tap("slFavorite");        // the demo user's only favourite firm
+            Assert.Empty(App.User.ListFavoriteFirm);
+
+            phone.Tap("Image");             // the firm's announcements
+            phone.Tap("slFavorite");
+            Assert.Contains("toast: Magaza favorilere eklendi", phone.News());
+            phone.Tap("slFavorite");
+            phone.Tap("Image");             // an announcement
+            phone.Tap("slFavorite");
+            Assert.Contains("toast: Magaza favorilere eklendi", phone.News());
+            phone.Tap("slFavorite");
+            phone.Back();
+            phone.Back();
+            Assert.IsType<HomePage>(phone.App.MainPage);
+
+            phone.Tap("btnImageTabbedOpport");
+            phone.Tap("Maden Suyu 200 ml");
+            Assert.Equal("icon_favori.png", ((FileImageSource)phone.App.MainPage.FindByName<Image>("imgFavorite").Source)?.File);
         }
     }
 }

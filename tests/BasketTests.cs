@@ -128,6 +128,10 @@ namespace Tests
             Assert.Contains("lblTotolProductPayment: 55" + System.Environment.NewLine, phone.Screen());   // 3 × 9.00 + Ayran 1 L 28.00
             phone.Tap("btnConfirmOrder");
             Assert.IsType<PaymentTypePage>(phone.App.MainPage);
+
+            phone.Tap("gridMapLocation");                        // directions, then back to the app
+            phone.Back();
+            Assert.IsType<BasketPage>(phone.App.MainPage);
         }
 
         [Fact]

@@ -274,7 +274,7 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
                 this.FirmName = App.DefaultFirma.Adi;
                 if (App.User != null && App.User.ID>0)
                 {
-                    if (App.User.ListFavoriteFirm != null && App.User.ListFavoriteFirm.Count > 0)
+                    if (App.User.ListFavoriteFirm != null)
                     {
                         IsEnableFavorite = true;
                         if (App.User.ListFavoriteFirm.Where(x => x.FirmaID == App.DefaultFirma.ID).FirstOrDefault() != null)

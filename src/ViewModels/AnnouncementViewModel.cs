@@ -330,10 +330,10 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
                 FirmName = App.DefaultFirma.Adi;
                 if (App.User != null && App.User.ID > 0)
                 {
-                    // Favourite is enabled only for a logged-in user whose ListFavoriteFirm
-                    // already has at least one entry. The star shows as active when one of those
-                    // entries matches this firm.
-                    if (App.User.ListFavoriteFirm != null && App.User.ListFavoriteFirm.Count > 0)
+                    // Favourite is enabled for a logged-in user, even one with no favourite firm
+                    // yet. The star shows as active when an entry of ListFavoriteFirm matches
+                    // this firm.
+                    if (App.User.ListFavoriteFirm != null)
                     {
                         IsEnableFavorite = true;
                         if (App.User.ListFavoriteFirm.Where(x => x.FirmaID == App.DefaultFirma.ID).FirstOrDefault() != null)

@@ -12,9 +12,12 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Announcement : ContentPage
     {
+        ContentPage _oldPage;
+
         public Announcement()
         {
             InitializeComponent();
+            _oldPage = App.OldPageCP;
             Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SetUseSafeArea(On<iOS>(), true);
 
             BindingContext = new AnnouncementViewModel(this);
@@ -26,9 +29,9 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
         {
             var hasPopups = PopupNavigation.Instance.PopupStack.Any();
 
-            // Back replaces the whole main page with App.OldPageCP instead of popping a navigation
-            // stack.
-            Application.Current.MainPage = App.OldPageCP;
+            // Back replaces the whole main page with the page that opened this one (App.OldPageCP
+            // at that time) instead of popping a navigation stack.
+            Application.Current.MainPage = _oldPage;
             // Returning true stops the platform's default back handling.
             return true;
         }

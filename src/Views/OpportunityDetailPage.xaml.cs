@@ -19,6 +19,8 @@ using Plugin.Connectivity;
 namespace Zalvaren.Dratalio.Mobile.App.Views {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OpportunityDetailPage : ContentPage {
+		ContentPage _oldPage;
+
 		/// <summary>
 		/// Shows the offered product for App.DefaultFirma. The store name and favourite star are
 		/// filled only when that store's ID is above zero.
@@ -26,6 +28,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views {
 		public OpportunityDetailPage(mbFasterOppProduct oppProduct) {
 			InitializeComponent();
 			On<iOS>().SetUseSafeArea(true);
+			_oldPage = App.OldPageCP;
 
 			BindingContext = oppProduct;
 
@@ -34,9 +37,9 @@ namespace Zalvaren.Dratalio.Mobile.App.Views {
 
 				// Üye girişi yapılmış ve beğendiğim mağaza bilgisi gelmiş ise
 				if(App.User != null && App.User.ID > 0) { 
-					// A signed-in user with a null or empty favourites list leaves slFavorite as
-					// the XAML declares it.
-					if (App.User.ListFavoriteFirm != null && App.User.ListFavoriteFirm.Count > 0) {
+					// A signed-in user with a null favourites list leaves slFavorite as the XAML
+					// declares it.
+					if (App.User.ListFavoriteFirm != null) {
 						slFavorite.IsVisible = true;
 						slFavorite.IsEnabled = true;
 						if (App.User.ListFavoriteFirm.Where(x => x.FirmaID == App.DefaultFirma.ID).FirstOrDefault() != null) {
@@ -69,8 +72,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Views {
 			}
 
 			// Returning true stops the platform's own back navigation. MainPage is swapped back to
-			// the page held in App.OldPageCP instead.
-			Application.Current.MainPage = App.OldPageCP;
+			// the page that opened this one (App.OldPageCP at that time) instead.
+			Application.Current.MainPage = _oldPage;
 
 			return true;
 		}
@@ -133,7 +136,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views {
 			{
 				await PopupNavigation.Instance.PopAsync();
 			}
-			Application.Current.MainPage = App.OldPageCP;
+			Application.Current.MainPage = _oldPage;
 			await btnBackImage.ScaleTo(1.0, 200, Easing.Linear);
 		}
 

@@ -18,9 +18,12 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PaymentTypePage : ContentPage
     {
+        ContentPage _oldPage;
+
         public PaymentTypePage()
         {
             InitializeComponent();
+            _oldPage = App.OldPageCP;
             Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SetUseSafeArea(On<Xamarin.Forms.PlatformConfiguration.iOS>(), true);
 
             // The favourite controls are set up only when a merchant is chosen, meaning ID > 0.
@@ -96,7 +99,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             if (PopupNavigation.Instance.PopupStack.Count > 0)
                 PopupNavigation.Instance.PopAsync();
 
-            Application.Current.MainPage = App.OldPageCP;
+            Application.Current.MainPage = _oldPage;
             return true;
         }
 
@@ -180,7 +183,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             if (PopupNavigation.Instance.PopupStack.Count > 0)
                 await PopupNavigation.Instance.PopAsync();
 
-            Application.Current.MainPage = App.OldPageCP;
+            Application.Current.MainPage = _oldPage;
             await btnBackImage.ScaleTo(1.0, 200, Easing.Linear);
         }
 
