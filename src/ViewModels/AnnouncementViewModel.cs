@@ -5,6 +5,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Threading.Tasks;
 using System.Windows.Input;
 using Zalvaren.Dratalio.Mobile.App.Helper;
 using Zalvaren.Dratalio.Mobile.App.HelperPlugin;
@@ -241,7 +242,7 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
         /// When online, exactly one of IsVisibleList and IsVisibleEmptyList ends up true. Offline,
         /// only a toast is shown and the visibility flags keep their previous values.
         /// </summary>
-        private async void BindDataAsync()
+        private async Task BindDataAsync()
         {
             if (Plugin.Connectivity.CrossConnectivity.Current.IsConnected)
             {
@@ -329,10 +330,10 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
                 FirmName = App.DefaultFirma.Adi;
                 if (App.User != null && App.User.ID > 0)
                 {
-                    // Favourite is enabled only for a logged-in user whose ListFavoriteFirm
-                    // already has at least one entry. The star shows as active when one of those
-                    // entries matches this firm.
-                    if (App.User.ListFavoriteFirm != null && App.User.ListFavoriteFirm.Count > 0)
+                    // Favourite is enabled for a logged-in user, even one with no favourite firm
+                    // yet. The star shows as active when an entry of ListFavoriteFirm matches
+                    // this firm.
+                    if (App.User.ListFavoriteFirm != null)
                     {
                         IsEnableFavorite = true;
                         if (App.User.ListFavoriteFirm.Where(x => x.FirmaID == App.DefaultFirma.ID).FirstOrDefault() != null)
@@ -359,10 +360,10 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
             }
         }
 
-        private void onRefresh()
+        private async void onRefresh()
         {
             IsRefreshing = true;
-            BindDataAsync();
+            await BindDataAsync();
             IsRefreshing = false;
         }
 
