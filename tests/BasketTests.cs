@@ -1,6 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
+using System.Net.Http;
 using Example;
 using Newtonsoft.Json.Linq;
+using Platform;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
 using Xunit;
 using Zalvaren.Dratalio.Mobile.App;
 using Zalvaren.Dratalio.Mobile.App.Language;
@@ -38,6 +46,23 @@ namespace Tests
 
         /// <summary>The demo user's pending orders made by the test (the seed's orders are 1 to 6).</summary>
         static JToken[] PendingOrders() => JArray.Parse(TestPhone.Run(App._ServiceManager.GetPendingOrder("tr-TR")).result_OBJECT.ToString()).Where(o => (int)o["SiparisId"] > 6).ToArray();
+
+        /// <summary>Bodies of the app's requests to the iyzico payment service, read as HttpClient sends them.</summary>
+        sealed class PaymentRequests : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>, IDisposable
+        {
+            public readonly List<string> Bodies = new List<string>();
+            readonly List<IDisposable> subscriptions = new List<IDisposable>();
+            public PaymentRequests() => subscriptions.Add(DiagnosticListener.AllListeners.Subscribe(this));
+            public void OnNext(DiagnosticListener l) { if (l.Name == "HttpHandlerDiagnosticListener") subscriptions.Add(l.Subscribe(this)); }
+            public void OnNext(KeyValuePair<string, object> e)
+            {
+                if (e.Key == "System.Net.Http.Request" && e.Value.GetType().GetProperty("Request").GetValue(e.Value) is HttpRequestMessage r && r.RequestUri.AbsolutePath.EndsWith("MbPaymentIyizico"))
+                    Bodies.Add(r.Content.ReadAsStringAsync().Result);
+            }
+            public void OnError(Exception e) { }
+            public void OnCompleted() { }
+            public void Dispose() => subscriptions.ForEach(s => s.Dispose());
+        }
 
         static void AcceptAgreement(Phone phone)
         {
@@ -131,7 +156,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Without_the_agreement_nothing_is_sent_and_an_online_card_payment_is_answered_unpaid()
+        public void Without_the_agreement_nothing_is_sent_and_refused_card_payments_are_told_and_keep_the_basket()
         {
             using var phone = Basket();
             Details(phone, 0);
@@ -148,8 +173,38 @@ namespace Tests
             phone.Tap("btnSaveOrder");
 
             Assert.IsType<PaymentTypePage>(phone.App.MainPage);   // no bank form
+            Assert.Contains("Ödeme alınamadı", phone.News());
             Assert.Equal(198.90m, (decimal)PendingOrders().Single()["SiparisToplamTutar"]);   // 189.90 + 9.00
             Assert.Equal(2, App.BasketFasterProduct.Count);
+
+            phone.Tap("Kart ile Öde");
+            phone.Tap("btnSaveOrder");                            // on again after the refusal
+            phone.Type("txtKartSahibi", "Ali Veli");
+            phone.Type("txtKartNo", "4111111111111111");
+            phone.Pick("cpSonKullanimTarihiAy", "0");
+            phone.Pick("cpSonKullanimTarihiYil", "2");
+            phone.Type("txtCvcNo", "123");
+            var culture = CultureInfo.CurrentCulture;
+            using var payments = new PaymentRequests();
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("tr-TR");   // a phone with a decimal comma
+                var save = PopupNavigation.Instance.PopupStack.Last().FindByName<Button>("btnSaveOrder");
+                save.SendClicked();
+                save.SendClicked();                               // a second tap while the first is on its way
+                PhonePlatform.RunUntilIdle();
+            }
+            finally { CultureInfo.CurrentCulture = culture; }
+
+            Assert.Contains("Ödeme alınamadı", phone.News());
+            Assert.IsType<PaymentOnlineForm>(PopupNavigation.Instance.PopupStack.Last());
+            Assert.Equal(2, App.BasketFasterProduct.Count);
+            Assert.Equal(2, PendingOrders().Length);             // one more order for the two taps
+            var payment = Assert.Single(payments.Bodies);
+            Assert.Contains("\"Price\":\"189.90\"", payment);
+            Assert.Contains("\"PaidPrice\":\"198.90\"", payment);
+            phone.Back();
+            phone.Back();                                         // no popup left for the next test
         }
     }
 }

@@ -103,9 +103,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                 if (firmaController == true)
                 {
                     // The button is disabled before the agreement and payment-type checks. Each
-                    // failure branch below that shows a message turns it back on. The
-                    // unreachable-firm branch, and the card and online-form branches when they do
-                    // not succeed, leave it disabled.
+                    // failure branch below shows a message and turns it back on, and so does the
+                    // online-form branch once the form is open.
                     btnSaveOrder.IsEnabled = false;
 
                     if (_IsChekedSozlesme == true)
@@ -166,6 +165,16 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
 
                                             Application.Current.MainPage = new OdemeFormPage(result.result_OBJECT.ToString());
                                         }
+                                        else
+                                        {
+                                            btnSaveOrder.IsEnabled = true;
+                                            await DisplayAlert(ApplicationResource.lang_uyari, result.result_STR, "OK");
+                                        }
+                                    }
+                                    else
+                                    {
+                                        btnSaveOrder.IsEnabled = true;
+                                        await DisplayAlert(ApplicationResource.lang_uyari, resultOrder.result_STR, "OK");
                                     }
                                 }
                                 else if (getOdemeTurId.OdemeKodu == "999")
@@ -202,6 +211,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                                 else
                                 {
                                     await PopupNavigation.Instance.PushAsync(new PaymentOnlineForm {});
+                                    btnSaveOrder.IsEnabled = true;
                                 }
                             }
                             else

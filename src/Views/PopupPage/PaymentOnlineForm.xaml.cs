@@ -4,6 +4,7 @@ using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using Zalvaren.Dratalio.Mobile.App.Helper;
 using Zalvaren.Dratalio.Mobile.App.HelperPlugin;
@@ -55,6 +56,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                    && cpSonKullanimTarihiYil.SelectedItem != null
                    && !string.IsNullOrEmpty(txtCvcNo.Text))
                 {
+                    btnSaveOrder.IsEnabled = false;
                     mbActionResult actionResult = await App._ServiceManager.GetSendOrderProduct(App.BasketOrderCard);
                     if (actionResult.result_BOOL && actionResult.result_OBJECT != null)
                     {
@@ -119,11 +121,11 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                                     Category1 = item.UrunKategoriID.ToString(),
                                     Category2 = "",
                                     ItemType = "PHYSICAL",
-                                    Price = item.ToplamFiyati.ToString(),
+                                    Price = item.ToplamFiyati.ToString(CultureInfo.InvariantCulture),
                                 });
                             }
 
-                            await odemeService.PaymentIyizico(new IyzicoPayment
+                            mbActionResult odemeResult = await odemeService.PaymentIyizico(new IyzicoPayment
                             {
                                 FirmaID = App.DefaultFirma.ID,
                                 ApiKey = "!!!!!Dolacak",
@@ -131,6 +133,12 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                                 BaseUrl = "https://sandbox-api.iyzipay.com",
                                 CreatePaymentRequest = GetPayment(guid.ToString(), paymentCard, buyer, shippingAddress, billingAddress, basketItems)
                             });
+                            if (!odemeResult.result_BOOL)
+                            {
+                                btnSaveOrder.IsEnabled = true;
+                                await DisplayAlert(ApplicationResource.lang_uyari, odemeResult.result_STR, "OK");
+                                return;
+                            }
                         }
 
                         App.BasketFasterProduct = new List<mbFasterProductHelper>();
@@ -161,8 +169,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
             {
                 Locale = "TR",
                 ConversationId = guid.ToString(),
-                Price = App.BasketOrderCard.ListProduct.Sum(x => x.ToplamTutar).ToString(),
-                PaidPrice = App.BasketOrderCard.ListProduct.Sum(x => x.ToplamTutar).ToString(),
+                Price = App.BasketOrderCard.ListProduct.Sum(x => x.ToplamTutar).ToString(CultureInfo.InvariantCulture),
+                PaidPrice = App.BasketOrderCard.ListProduct.Sum(x => x.ToplamTutar).ToString(CultureInfo.InvariantCulture),
                 Currency = "TRY",
                 Installment = 1,
                 BasketId = guid.ToString(),
