@@ -133,6 +133,12 @@ namespace Tests
 
             Assert.Contains("gönderim bölgesi içerisinde değildir", phone.News());
             Assert.IsType<BasketPage>(phone.App.MainPage);
+
+            phone.Store.Addresses.Clear();                        // the user's addresses are deleted
+            phone.Store.Seed.DeliverySlots.Clear();               // and no delivery slot is offered
+            phone.Tap(ApplicationResource.lang_siparis_detayi);
+            Assert.DoesNotContain("error:", phone.News());
+            Assert.IsType<MyAddressPage>(phone.App.MainPage);
         }
 
         [Fact]

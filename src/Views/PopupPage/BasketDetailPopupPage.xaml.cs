@@ -97,14 +97,15 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                 }
 
                 // Selects the address already stored on the basket by ID; if it is no longer in
-                // the list, IndexOf gives -1 and nothing is selected.
-                if (App.BasketOrderCard.AddressModel != null)
+                // the list, IndexOf gives -1 and nothing is selected. With no list (none loaded,
+                // the address page is opened instead) nothing is selected.
+                if (App.BasketOrderCard.AddressModel != null && pickerListAddress.ItemsSource != null)
                 {
                     var _addressItem = pickerListAddress.ItemsSource.Cast<mbAddress>().SingleOrDefault(i => i.ID == App.BasketOrderCard.AddressModel.ID);
                     pickerListAddress.SelectedIndex = pickerListAddress.ItemsSource.IndexOf(_addressItem);
                 }
 
-                if (App.BasketOrderCard.FaturaAddressModel != null)
+                if (App.BasketOrderCard.FaturaAddressModel != null && pickerListFaturaAddress.ItemsSource != null)
                 {
                     var _addressItem = pickerListFaturaAddress.ItemsSource.Cast<mbAddress>().SingleOrDefault(i => i.ID == App.BasketOrderCard.FaturaAddressModel.ID);
                     pickerListFaturaAddress.SelectedIndex = pickerListFaturaAddress.ItemsSource.IndexOf(_addressItem);
@@ -154,7 +155,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                 }
             }
 
-            if (!string.IsNullOrEmpty(App.BasketOrderCard.SiparisTeslimatZamani))
+            if (!string.IsNullOrEmpty(App.BasketOrderCard.SiparisTeslimatZamani) && pickerTeslimTarihi.ItemsSource != null)
             {
                 var _timeItem = pickerTeslimTarihi.ItemsSource.Cast<mbSiparisTeslimat>().SingleOrDefault(i => i.TeslimatAciklama == App.BasketOrderCard.SiparisTeslimatZamani);
                 pickerTeslimTarihi.SelectedIndex = pickerTeslimTarihi.ItemsSource.IndexOf(_timeItem);
