@@ -83,6 +83,20 @@ namespace Tests
         }
 
         [Fact]
+        public void A_user_with_no_favourite_firm_can_star_the_firm_on_its_basket_page()
+        {
+            using var phone = Demo.OnProfilePage();
+            phone.Tap("Favori Mağazalarım");
+            phone.Tap("Sultanahmet Market");
+            phone.Tap("imgFavorite");                             // the seed's only favourite firm goes
+            phone.Tap("btnImageTabbedBasket");
+
+            Assert.True(phone.App.MainPage.FindByName<StackLayout>("slFavorite").IsEnabled);
+            phone.Tap("imgFavorite");
+            Assert.Contains("toast: Magaza favorilere eklendi", phone.News());
+        }
+
+        [Fact]
         public void A_favourite_product_goes_to_the_basket_moves_the_badge_opens_its_detail_and_can_be_unstarred()
         {
             using var phone = Demo.OnProfilePage();

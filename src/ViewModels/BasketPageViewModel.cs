@@ -364,13 +364,11 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
 
 				if (App.User != null && App.User.ID > 0)
 				{
-					// The favourite button is enabled only for a signed-in user whose favourite
-					// list already has at least one entry. The star icon shows whether this store
-					// is in that list.
+					// The favourite button is enabled for a signed-in user. The star icon shows
+					// whether this store is in the user's favourite list.
+					IsEnableFavorite = true;
 					if (App.User.ListFavoriteFirm != null && App.User.ListFavoriteFirm.Count > 0)
 					{
-						IsEnableFavorite = true;
-
 						var currentFirm = App.User.ListFavoriteFirm.Where(x => x.FirmaID == App.DefaultFirma.ID).FirstOrDefault();
 
 						if (currentFirm != null)
