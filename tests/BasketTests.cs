@@ -122,10 +122,13 @@ namespace Tests
             Assert.Contains("lblTotolProductPayment: 772", phone.Screen());
             phone.Tap(ApplicationResource.lang_sepetten_cikar);   // the 220.00 line goes
             Assert.Contains("lblTotolProductPayment: 332", phone.Screen());
+            phone.Tap("+");                                       // 2 × 330.00 + 2.00
+            phone.Tap("btnImageTabbedSearch");
+            Assert.Contains("lblTotalTutar: Para Birimi 662", phone.Screen());   // the toolbar of the next page
         }
 
         [Fact]
-        public void An_address_outside_the_firms_zone_is_refused()
+        public void An_address_outside_the_firms_zone_is_refused_and_with_no_address_left_the_details_open_the_address_page()
         {
             using var phone = Basket();
             Details(phone, 1);

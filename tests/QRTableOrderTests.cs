@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using Platform;
+using Xamarin.Forms;
 using Zalvaren.Dratalio.Mobile.App;
 using Zalvaren.Dratalio.Mobile.App.Helper;
 using Zalvaren.Dratalio.Mobile.App.Models;
@@ -71,6 +73,32 @@ namespace Tests
 
             phone.Tap("lblOrderPage");
             Assert.Contains("lblSiparisNo: " + order["SiparisNo"], phone.Screen());
+        }
+
+        [Fact]
+        public void The_toolbar_shows_the_table_orders_total_and_a_second_tap_on_confirm_sends_no_second_order()
+        {
+            using var phone = TestPhone.Start();
+            FirmMenuTests.AdanaKebap(phone);
+            phone.Tap("btnAddBasket");                    // Adana Kebap, 220.00, first for a delivery
+            phone.Tap("btnImageTabbedBasket");
+            phone.Type("xUserName", "demo");
+            phone.Type("xPassword", "demo123");
+            phone.Tap("Giriş Yap");
+            phone.Tap("btnImageTabbedBasket");
+            phone.Pick("pickerPosetCanta", "Paket Çantası");
+            phone.Tap("+");
+            phone.Tap("Kategoriler");
+            phone.Tap("btnReadQR");
+            phone.Scan(Table1);                           // then the guest orders at a table of the same restaurant
+
+            Assert.Contains("lblTotalTutar: Para Birimi 440" + System.Environment.NewLine, phone.Screen());   // 2 × 220.00, no bag
+            phone.Tap("lblBasket");
+            var confirm = phone.App.MainPage.FindByName<Button>("btnConfirmOrder");
+            confirm.SendClicked();
+            confirm.SendClicked();                        // a second tap while the first is on its way
+            PhonePlatform.RunUntilIdle();
+            Assert.Equal(440m, (decimal)TableOrder()["SiparisToplamTutar"]);
         }
 
         [Fact]

@@ -82,7 +82,9 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
 
                     // Every field of the shared order card is overwritten before sending, so
                     // values left over from an earlier order (address, payment, card, bag) never
-                    // travel with this table order.
+                    // travel with this table order. The button stays off while the order is on its
+                    // way, so a second tap cannot send it again.
+                    btnConfirmOrder.IsEnabled = false;
                     var result = await App._ServiceManager.GetSendOrderProduct(App.BasketOrderCard);
 
                     if (result.result_BOOL)
@@ -103,6 +105,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                     }
                     else
                     {
+                        btnConfirmOrder.IsEnabled = true;
                         await DisplayAlert(ApplicationResource.lang_uyari, result.result_STR, "OK");
                     }
                 }

@@ -67,16 +67,17 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.ToolBarView
             #endregion
 
             #region [Opp Page]
-            // The initial total adds the bag charge (count times unit price) to the items; when
-            // IsSefim is set, items are summed by TempSatisPlusEkFiyat instead of ToplamTutar. For
-            // example, items of 40 and 2 bags at 0.5 give 41.
+            // The initial total is what the table order carries, as in the handlers above: each
+            // line's price times its count, with no bag (BasketQRPage sends no bag). When IsSefim
+            // is set, the line price is TempSatisPlusEkFiyat. For example, 2 × 40 and 1 × 12.5
+            // give 92.5.
             if (App.DefaultFirma.IsSefim)
             {
-                lblTotalTutar.Text = ApplicationResource.lang_para_birimi + ' ' + (App.BasketFasterProduct.Sum(x => x.TempSatisPlusEkFiyat) + (App.BasketOrderCard.PosetCanta.Count * App.BasketOrderCard.PosetCanta.SatisFiyati)).ToString("0.##");
+                lblTotalTutar.Text = ApplicationResource.lang_para_birimi + ' ' + App.BasketFasterProduct.Sum(x => x.TempSatisPlusEkFiyat * x.Count).ToString("0.##");
             }
             else
             {
-                lblTotalTutar.Text = ApplicationResource.lang_para_birimi + ' ' + (App.BasketFasterProduct.Sum(x => x.ToplamTutar) + (App.BasketOrderCard.PosetCanta.Count * App.BasketOrderCard.PosetCanta.SatisFiyati)).ToString("0.##");
+                lblTotalTutar.Text = ApplicationResource.lang_para_birimi + ' ' + App.BasketFasterProduct.Sum(x => x.ToplamTutar).ToString("0.##");
             }
             #endregion
         }

@@ -154,15 +154,15 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.ToolBarView
             MessagingCenter.Subscribe<ProductDetailPageSfm, int>(this, "BasketCountProductDetail",
                 (page, val) => {
                     BadgeLabel.Text = val.ToString();
-                    // This handler sums TempSatisPlusEkFiyat instead of ToplamTutar and does not
-                    // add the PosetCanta charge.
-                    lblTotalTutar.Text = ApplicationResource.lang_para_birimi + " " + App.BasketFasterProduct.Sum(x => x.TempSatisPlusEkFiyat).ToString("0.##");
+                    // This handler sums TempSatisPlusEkFiyat times Count instead of ToplamTutar
+                    // and does not add the PosetCanta charge.
+                    lblTotalTutar.Text = ApplicationResource.lang_para_birimi + " " + App.BasketFasterProduct.Sum(x => x.TempSatisPlusEkFiyat * x.Count).ToString("0.##");
                 });
-            // The initial total depends on IsSefim. With it set, TempSatisPlusEkFiyat is summed;
-            // otherwise ToplamTutar is summed. Both branches add the PosetCanta charge.
+            // The initial total depends on IsSefim. With it set, TempSatisPlusEkFiyat times Count
+            // is summed; otherwise ToplamTutar is summed. Both branches add the PosetCanta charge.
             if (App.DefaultFirma.IsSefim)
             {
-                lblTotalTutar.Text = ApplicationResource.lang_para_birimi + " " + (App.BasketFasterProduct.Sum(x => x.TempSatisPlusEkFiyat) + App.BasketOrderCard.PosetCanta.Count * App.BasketOrderCard.PosetCanta.SatisFiyati).ToString("0.##");
+                lblTotalTutar.Text = ApplicationResource.lang_para_birimi + " " + (App.BasketFasterProduct.Sum(x => x.TempSatisPlusEkFiyat * x.Count) + App.BasketOrderCard.PosetCanta.Count * App.BasketOrderCard.PosetCanta.SatisFiyati).ToString("0.##");
             }
             else
             {
