@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Http;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xunit;
@@ -19,10 +17,9 @@ namespace Tests
         public void An_address_added_through_the_pickers_is_listed_with_its_coordinates_then_edited_deleted_and_shown_on_the_map()
         {
             using var phone = Demo.OnProfilePage();
-            var server = HttpClient.DefaultProxy;
-            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:1");
+            TestPhone.Reachable(phone, false);
             phone.Tap("Adreslerim");
-            HttpClient.DefaultProxy = server;
+            TestPhone.Reachable(phone, true);
             Assert.DoesNotContain("LoadingPage", phone.Screen());
             phone.Back();
             Assert.IsType<ProfilePage>(phone.App.MainPage);

@@ -1,5 +1,3 @@
-using System.Net;
-using System.Net.Http;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xunit;
@@ -36,21 +34,13 @@ namespace Tests
         {
             using var phone = TestPhone.Start();
             phone.Tap("Market");
-            var server = HttpClient.DefaultProxy;
-            var closed = new WebProxy("http://127.0.0.1:1");
-            try
-            {
-                HttpClient.DefaultProxy = closed;
-                phone.Tap("Fırsatlar");                 // the offers request fails
-                HttpClient.DefaultProxy = server;
-                phone.Tap("Fırsatlar");
-                HttpClient.DefaultProxy = closed;
-                phone.Tap("Maden Suyu 200 ml");         // the seller lookup fails
-            }
-            finally
-            {
-                HttpClient.DefaultProxy = server;
-            }
+            TestPhone.Reachable(phone, false);
+            phone.Tap("Fırsatlar");                 // the offers request fails
+            TestPhone.Reachable(phone, true);
+            phone.Tap("Fırsatlar");
+            TestPhone.Reachable(phone, false);
+            phone.Tap("Maden Suyu 200 ml");         // the seller lookup fails
+            TestPhone.Reachable(phone, true);
 
             var news = phone.News();
             Assert.DoesNotContain("error:", news);

@@ -1,6 +1,4 @@
 using System.Linq;
-using System.Net;
-using System.Net.Http;
 using Xunit;
 using Zalvaren.Dratalio.Mobile.App;
 using Zalvaren.Dratalio.Mobile.App.Models;
@@ -21,9 +19,6 @@ namespace Tests
         }
 
         /// <summary>The app's requests go to a closed port (the server can't be reached), or to the server again.</summary>
-        internal static void Reachable(Example.Phone phone, bool reachable) =>
-            HttpClient.DefaultProxy = new WebProxy(reachable ? phone.ServerUrl : "http://127.0.0.1:9");
-
         [Fact]
         public void Firm_home_lists_its_offers_and_a_category_product_goes_into_the_basket_and_its_detail()
         {
@@ -57,7 +52,7 @@ namespace Tests
             phone.Tap("gridMapLocation");       // directions; back still leaves the detail
             phone.Tap("gridBackButton");
             Assert.IsType<ProductPage2>(phone.App.MainPage);
-            Reachable(phone, false);
+            TestPhone.Reachable(phone, false);
             phone.Tap("Image");
             Assert.IsType<ProductDetailPage>(phone.App.MainPage);
             Assert.DoesNotContain("error:", phone.News());
@@ -153,17 +148,17 @@ namespace Tests
             using var phone = TestPhone.Start();
             phone.Tap("Restoran");
             phone.Tap("Divanyolu Kebap Salonu");
-            Reachable(phone, false);
+            TestPhone.Reachable(phone, false);
             phone.Tap("btnImageTabbedSearch");
             Assert.DoesNotContain("== popup", phone.Screen());
             var news = phone.News();
             Assert.Contains("toast: İnternet Bağlantınızı Kontrol Ediniz", news);
             Assert.DoesNotContain("error:", news);
 
-            Reachable(phone, true);
+            TestPhone.Reachable(phone, true);
             phone.Tap("btnImageTabbedSearch");
             phone.Tap("Yemekler");
-            Reachable(phone, false);
+            TestPhone.Reachable(phone, false);
             phone.Tap("Image");
             Assert.Contains("lblProductTitle: Adana Kebap", phone.Screen());
             Assert.DoesNotContain("error:", phone.News());

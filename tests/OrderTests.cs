@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Http;
 using Example;
 using Newtonsoft.Json;
 using Platform;
@@ -93,9 +91,9 @@ namespace Tests
         {
             using var phone = Demo.OnProfilePage();
             phone.Tap("GEÇMİŞ SİPARİŞLERİM");
-            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:1");     // the server can't be reached
+            TestPhone.Reachable(phone, false);
             phone.Pick("pickerHistory", "SON 3 AY");
-            HttpClient.DefaultProxy = new WebProxy(phone.ServerUrl);
+            TestPhone.Reachable(phone, true);
             Assert.DoesNotContain("error:", phone.News());
             Assert.Empty(PopupNavigation.Instance.PopupStack);
             Assert.Contains("Ürün Bulunamadı", phone.Screen());

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
-using System.Net.Http;
 using Newtonsoft.Json.Linq;
 using Rg.Plugins.Popup.Services;
 using Xunit;
@@ -33,10 +31,9 @@ namespace Tests
             Assert.Contains("QR Kod uygun değil", phone.News());
             phone.Scan("http://demo.posservice.example/qr?FirmaNo=iki&MasaNo=1");
             Assert.Contains("QR Kod uygun değil", phone.News());
-            var server = HttpClient.DefaultProxy;
-            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:1");
-            try { phone.Scan(Table1); }
-            finally { HttpClient.DefaultProxy = server; }
+            TestPhone.Reachable(phone, false);
+            phone.Scan(Table1);
+            TestPhone.Reachable(phone, true);
             Assert.Contains("toast: İnternet Bağlantınızı Kontrol Ediniz", phone.News());
             Assert.IsType<QRCodeReaderPage>(phone.App.MainPage);
 
@@ -96,7 +93,7 @@ namespace Tests
             Assert.Contains("Urfa Kebap | 210.00 | Para Birimi", phone.Screen());   // the similar products
 
             phone.Tap("gridBackButton");
-            FirmMenuTests.Reachable(phone, false);
+            TestPhone.Reachable(phone, false);
             phone.Tap("Adana Kebap");
             Assert.IsType<ProductDetailQRPage>(phone.App.MainPage);
             Assert.DoesNotContain("error:", phone.News());
@@ -153,9 +150,9 @@ namespace Tests
             Assert.True(TestPhone.Run(App._ServiceManager.GetLoginStatus("demo", "demo123")));
             phone.Tap("btnReadQR");
             phone.Scan(Table1);
-            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:1");     // the server can't be reached
+            TestPhone.Reachable(phone, false);
             phone.Tap("lblOrderPage");
-            HttpClient.DefaultProxy = new WebProxy(phone.ServerUrl);
+            TestPhone.Reachable(phone, true);
             Assert.DoesNotContain("error:", phone.News());
             Assert.Empty(PopupNavigation.Instance.PopupStack);
             Assert.DoesNotContain("lblSiparisNo", phone.Screen());

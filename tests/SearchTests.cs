@@ -1,5 +1,3 @@
-using System.Net;
-using System.Net.Http;
 using Xunit;
 using Zalvaren.Dratalio.Mobile.App;
 using Zalvaren.Dratalio.Mobile.App.Views;
@@ -55,10 +53,9 @@ namespace Tests
 
             phone.Scan("1234567890123");
             Assert.Contains("toast: Barkoda Ait Ürün Bulunamdı", phone.News());
-            var server = HttpClient.DefaultProxy;
-            HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:1");
-            try { phone.Scan("8690000000101"); }
-            finally { HttpClient.DefaultProxy = server; }
+            TestPhone.Reachable(phone, false);
+            phone.Scan("8690000000101");
+            TestPhone.Reachable(phone, true);
             Assert.Contains("toast: İnternet Bağlantınızı Kontrol Ediniz", phone.News());
             phone.Scan("8690000000101");
             Assert.IsType<ProductListWithBarcodePage>(phone.App.MainPage);

@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Net;
+using System.Net.Http;
 using System.Threading.Tasks;
 using Example;
 using Platform;
@@ -20,6 +22,10 @@ namespace Tests
             PhonePlatform.Clear();
             return Phone.Start();
         }
+
+        /// <summary>Points the app's requests at its server, or at a closed port of this machine: the server can't be reached.</summary>
+        public static void Reachable(Phone phone, bool reachable) =>
+            HttpClient.DefaultProxy = new WebProxy(reachable ? phone.ServerUrl : "http://127.0.0.1:1");
 
         /// <summary>Runs the app's loop until the task of a direct call has its answer.</summary>
         public static T Run<T>(Task<T> task)
