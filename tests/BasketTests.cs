@@ -216,8 +216,6 @@ namespace Tests
             var payment = Assert.Single(payments.Bodies);
             Assert.Contains("\"Price\":\"189.90\"", payment);
             Assert.Contains("\"PaidPrice\":\"198.90\"", payment);
-            phone.Back();
-            phone.Back();                                         // no popup left for the next test
         }
     }
 }

@@ -15,11 +15,13 @@ namespace Tests
 {
     static class TestPhone
     {
-        /// <summary>A phone with its own server and a settings file of its own, on the start page.</summary>
+        /// <summary>A phone with its own server, a settings file of its own and no popup left by an earlier test, on the start page.</summary>
         public static Phone Start()
         {
             Environment.SetEnvironmentVariable("DRATALIO_SETTINGS", Path.Combine(Path.GetTempPath(), "dratalio-test-" + Guid.NewGuid().ToString("N") + ".json"));
             PhonePlatform.Clear();
+            while (PopupNavigation.Instance.PopupStack.Count > 0)
+                PopupNavigation.Instance.PopAsync(false);
             return Phone.Start();
         }
 
