@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using Example;
 using Newtonsoft.Json.Linq;
@@ -62,6 +63,16 @@ namespace Tests
             public void OnError(Exception e) { }
             public void OnCompleted() { }
             public void Dispose() => subscriptions.ForEach(s => s.Dispose());
+        }
+
+        /// <summary>Sends the app's requests to its server, and its payment requests to a closed port.</summary>
+        sealed class PaymentUnreachable : IWebProxy
+        {
+            readonly Uri server;
+            public PaymentUnreachable(string server) => this.server = new Uri(server);
+            public ICredentials Credentials { get; set; }
+            public Uri GetProxy(Uri destination) => destination.AbsolutePath.Contains("MbPayment") ? new Uri("http://127.0.0.1:1") : server;
+            public bool IsBypassed(Uri host) => false;
         }
 
         static void AcceptAgreement(Phone phone)
@@ -216,6 +227,12 @@ namespace Tests
             var payment = Assert.Single(payments.Bodies);
             Assert.Contains("\"Price\":\"189.90\"", payment);
             Assert.Contains("\"PaidPrice\":\"198.90\"", payment);
+
+            HttpClient.DefaultProxy = new PaymentUnreachable(phone.ServerUrl);
+            phone.Tap("btnSaveOrder");                            // the payment service can't be reached
+            Assert.Contains(ApplicationResource.lang_internet_baglantinizi_kontrol_ediniz, phone.News());
+            Assert.IsType<PaymentOnlineForm>(PopupNavigation.Instance.PopupStack.Last());
+            Assert.Equal(2, App.BasketFasterProduct.Count);
         }
     }
 }

@@ -1,7 +1,9 @@
 using Newtonsoft.Json;
+using System;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
+using Zalvaren.Dratalio.Mobile.App.Language;
 using Zalvaren.Dratalio.Mobile.App.Models;
 using Zalvaren.Dratalio.Mobile.App.Models.IyzicoPay;
 
@@ -41,10 +43,17 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
         /// </summary>
         public async Task<mbActionResult> PaymentGarantiBank(DratalioGarantiModel model)
         {
-            HttpClient client = GetClient();
-            var result = await client.PostAsync(Url + "MbPaymentGarantiBank", new StringContent(JsonConvert.SerializeObject(model), Encoding.UTF8, "application/json"));
-            string jsonString = await result.Content.ReadAsStringAsync();
-            return JsonConvert.DeserializeObject<mbActionResult>(jsonString);
+            try
+            {
+                HttpClient client = GetClient();
+                var result = await client.PostAsync(Url + "MbPaymentGarantiBank", new StringContent(JsonConvert.SerializeObject(model), Encoding.UTF8, "application/json"));
+                string jsonString = await result.Content.ReadAsStringAsync();
+                return JsonConvert.DeserializeObject<mbActionResult>(jsonString) ?? NotTaken();
+            }
+            catch (Exception)
+            {
+                return NotTaken();
+            }
         }
 
         /// <summary>
@@ -52,10 +61,26 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
         /// </summary>
         public async Task<mbActionResult> PaymentIyizico(IyzicoPayment payment)
         {
-            HttpClient client = GetClient();
-            var result = await client.PostAsync(Url + "MbPaymentIyizico", new StringContent(JsonConvert.SerializeObject(payment), Encoding.UTF8, "application/json"));
-            string jsonString = await result.Content.ReadAsStringAsync();
-            return JsonConvert.DeserializeObject<mbActionResult>(jsonString);
+            try
+            {
+                HttpClient client = GetClient();
+                var result = await client.PostAsync(Url + "MbPaymentIyizico", new StringContent(JsonConvert.SerializeObject(payment), Encoding.UTF8, "application/json"));
+                string jsonString = await result.Content.ReadAsStringAsync();
+                return JsonConvert.DeserializeObject<mbActionResult>(jsonString) ?? NotTaken();
+            }
+            catch (Exception)
+            {
+                return NotTaken();
+            }
+        }
+
+        /// <summary>
+        /// The answer of a payment call that fails or gets an empty or unreadable answer: a refusal
+        /// that asks to check the connection, so the caller shows it and keeps the basket.
+        /// </summary>
+        private static mbActionResult NotTaken()
+        {
+            return new mbActionResult { result_BOOL = false, result_STR = ApplicationResource.lang_internet_baglantinizi_kontrol_ediniz };
         }
     }
 }
