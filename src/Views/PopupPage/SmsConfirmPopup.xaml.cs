@@ -64,6 +64,9 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                             }
                             else
                             {
+                                App.User = new mbFasterUser();
+                                Settings.UserName = "";
+                                Settings.UserPassword = "";
                                 await DisplayAlert(ApplicationResource.lang_uyari, ApplicationResource.lang_hatali_kullanici, ApplicationResource.lang_tamam);
                             }
                         }
