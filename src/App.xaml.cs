@@ -139,8 +139,6 @@ namespace Zalvaren.Dratalio.Mobile.App
                     XFToast.LongMessage(ApplicationResource.lang_service_baglanilamadi);
                 }
 
-                var result = Helper.Settings.ForgetPasswordControlDate;
-
                 // The forgot-password allowance resets once per calendar day. A stored date of
                 // yesterday 23:50 checked at 00:05 today is older by date, so the count goes back
                 // to 3 and the date becomes now.
