@@ -49,7 +49,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
                         return false;
                     }
                     Settings.Token = accessToken.ToString();
-                    int expiresin = (Convert.ToInt32(JObject.Parse(content)["expires_in"]));
+                    int expiresin = Convert.ToInt32(JObject.Parse(content)["expires_in"]);
                     Settings.TokenExpiresDate = DateTime.Now.AddSeconds(expiresin);
                     Settings.IsAuthenticated = true;
                     Settings.UserName = username;
@@ -217,7 +217,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
             if (IsConnected)
             {
                 var response = await
-                    client.GetStringAsync(Url + $"MbGetListCompanyWithProductName?productName={Uri.EscapeDataString(productName ?? string.Empty)}&latitude={latitude.ToString().Replace(",", ".")}&longitude={longitude.ToString().Replace(",", ".")}&domainArea={domainArea.Replace(",", ".")}&geoType={geoType}");
+                    client.GetStringAsync(Url + $"MbGetListCompanyWithProductName?productName={Uri.EscapeDataString(productName ?? string.Empty)}&latitude={latitude.Replace(",", ".")}&longitude={longitude.Replace(",", ".")}&domainArea={domainArea.Replace(",", ".")}&geoType={geoType}");
                 return await Task.Run(() => JsonConvert.DeserializeObject<mbActionResult>(response));
             }
             return null;
@@ -227,7 +227,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
             if (IsConnected)
             {
                 var response = await
-                    client.GetStringAsync(Url + $"MbGetListCompanyWithBarcode?barcode={Uri.EscapeDataString(barcode ?? string.Empty)}&latitude={latitude.ToString().Replace(",", ".")}&longitude={longitude.ToString().Replace(",", ".")}&domainArea={domainArea.Replace(",", ".")}&geoType={geoType}");
+                    client.GetStringAsync(Url + $"MbGetListCompanyWithBarcode?barcode={Uri.EscapeDataString(barcode ?? string.Empty)}&latitude={latitude.Replace(",", ".")}&longitude={longitude.Replace(",", ".")}&domainArea={domainArea.Replace(",", ".")}&geoType={geoType}");
                 return await Task.Run(() => JsonConvert.DeserializeObject<mbActionResult>(response));
             }
             return null;
@@ -249,7 +249,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
             if (IsConnected)
             {
                 var response = await
-                    client.GetStringAsync(Url + $"MbGetListCompany?latitude={latitude.ToString().Replace(",", ".")}&longitude={longitude.ToString().Replace(",", ".")}&domainArea={domainArea.Replace(",", ".")}&geoType={geoType}&category={category}");
+                    client.GetStringAsync(Url + $"MbGetListCompany?latitude={latitude.Replace(",", ".")}&longitude={longitude.Replace(",", ".")}&domainArea={domainArea.Replace(",", ".")}&geoType={geoType}&category={category}");
                 return await Task.Run(() => JsonConvert.DeserializeObject<mbActionResult>(response));
             }
             return null;
@@ -259,7 +259,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
         {
             if (IsConnected)
             {
-                var response = await client.GetStringAsync(Url + $"MbGetListAnnouncement?latitude={latitude.ToString().Replace(",", ".")}&longitude={longitude.ToString().Replace(",", ".")}&domainArea={domainArea.Replace(",", ".")}&geoType={geoType}");
+                var response = await client.GetStringAsync(Url + $"MbGetListAnnouncement?latitude={latitude.Replace(",", ".")}&longitude={longitude.Replace(",", ".")}&domainArea={domainArea.Replace(",", ".")}&geoType={geoType}");
                 return await Task.Run(() => JsonConvert.DeserializeObject<mbActionResult>(response));
             }
             return null;
@@ -291,7 +291,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
         {
             if (IsConnected)
             {
-                var response = await client.GetStringAsync(Url + $"MbGetListOpportunity?latitude={latitude.ToString().Replace(",", ".")}&longitude={longitude.ToString().Replace(",", ".")}&domainArea={domainArea.Replace(",", ".")}&geoType={geoType}&LangCode={LangCode}");
+                var response = await client.GetStringAsync(Url + $"MbGetListOpportunity?latitude={latitude.Replace(",", ".")}&longitude={longitude.Replace(",", ".")}&domainArea={domainArea.Replace(",", ".")}&geoType={geoType}&LangCode={LangCode}");
                 return await Task.Run(() => JsonConvert.DeserializeObject<mbActionResult>(response));
             }
             return null;
@@ -360,7 +360,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
             if (IsConnected)
             {
                 var response = await
-                    client.GetStringAsync(Url + $"MbGetListProductWithBarcode?latitude={latitude.ToString().Replace(",", ".")}&longitude={longitude.ToString().Replace(",", ".")}&domainArea={domainArea.Replace(",", ".")}&geoType={geoType}&Barcode={Uri.EscapeDataString(Barcode ?? string.Empty)}&LangCode={LangCode}");
+                    client.GetStringAsync(Url + $"MbGetListProductWithBarcode?latitude={latitude.Replace(",", ".")}&longitude={longitude.Replace(",", ".")}&domainArea={domainArea.Replace(",", ".")}&geoType={geoType}&Barcode={Uri.EscapeDataString(Barcode ?? string.Empty)}&LangCode={LangCode}");
                 return await Task.Run(() => JsonConvert.DeserializeObject<mbActionResult>(response));
             }
             return null;
