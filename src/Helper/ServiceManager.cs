@@ -76,8 +76,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
                         return false;
                     }
                     Settings.Token = accessToken.ToString();
-                    int TimeSpan = Convert.ToInt32(JObject.Parse(jsonString)["expires_in"]);
-                    Settings.TokenExpiresDate = DateTime.Now.AddSeconds((double)TimeSpan);
+                    int expiresIn = Convert.ToInt32(JObject.Parse(jsonString)["expires_in"]);
+                    Settings.TokenExpiresDate = DateTime.Now.AddSeconds(expiresIn);
                     Settings.IsAuthenticated = true;
                     Settings.UserName = username;
                 };
@@ -107,17 +107,13 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
                          };
             var result = await client.PostAsync(Url + "MbChangePassword" + "?LangCode=" + LangCode, new FormUrlEncodedContent(values));
             string json = await result.Content.ReadAsStringAsync();
-            var profile = JsonConvert.DeserializeObject<mbActionResult>(json);
-
-            return profile;
+            return JsonConvert.DeserializeObject<mbActionResult>(json);
         }
         public async Task<mbActionResult> SendSmsForForgetPassword(string userName)
         {
             HttpClient client = await GetClient();
             var json = await client.GetStringAsync(Url + "MbSendSmsConfirmForForgetPassword?UserName=" + Uri.EscapeDataString(userName));
-            var profile = JsonConvert.DeserializeObject<mbActionResult>(json);
-
-            return profile;
+            return JsonConvert.DeserializeObject<mbActionResult>(json);
         }
         public async Task<mbActionResult> SendSmsForNewUser(string userName, string password, string gsm)
         {
@@ -130,23 +126,21 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
                          };
             var result = await client.PostAsync(Url + "MbSendSmsConfirmForNewUser", new FormUrlEncodedContent(values));
             string json = await result.Content.ReadAsStringAsync();
-            var profile = JsonConvert.DeserializeObject<mbActionResult>(json);
-
-            return profile;
+            return JsonConvert.DeserializeObject<mbActionResult>(json);
         }
         public async Task<mbActionResult> AddShortNewUser(mbFasterUser user)
         {
             HttpClient client = await GetClient();
             var result = await client.PostAsync(Url + "MbAddShortUser", new StringContent(JsonConvert.SerializeObject(user), Encoding.UTF8, "application/json"));
             string jsonString = await result.Content.ReadAsStringAsync();
-            return JsonConvert.DeserializeObject<mbActionResult>(jsonString); ;
+            return JsonConvert.DeserializeObject<mbActionResult>(jsonString);
         }
         public async Task<mbActionResult> UpdateNewUserInfo(mbFasterUser user)
         {
             HttpClient client = await GetClient();
             var result = await client.PostAsync(Url + "MbUpdateUserInfo", new StringContent(JsonConvert.SerializeObject(user), Encoding.UTF8, "application/json"));
             string jsonString = await result.Content.ReadAsStringAsync();
-            return JsonConvert.DeserializeObject<mbActionResult>(jsonString); ;
+            return JsonConvert.DeserializeObject<mbActionResult>(jsonString);
         }
         public async Task<mbActionResult> GetListFavoriteCompanyWithUser(string latitude, string longitude, string domainArea, string geoType)
         {
@@ -670,13 +664,13 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
         private string UrlSfm = Settings.Server + "api/FasterPosMobileServiceSfm/";
         private string GetUrl()
         {
-            string Parameter = Url;
+            string url = Url;
             if (App.DefaultFirma.IsSefim)
             {
-                Parameter = UrlSfm;
+                url = UrlSfm;
             }
 
-            return Parameter;
+            return url;
         }
         #endregion
 
