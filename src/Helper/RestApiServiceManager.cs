@@ -489,7 +489,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
         #endregion
 
         #region Order
-        public async Task<mbActionResult> GetGetListSiparisTeslimatZamani(string LangCode)
+        public async Task<mbActionResult> GetListSiparisTeslimatZamani(string LangCode)
         {
             if (IsConnected)
             {

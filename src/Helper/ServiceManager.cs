@@ -544,7 +544,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Helper
             string jsonString = await result.Content.ReadAsStringAsync();
             return JsonConvert.DeserializeObject<mbActionResult>(jsonString);
         }
-        public async Task<mbActionResult> GetGetListSiparisTeslimatZamani(string LangCode)
+        public async Task<mbActionResult> GetListSiparisTeslimatZamani(string LangCode)
         {
             HttpClient client = await GetClient();
             var json = await client.GetStringAsync(Url + "MbGetListSiparisTeslimat?LangCode=" + LangCode);

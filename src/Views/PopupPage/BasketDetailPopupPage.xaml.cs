@@ -134,7 +134,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
             {
                 if (CrossConnectivity.Current.IsConnected)
                 {
-                    mbActionResult _mbActionResult = await App._ServiceManager.GetGetListSiparisTeslimatZamani(Settings.LanguageCode);
+                    mbActionResult _mbActionResult = await App._ServiceManager.GetListSiparisTeslimatZamani(Settings.LanguageCode);
                     if (_mbActionResult.result_BOOL && _mbActionResult.result_OBJECT != null)
                     {
                         List<mbSiparisTeslimat> _getListSiparisTeslimatZamani = JsonConvert.DeserializeObject<List<mbSiparisTeslimat>>(_mbActionResult.result_OBJECT.ToString());
