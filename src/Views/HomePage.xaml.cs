@@ -30,7 +30,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             hlAnnouncement.ItemTemplate = CreateAnnouncementTemplate();
             lvOppProduct.ItemTemplate = lvBestSellingProduct.ItemTemplate = CreateProductItemTemplate();
             On<iOS>().SetUseSafeArea(true);
-            MessagingCenter.Send(this, "ToolbarMenuStyle_DashboardPage", Enums.Page.Dashboard);
+            MessagingCenter.Send(this, "ToolbarMenuStyle_DashboardPage", Enums.Page.DashboardPage);
             _firma = mbFirma;
             if (Plugin.Connectivity.CrossConnectivity.Current.IsConnected)
             {
