@@ -31,7 +31,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             _oldPage = App.OldPageCP;
             On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
 
-            // Both panels start hidden, and GenerateSampleData makes exactly one of them visible.
+            // Both panels start hidden, and SetScreen makes exactly one of them visible.
             slEmptylistMessage.IsVisible = false;
             slProduct.IsVisible = false;
 
@@ -83,13 +83,13 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             btnUp.CommandParameter = mbProduct;
             btnDown.CommandParameter = mbProduct;
 
-            GenerateSampleData(mbProduct);
+            SetScreen(mbProduct);
             GetProductForFirma(mbProduct);
 
             _product = mbProduct;
         }
 
-        private void GenerateSampleData(mbFasterProductHelper mbProduct)
+        private void SetScreen(mbFasterProductHelper mbProduct)
         {
             // A null product or an ID of 0 or less shows the not-found message instead of the
             // product.
@@ -257,7 +257,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
 
         protected async void GetProductForFirma(mbFasterProductHelper product)
         {
-            // A product that was not found (GenerateSampleData shows the message) has no similar
+            // A product that was not found (SetScreen shows the message) has no similar
             // products.
             if (product == null)
                 return;
