@@ -84,7 +84,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             btnDown.CommandParameter = mbProduct;
 
             SetScreen(mbProduct);
-            GetProductForFirma(mbProduct);
+            GetSimilarProducts(mbProduct);
 
             _product = mbProduct;
         }
@@ -255,7 +255,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             MessagingCenter.Send(this, "BasketCountProductDetail", App.BasketFasterProduct.Count);
         }
 
-        protected async void GetProductForFirma(mbFasterProductHelper product)
+        protected async void GetSimilarProducts(mbFasterProductHelper product)
         {
             // A product that was not found (SetScreen shows the message) has no similar
             // products.

@@ -93,7 +93,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
 
             // The similar-products lookup runs without being awaited. The constructor goes on
             // while the request is still in flight.
-            GetProductForFirma(mbProduct);
+            GetSimilarProducts(mbProduct);
             // _product is assigned only after the lookup has started, so the lookup must use the
             // parameter, not this field.
             _product = mbProduct;
@@ -142,7 +142,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             }
         }
 
-        protected async void GetProductForFirma(mbFasterProductHelper product)
+        protected async void GetSimilarProducts(mbFasterProductHelper product)
         {
             // A product that was not found (SetScreen shows the message) has no similar products.
             if (product == null)

@@ -58,7 +58,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             }
             btnAddBasket.CommandParameter = mbProduct;
             SetScreen(mbProduct);
-            GetProductForFirma(mbProduct);
+            GetSimilarProducts(mbProduct);
             _product = mbProduct;
         }
         private void SetScreen(mbFasterProductHelper mbProduct)
@@ -103,7 +103,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                 lblEmptylistMessage.Text = "Marketimizde belirtilen barkoda ait ürün bulunamadı";
             }
         }
-        protected async void GetProductForFirma(mbFasterProductHelper product)
+        protected async void GetSimilarProducts(mbFasterProductHelper product)
         {
             // A product that was not found (SetScreen shows the message) has no similar products.
             if (product == null)
