@@ -217,8 +217,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                 product.Count = 1;
             }
             int val = product.Count - 1;
-            var balance = (decimal)val * product.SatisFiyati;
-            product.ToplamTutar = balance;
+            product.ToplamTutar = val * product.SatisFiyati;
 
             if (val == 0)
             {
@@ -248,8 +247,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             // There is no upper limit. Example: Count 2 with SatisFiyati 4.00 gives 3 and
             // ToplamTutar 12.00.
             var val = product.Count + 1;
-            var balance = (decimal)val * product.SatisFiyati;
-            product.ToplamTutar = balance;
+            product.ToplamTutar = val * product.SatisFiyati;
             txtCount.Text = val.ToString();
             product.Count = val;
             MessagingCenter.Send(this, "BasketCountProductDetail", App.BasketFasterProduct.Count);
@@ -277,7 +275,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                         // The Select runs only because ToList enumerates it. The lambda sets the
                         // flags on the same objects held in list, so every similar product starts
                         // with the add button and the neutral border.
-                        var result1 = list.Select(c =>
+                        list.Select(c =>
                         {
                             c.IsShowAddButton = true;
                             c.IsShowUpDownButton = false;
@@ -407,8 +405,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                     product.Count = 1;
                 }
                 int val = product.Count - 1;
-                var balance = (decimal)val * product.SatisFiyati;
-                product.ToplamTutar = balance;
+                product.ToplamTutar = val * product.SatisFiyati;
 
                 if (val == 0)
                 {
@@ -443,8 +440,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                 var txtQuantity = (Entry)stack.Children[1];
                 var product = (mbFasterProductHelper)btn.CommandParameter;
                 var val = product.Count + 1;
-                var balance = (decimal)val * product.SatisFiyati;
-                product.ToplamTutar = balance;
+                product.ToplamTutar = val * product.SatisFiyati;
                 txtQuantity.Text = val.ToString();
                 product.Count = val;
                 MessagingCenter.Send(this, "BasketCountProductDetail", App.BasketFasterProduct.Count);
