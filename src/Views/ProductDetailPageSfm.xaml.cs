@@ -223,12 +223,10 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
         {
             var btnClicked = (Button)sender;
 
-            mbFasterProductHelper TempBasket = new mbFasterProductHelper();
             // This is the same product instance as _product, not a copy.
-            TempBasket = btnClicked.CommandParameter as mbFasterProductHelper;
+            mbFasterProductHelper TempBasket = btnClicked.CommandParameter as mbFasterProductHelper;
 
-            List<int> FirmaIDs = new List<int>();
-            FirmaIDs = App.BasketFasterProduct.Select(x => x.FirmaID).Distinct().ToList();
+            List<int> FirmaIDs = App.BasketFasterProduct.Select(x => x.FirmaID).Distinct().ToList();
 
 
             int FirstFirmaID = FirmaIDs.FirstOrDefault();
@@ -282,7 +280,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             };
             // The line total is worked out from SatisFiyati for this one unit, for example 1 ×
             // 12.50 = 12.50. Any value copied from the source product is replaced.
-            TempProduct.ToplamTutar = (decimal)TempProduct.Count * TempProduct.SatisFiyati;
+            TempProduct.ToplamTutar = TempProduct.Count * TempProduct.SatisFiyati;
 
             // Choice1 and Choice2 must not be null, because their Name is read directly. The
             // summary joins the selected titles with " + ", for example "Large + Spicy + Cheese".
@@ -302,7 +300,6 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
 
             App.BasketFasterProduct.Add(TempProduct);
 
-            StackLayout btnLayout = (StackLayout)btnClicked.Parent;
             // The counter shows the number of basket lines of this product (one portion each).
             txtCount.Text = App.BasketFasterProduct.Count(x => x.ID == TempBasket.ID).ToString();
             // Other screens receive the number of basket lines, not the total quantity.
