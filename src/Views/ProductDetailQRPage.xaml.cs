@@ -172,8 +172,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
         private async void BtnAddBasket_Clicked(object sender, EventArgs e)
         {
             var btn = (Button)sender;
-            var _mbProduct = new mbFasterProductHelper();
-            _mbProduct = btn.CommandParameter as mbFasterProductHelper;
+            var _mbProduct = btn.CommandParameter as mbFasterProductHelper;
             //Sepetin firmaı ile seçilen fırma aynı değilse
             var basketFirmID = App.BasketFasterProduct.Select(x => x.FirmaID).Distinct().FirstOrDefault();
             if (App.BasketFasterProduct.Count > 0 && basketFirmID != _mbProduct.FirmaID)
@@ -251,7 +250,6 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                         }
                         App.BasketFasterProduct.Add(mb);
 
-                        var stList = (StackLayout)btn.Parent;
                         // The counter shows the number of basket lines of this product.
                         txtCount.Text = App.BasketFasterProduct.Count(x => x.ID == _mbProduct.ID).ToString();
                         // Listeners receive the number of basket lines, which counts repeated
@@ -277,7 +275,6 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                     }
                     App.BasketFasterProduct.Add(mb);
 
-                    var stList = (StackLayout)btn.Parent;
                     txtCount.Text = App.BasketFasterProduct.Count(x => x.ID == _mbProduct.ID).ToString();
                     MessagingCenter.Send(this, "BasketCountProductDetailQR", App.BasketFasterProduct.Count);
                 }
