@@ -31,7 +31,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             _oldPage = App.OldPageCP;
             On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
 
-            // Both panels start hidden, and GenerateSampleData makes exactly one of them visible.
+            // Both panels start hidden, and SetScreen makes exactly one of them visible.
             slEmptylistMessage.IsVisible = false;
             slProduct.IsVisible = false;
 
@@ -83,13 +83,13 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             btnUp.CommandParameter = mbProduct;
             btnDown.CommandParameter = mbProduct;
 
-            GenerateSampleData(mbProduct);
-            GetProductForFirma(mbProduct);
+            SetScreen(mbProduct);
+            GetSimilarProducts(mbProduct);
 
             _product = mbProduct;
         }
 
-        private void GenerateSampleData(mbFasterProductHelper mbProduct)
+        private void SetScreen(mbFasterProductHelper mbProduct)
         {
             // A null product or an ID of 0 or less shows the not-found message instead of the
             // product.
@@ -217,8 +217,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                 product.Count = 1;
             }
             int val = product.Count - 1;
-            var balance = (decimal)val * product.SatisFiyati;
-            product.ToplamTutar = balance;
+            product.ToplamTutar = val * product.SatisFiyati;
 
             if (val == 0)
             {
@@ -248,16 +247,15 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             // There is no upper limit. Example: Count 2 with SatisFiyati 4.00 gives 3 and
             // ToplamTutar 12.00.
             var val = product.Count + 1;
-            var balance = (decimal)val * product.SatisFiyati;
-            product.ToplamTutar = balance;
+            product.ToplamTutar = val * product.SatisFiyati;
             txtCount.Text = val.ToString();
             product.Count = val;
             MessagingCenter.Send(this, "BasketCountProductDetail", App.BasketFasterProduct.Count);
         }
 
-        protected async void GetProductForFirma(mbFasterProductHelper product)
+        protected async void GetSimilarProducts(mbFasterProductHelper product)
         {
-            // A product that was not found (GenerateSampleData shows the message) has no similar
+            // A product that was not found (SetScreen shows the message) has no similar
             // products.
             if (product == null)
                 return;
@@ -277,7 +275,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                         // The Select runs only because ToList enumerates it. The lambda sets the
                         // flags on the same objects held in list, so every similar product starts
                         // with the add button and the neutral border.
-                        var result1 = list.Select(c =>
+                        list.Select(c =>
                         {
                             c.IsShowAddButton = true;
                             c.IsShowUpDownButton = false;
@@ -407,8 +405,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                     product.Count = 1;
                 }
                 int val = product.Count - 1;
-                var balance = (decimal)val * product.SatisFiyati;
-                product.ToplamTutar = balance;
+                product.ToplamTutar = val * product.SatisFiyati;
 
                 if (val == 0)
                 {
@@ -443,8 +440,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                 var txtQuantity = (Entry)stack.Children[1];
                 var product = (mbFasterProductHelper)btn.CommandParameter;
                 var val = product.Count + 1;
-                var balance = (decimal)val * product.SatisFiyati;
-                product.ToplamTutar = balance;
+                product.ToplamTutar = val * product.SatisFiyati;
                 txtQuantity.Text = val.ToString();
                 product.Count = val;
                 MessagingCenter.Send(this, "BasketCountProductDetail", App.BasketFasterProduct.Count);
