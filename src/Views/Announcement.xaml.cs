@@ -21,14 +21,10 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SetUseSafeArea(On<iOS>(), true);
 
             BindingContext = new AnnouncementViewModel(this);
-
-            var hasPopups = PopupNavigation.Instance.PopupStack.Any();
         }
 
         protected override bool OnBackButtonPressed()
         {
-            var hasPopups = PopupNavigation.Instance.PopupStack.Any();
-
             // Back replaces the whole main page with the page that opened this one (App.OldPageCP
             // at that time) instead of popping a navigation stack.
             Application.Current.MainPage = _oldPage;

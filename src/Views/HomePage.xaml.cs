@@ -83,8 +83,6 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                 GetPosetCanta(mbFirma.ID);
 
                 GetListProductNameForFirm();
-
-                Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopupStack.Any();
             }
             else
             {

@@ -15,9 +15,6 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
     {
         public OpportunityPage()
         {
-            #region Ekranda Popup olup olmadýðý kontrol ediliyor.
-            var CurrentPopPage = PopupNavigation.Instance.PopupStack.Any();
-            #endregion
             InitializeComponent();
             #region iOS için iPhone' larda üst kýsýmda saat simegesi olane çakýþmayý önlemek amaçlý
             On<iOS>().SetUseSafeArea(true);
