@@ -16,7 +16,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
         public OpportunityPage()
         {
             InitializeComponent();
-            #region iOS için iPhone' larda üst kýsýmda saat simegesi olane çakýþmayý önlemek amaçlý
+            #region iOS için iPhone' larda üst kısımda saat simegesi olane çakışmayı önlemek amaçlı
             On<iOS>().SetUseSafeArea(true);
 
             #endregion
@@ -33,7 +33,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             }
             // Runs even after a popup closes, so one press dismisses the popup and also leaves the
             // page.
-            Xamarin.Forms.Application.Current.MainPage = App.OldPageCP; // back button aktif deðil.
+            Xamarin.Forms.Application.Current.MainPage = App.OldPageCP; // back button aktif değil.
             // True blocks the default back handling, so leaving happens only through the MainPage
             // swap.
             return true;
