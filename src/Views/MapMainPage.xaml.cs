@@ -48,10 +48,10 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             });
             App.OldPageCP = this;
             // Closes popups still open when this page is created.
-            var _popUfPageCon = PopupNavigation.Instance.PopupStack;
-            if (_popUfPageCon.Count > 0)
+            var popupStack = PopupNavigation.Instance.PopupStack;
+            if (popupStack.Count > 0)
             {
-                for (int p = 0; p < _popUfPageCon.Count; p++)
+                for (int p = 0; p < popupStack.Count; p++)
                 {
                     PopupNavigation.Instance.PopAsync(true);
                 }
@@ -116,26 +116,26 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
         {
             try
             {
-                var locX = await Geolocation.GetLastKnownLocationAsync();
-                if (locX != null)
+                var lastKnown = await Geolocation.GetLastKnownLocationAsync();
+                if (lastKnown != null)
                 {
-                    App.DefaultPosition = new Position() { Latitude = locX.Latitude, Longitude = locX.Longitude };
-                    if (locX.Latitude > 0 && locX.Longitude > 0)
+                    App.DefaultPosition = new Position() { Latitude = lastKnown.Latitude, Longitude = lastKnown.Longitude };
+                    if (lastKnown.Latitude > 0 && lastKnown.Longitude > 0)
                     {
-                        Zalvaren.Dratalio.Mobile.App.Helper.Settings.LastLatitude = locX.Latitude;
-                        Zalvaren.Dratalio.Mobile.App.Helper.Settings.LastLongitude = locX.Longitude;
+                        Zalvaren.Dratalio.Mobile.App.Helper.Settings.LastLatitude = lastKnown.Latitude;
+                        Zalvaren.Dratalio.Mobile.App.Helper.Settings.LastLongitude = lastKnown.Longitude;
                     }
                 }
                 else
                 {
-                    var locationRx = await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.Medium));
-                    if (locationRx != null)
+                    var location = await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.Medium));
+                    if (location != null)
                     {
-                        App.DefaultPosition = new Position() { Latitude = locationRx.Latitude, Longitude = locationRx.Longitude };
-                        if (locationRx.Latitude > 0 && locationRx.Longitude > 0)
+                        App.DefaultPosition = new Position() { Latitude = location.Latitude, Longitude = location.Longitude };
+                        if (location.Latitude > 0 && location.Longitude > 0)
                         {
-                            Zalvaren.Dratalio.Mobile.App.Helper.Settings.LastLatitude = locationRx.Latitude;
-                            Zalvaren.Dratalio.Mobile.App.Helper.Settings.LastLongitude = locationRx.Longitude;
+                            Zalvaren.Dratalio.Mobile.App.Helper.Settings.LastLatitude = location.Latitude;
+                            Zalvaren.Dratalio.Mobile.App.Helper.Settings.LastLongitude = location.Longitude;
                         }
                     }
                     else
@@ -143,12 +143,12 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                         var locator = CrossGeolocator.Current;
                         // Plugin.Geolocator reads DesiredAccuracy in metres.
                         locator.DesiredAccuracy = 50;
-                        var positionX = await locator.GetPositionAsync();
-                        App.DefaultPosition = new Position() { Latitude = positionX.Latitude, Longitude = positionX.Longitude };
-                        if (positionX.Latitude > 0 && positionX.Longitude > 0)
+                        var position = await locator.GetPositionAsync();
+                        App.DefaultPosition = new Position() { Latitude = position.Latitude, Longitude = position.Longitude };
+                        if (position.Latitude > 0 && position.Longitude > 0)
                         {
-                            Zalvaren.Dratalio.Mobile.App.Helper.Settings.LastLatitude = positionX.Latitude;
-                            Zalvaren.Dratalio.Mobile.App.Helper.Settings.LastLongitude = positionX.Longitude;
+                            Zalvaren.Dratalio.Mobile.App.Helper.Settings.LastLatitude = position.Latitude;
+                            Zalvaren.Dratalio.Mobile.App.Helper.Settings.LastLongitude = position.Longitude;
                         }
                     }
                 }
@@ -163,12 +163,12 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                 {
                     var locator = CrossGeolocator.Current;
                     locator.DesiredAccuracy = 50;
-                    var positionX = await locator.GetPositionAsync();
-                    App.DefaultPosition = new Position() { Latitude = positionX.Latitude, Longitude = positionX.Longitude };
-                    if (positionX.Latitude > 0 && positionX.Longitude > 0)
+                    var position = await locator.GetPositionAsync();
+                    App.DefaultPosition = new Position() { Latitude = position.Latitude, Longitude = position.Longitude };
+                    if (position.Latitude > 0 && position.Longitude > 0)
                     {
-                        Zalvaren.Dratalio.Mobile.App.Helper.Settings.LastLatitude = positionX.Latitude;
-                        Zalvaren.Dratalio.Mobile.App.Helper.Settings.LastLongitude = positionX.Longitude;
+                        Zalvaren.Dratalio.Mobile.App.Helper.Settings.LastLatitude = position.Latitude;
+                        Zalvaren.Dratalio.Mobile.App.Helper.Settings.LastLongitude = position.Longitude;
                     }
                 }
                 catch (Exception)
