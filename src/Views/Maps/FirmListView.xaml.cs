@@ -146,7 +146,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.Maps
                             Label = item.Adi,
                             Address = item.Address,
                             Position = new Position(lat, _lon),
-                             Icon = item.IsOnline ? BitmapDescriptorFactory.FromView(new BindingPinView(item.Adi, item.IsOnline)) : BitmapDescriptorFactory.FromView(new BindingPinView(item.Adi, item.IsOnline)),
+                             Icon = BitmapDescriptorFactory.FromView(new BindingPinView(item.Adi, item.IsOnline)),
                             Tag = item.ID,
                             Flat = item.IsOnline
                         };
@@ -159,8 +159,6 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.Maps
 
                 currentMap.MapLongClicked += (sender, e) =>
                 {
-                    var _lat = e.Point.Latitude.ToString();
-                    var _lon = e.Point.Longitude.ToString();
                     GetAddressWithPoint(e.Point.Latitude, e.Point.Longitude);
                 };
 
