@@ -46,8 +46,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.Maps {
                         // An empty result leaves the grid and the cache unchanged, so the next
                         // view will query again.
                         if (lstModel.Count > 0) {
-                            ObservableCollection<mbFasterOpportunity> collectionzz = new ObservableCollection<mbFasterOpportunity>(lstModel);
-                            flvProduct.FlowItemsSource = collectionzz;
+                            flvProduct.FlowItemsSource = new ObservableCollection<mbFasterOpportunity>(lstModel);
                             App.ListOpportunityForMapPage = lstModel;
                         }
 
@@ -79,14 +78,12 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.Maps {
                 App.IsBusy = true;
                 mbFasterProductHelper mbProduct = new mbFasterProductHelper();
                 App.OldPageCP = page;
-                var frm = (Frame)sender;
-                var ee = (TappedEventArgs)e;
                 // The Frame's CommandParameter is bound to the whole row item, so the parameter is
                 // the offer itself.
-                var temp = (mbFasterOpportunity)ee.Parameter;
+                var opportunity = (mbFasterOpportunity)((TappedEventArgs)e).Parameter;
                 mbActionResult setResultDetail;
                 try {
-                    setResultDetail = await App._ServiceManager.GetSingleCompanyWithFirmNo(temp.FirmaID);
+                    setResultDetail = await App._ServiceManager.GetSingleCompanyWithFirmNo(opportunity.FirmaID);
                 }
                 catch (Exception) {
                     // The request failed (e.g. the network dropped): the offers stay and take taps again.
@@ -100,21 +97,21 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.Maps {
                         // Count starts at 1, so ToplamTutar equals one unit at the discounted
                         // price; for example, 12.50 gives a total of 12.50.
                         mbProduct = new mbFasterProductHelper() {
-                            ID = temp.UrunID,
-                            FirmaID = temp.FirmaID,
-                            KategoriID = temp.KategoriID,
-                            UrunAdi = temp.UrunAdi,
-                            UrunKodu = temp.UrunKodu,
-                            ImageUrl = temp.ImageUrl,
-                            IndirimFiyati = Convert.ToDecimal(temp.IndirimFiyati),
-                            IndirimliSatisFiyati = Convert.ToDecimal(temp.IndirimliSatisFiyati),
+                            ID = opportunity.UrunID,
+                            FirmaID = opportunity.FirmaID,
+                            KategoriID = opportunity.KategoriID,
+                            UrunAdi = opportunity.UrunAdi,
+                            UrunKodu = opportunity.UrunKodu,
+                            ImageUrl = opportunity.ImageUrl,
+                            IndirimFiyati = opportunity.IndirimFiyati,
+                            IndirimliSatisFiyati = opportunity.IndirimliSatisFiyati,
                             Count = 1,
-                            ToplamTutar = Convert.ToDecimal(temp.IndirimliSatisFiyati),
-                            SatisFiyati = Convert.ToDecimal(temp.SatisFiyati),
-                            UrunResmiPath = temp.UrunResmiPath,
+                            ToplamTutar = opportunity.IndirimliSatisFiyati,
+                            SatisFiyati = opportunity.SatisFiyati,
+                            UrunResmiPath = opportunity.UrunResmiPath,
                             Firma = nModel.Adi,
-                            UrunAciklama = temp.UrunAciklama,
-                            Birim = temp.Birim
+                            UrunAciklama = opportunity.UrunAciklama,
+                            Birim = opportunity.Birim
                         };
                         // The seller becomes the current firm; the barcode scanner looks products
                         // up against App.DefaultFirma.ID.
