@@ -63,11 +63,11 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.QRCode
                                 // For text "x?a=12&b=5", splitting on '&' gives "x?a=12" and
                                 // "b=5", and splitting each on '=' puts "12" and "5" at index 1.
                                 // Only the first two '&' parts are read.
-                                string[] _arrFirm = result.Text.Split('&');
-                                if (_arrFirm.Length > 1)
+                                string[] arrParams = result.Text.Split('&');
+                                if (arrParams.Length > 1)
                                 {
-                                    string[] arrFirm = _arrFirm[0].ToString().Split('=');//index 1 - firmNo
-                                    string[] arrTable = _arrFirm[1].ToString().Split('=');//index 1 - masaNo
+                                    string[] arrFirm = arrParams[0].Split('=');//index 1 - firmNo
+                                    string[] arrTable = arrParams[1].Split('=');//index 1 - masaNo
 
 
                                     if (arrFirm.Length > 1 && arrTable.Length > 1 && int.TryParse(arrFirm[1], out int firmNo))
@@ -79,7 +79,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.QRCode
                                             if (firm.result_BOOL == true && firm.result_OBJECT != null)
                                             {
                                                 App.DefaultFirma = JsonConvert.DeserializeObject<mbFirma>(firm.result_OBJECT.ToString());
-                                                App.MasaNo = arrTable[1].ToString();
+                                                App.MasaNo = arrTable[1];
                                                 // MainPage is replaced rather than pushed, so there is
                                                 // no navigation stack. The back key restores
                                                 // App.OldPageCP instead.
