@@ -74,13 +74,13 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.Barcode {
         /// </summary>
         protected virtual async Task OnBarcodeScanned(string barcode) {
                     // Requires App.DefaultFirma to be set, for example by opening an offer first.
-                    var urunArray = await App._ServiceManager.GetSingleProductWithBarcode(App.DefaultFirma.ID, barcode,Settings.LanguageCode);
+                    var urunResult = await App._ServiceManager.GetSingleProductWithBarcode(App.DefaultFirma.ID, barcode,Settings.LanguageCode);
 
-                    if (urunArray.result_BOOL && urunArray.result_OBJECT != null) {
+                    if (urunResult.result_BOOL && urunResult.result_OBJECT != null) {
 
-                        var urunList = JsonConvert.DeserializeObject<mbFasterProductHelper>(urunArray.result_OBJECT.ToString());
+                        var urun = JsonConvert.DeserializeObject<mbFasterProductHelper>(urunResult.result_OBJECT.ToString());
                         App.OldPageCP = this;
-                        Application.Current.MainPage = new ProductDetailPage(urunList);
+                        Application.Current.MainPage = new ProductDetailPage(urun);
                         // The main page has already been replaced, so this pop acts on the
                         // navigation stack of the page that was just swapped out.
                         await Navigation.PopAsync();
