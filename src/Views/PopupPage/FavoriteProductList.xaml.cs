@@ -56,21 +56,21 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
 
                     if (App.BasketFasterProduct.Count > 0)
                     {
-                        foreach (var basketBest in App.BasketFasterProduct)
+                        foreach (var basketItem in App.BasketFasterProduct)
                         {
-                            basketBest.IsShowAddButton = false;
-                            basketBest.IsShowUpDownButton = true;
-                            basketBest.BorderColor = Color.FromHex("#2e3092");
+                            basketItem.IsShowAddButton = false;
+                            basketItem.IsShowUpDownButton = true;
+                            basketItem.BorderColor = Color.FromHex("#2e3092");
 
-                            if (basketBest.IsSefim == false)
+                            if (basketItem.IsSefim == false)
                             {
                                 // Basket items replace the freshly loaded copies so the list shows
                                 // the basket's own objects, keeping their Count and the up/down
                                 // buttons; IsSefim basket items are left out of this swap.
-                                if (productDeserialize.FirstOrDefault(x => x.ID == basketBest.ID && x.FirmaID == basketBest.FirmaID) != null)
+                                if (productDeserialize.FirstOrDefault(x => x.ID == basketItem.ID && x.FirmaID == basketItem.FirmaID) != null)
                                 {
-                                    var indexVal = productDeserialize.FindIndex(x => x.ID == basketBest.ID && x.FirmaID == basketBest.FirmaID);
-                                    productDeserialize[indexVal] = basketBest;
+                                    var indexVal = productDeserialize.FindIndex(x => x.ID == basketItem.ID && x.FirmaID == basketItem.FirmaID);
+                                    productDeserialize[indexVal] = basketItem;
                                 }
                             }
                         }
@@ -82,27 +82,27 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                         {
                             // A favourite matches only when both the product ID and the store ID
                             // agree, since the same product ID can exist under different stores.
-                            var hm = productDeserialize.FirstOrDefault(x => x.ID == favProduct.UrunID && x.FirmaID == favProduct.FirmaID);
+                            var product = productDeserialize.FirstOrDefault(x => x.ID == favProduct.UrunID && x.FirmaID == favProduct.FirmaID);
 
-                            if (hm != null)
+                            if (product != null)
                             {
                                 // IsSefim products get neither add nor up/down buttons here, so
                                 // they cannot be put in the basket from this pop-up.
-                                if (hm.IsSefim)
+                                if (product.IsSefim)
                                 {
-                                    hm.IsShowAddButton = false;
-                                    hm.IsShowUpDownButton = false;
-                                    hm.IsTempSatisPlusEkFiyat = true;
-                                    hm.IsShowSatisFiyati = false;
+                                    product.IsShowAddButton = false;
+                                    product.IsShowUpDownButton = false;
+                                    product.IsTempSatisPlusEkFiyat = true;
+                                    product.IsShowSatisFiyati = false;
                                 }
                                 else
-                                    hm.IsShowSatisFiyati = true;
+                                    product.IsShowSatisFiyati = true;
 
                                 if (favProduct.IsFavorite)
-                                    hm.FavoriteIcon = "star_active.png";
+                                    product.FavoriteIcon = "star_active.png";
 
                                 var indexVal = productDeserialize.FindIndex(x => x.ID == favProduct.UrunID && x.FirmaID == favProduct.FirmaID);
-                                productDeserialize[indexVal] = hm;
+                                productDeserialize[indexVal] = product;
                             }
                         }
                     }
@@ -145,8 +145,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
             // that row so its buttons redraw.
             sourceFav.RemoveAt(index);
             sourceFav.Insert(index, _mbProduct);
-            var s = new System.Collections.ObjectModel.ObservableCollection<mbFasterProductHelper>(sourceFav);
-            flvProduct.FlowItemsSource = s;
+            flvProduct.FlowItemsSource = new System.Collections.ObjectModel.ObservableCollection<mbFasterProductHelper>(sourceFav);
             // Other pages listen on this message to refresh the basket badge with the new count.
             MessagingCenter.Send(this, "BasketCount_Favorite", App.BasketFasterProduct.Count);
         }
@@ -181,8 +180,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
 
             // Example: Count 3 at price 10 gives d = 2 and a total of 20.
             var d = product.Count - 1;
-            var t = d * product.SatisFiyati;
-            product.ToplamTutar = t;
+            product.ToplamTutar = d * product.SatisFiyati;
             // Going below 1 takes the product out of the basket instead of leaving a zero count:
             // the count is reset to 1 for the next add and the row goes back to the add button.
             if (d == 0)
@@ -214,8 +212,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
             // The product is the same object as the basket entry, so raising Count here also
             // changes the basket line; the basket size stays the same.
             var count = product.Count + 1;
-            var t = count * product.SatisFiyati;
-            product.ToplamTutar = t;
+            product.ToplamTutar = count * product.SatisFiyati;
             entry.Text = count.ToString();
             product.Count = count;
             MessagingCenter.Send(this, "BasketCount_Favorite", App.BasketFasterProduct.Count);
@@ -255,8 +252,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                 // authenticated; otherwise the login pop-up is shown.
                 if (!string.IsNullOrEmpty(Settings.Token) && Settings.TokenExpiresDate > DateTime.Now && Settings.IsAuthenticated)
                 {
-                    var s = (TappedEventArgs)e;
-                    var product = (mbFasterProductHelper)s.Parameter;
+                    var product = (mbFasterProductHelper)((TappedEventArgs)e).Parameter;
                     // The server toggles the favourite, and its answer says whether the product is
                     // now a favourite, which drives the local list and the star.
                     var responseResult = await App._ServiceManager.SetFavoriteProduct(product.FirmaID, product.ID);
