@@ -36,8 +36,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                                                                                                            position.Longitude.ToString(), "0.5", "0");
                 if (_mbActionResult.result_BOOL && _mbActionResult.result_OBJECT != null)
                 {
-                    List<mbFirma> _getCompany = JsonConvert.DeserializeObject<List<mbFirma>>(_mbActionResult.result_OBJECT.ToString());
-                    lvFirmList.ItemsSource = _getCompany;
+                    lvFirmList.ItemsSource = JsonConvert.DeserializeObject<List<mbFirma>>(_mbActionResult.result_OBJECT.ToString());
                 }
             }
             else
