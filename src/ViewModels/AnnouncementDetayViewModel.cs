@@ -360,8 +360,7 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
                     mbActionResult rtnGet = await App._ServiceManager.SetFavoriteFirm(App.DefaultFirma.ID);
                     if (rtnGet.result_BOOL && rtnGet.result_OBJECT != null)
                     {
-                        var jsonData = rtnGet.result_OBJECT;
-                        var deserialized = JsonConvert.DeserializeObject<mbFasterUserFavoriteFirm>(jsonData.ToString());
+                        var deserialized = JsonConvert.DeserializeObject<mbFasterUserFavoriteFirm>(rtnGet.result_OBJECT.ToString());
 
                         if (deserialized != null)
                         {
