@@ -353,13 +353,11 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
 			if (App.DefaultFirma.ID > 0)
 			{
 				FirmName = App.DefaultFirma.Adi;
-				var minSiparisTutariValue = App.DefaultFirma.MinSiparisTutari;
 				// The minimum order is shown without trailing zeros and followed by the currency
 				// resource, e.g. 50 becomes "50" plus the currency text.
-				FirmaMinSiparisTutari = minSiparisTutariValue.ToString("0.##") + ApplicationResource.lang_para_birimi;
+				FirmaMinSiparisTutari = App.DefaultFirma.MinSiparisTutari.ToString("0.##") + ApplicationResource.lang_para_birimi;
 
-				var minTeslimatSuresiValue = App.DefaultFirma.MinTeslimatSuresi;
-				FirmaMinTeslimatSuresi = minTeslimatSuresiValue.ToString() + "dk";
+				FirmaMinTeslimatSuresi = App.DefaultFirma.MinTeslimatSuresi.ToString() + "dk";
 
 
 				if (App.User != null && App.User.ID > 0)
@@ -437,11 +435,10 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
 							// SingleOrDefault throws if the bag list holds more than one entry
 							// with this ID. If none matches, IndexOf returns -1, which is the same
 							// "nothing selected" value set above.
-							var item = ListPosetCanta.Cast<mbFasterProductHelper>().SingleOrDefault(i => i.ID == App.BasketOrderCard.PosetCanta.ID);
+							var item = ListPosetCanta.SingleOrDefault(i => i.ID == App.BasketOrderCard.PosetCanta.ID);
 							SelectedIndexPosetCanta = ListPosetCanta.IndexOf(item);
 
-							var d = App.BasketOrderCard.PosetCanta.Count;
-							SelectedItemPosetCantaAdet = d.ToString();
+							SelectedItemPosetCantaAdet = App.BasketOrderCard.PosetCanta.Count.ToString();
 						}
 
 					}
@@ -474,9 +471,7 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
 				await PopupNavigation.Instance.PopAsync(true);
 			}
 
-			var page = App.OldPageCP;
-
-			Application.Current.MainPage = page;
+			Application.Current.MainPage = App.OldPageCP;
 		}
 
 		private void onCommandSearch(object param)
@@ -668,7 +663,7 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
 			{
 
 				_mbProduct.Count += 1;
-				_mbProduct.ToplamTutar = (decimal)_mbProduct.Count * _mbProduct.SatisFiyati;
+				_mbProduct.ToplamTutar = _mbProduct.Count * _mbProduct.SatisFiyati;
 
 
 				if (App.BasketFasterProduct.Where(x => x == _mbProduct).FirstOrDefault() != null)
@@ -705,8 +700,7 @@ namespace Zalvaren.Dratalio.Mobile.App.ViewModels
 				// triggers the removal below.
 				int adet = _mbProduct.Count - 1;
 
-				decimal Tutar = (adet) * _mbProduct.SatisFiyati;
-				_mbProduct.ToplamTutar = Tutar;
+				_mbProduct.ToplamTutar = adet * _mbProduct.SatisFiyati;
 
 				if (adet == 0)
 				{
