@@ -40,8 +40,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
 
             _IsOnline = IsOnline;
 
-            OdemeViewModel OdemeListesi = new OdemeViewModel(IsOnline);
-            BindingContext = OdemeListesi;
+            BindingContext = new OdemeViewModel(IsOnline);
             lvPaymentListOffline.IsVisible = !IsOnline;
             svPaymentOnline.IsVisible = IsOnline;
 
@@ -55,7 +54,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
             }
             if (App.BasketOrderCard.PosetCanta != null)
             {
-                toplamUcret += (decimal)App.BasketOrderCard.PosetCanta.Count * App.BasketOrderCard.PosetCanta.SatisFiyati;
+                toplamUcret += App.BasketOrderCard.PosetCanta.Count * App.BasketOrderCard.PosetCanta.SatisFiyati;
             }
             lblTotolProductPayment.Text = toplamUcret.ToString("0.##");
 
@@ -132,13 +131,13 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
 
                             if (_IsOnline)
                             {
-                                var getOdemeTurId = App.BasketOrderCard.OdemeTuruModel;
+                                var odemeTuru = App.BasketOrderCard.OdemeTuruModel;
                                 // The payment type is chosen by comparing OdemeKodu with string
                                 // literals. "6" sends the order and then asks the bank service for
                                 // a form for that order id. "999" sends the order as a completed
                                 // one. Any other code opens PaymentOnlineForm without sending the
                                 // order here.
-                                if (getOdemeTurId.OdemeKodu == "6")
+                                if (odemeTuru.OdemeKodu == "6")
                                 {
                                     var resultOrder = await App._ServiceManager.GetSendOrderProduct(App.BasketOrderCard);
                                     if (resultOrder.result_BOOL && resultOrder.result_OBJECT != null)
@@ -177,7 +176,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                                         await DisplayAlert(ApplicationResource.lang_uyari, resultOrder.result_STR, "OK");
                                     }
                                 }
-                                else if (getOdemeTurId.OdemeKodu == "999")
+                                else if (odemeTuru.OdemeKodu == "999")
                                 {
                                     var ResultOrder = await App._ServiceManager.GetSendOrderProduct(App.BasketOrderCard);
                                     if (ResultOrder.result_BOOL)
@@ -210,7 +209,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                                 }
                                 else
                                 {
-                                    await PopupNavigation.Instance.PushAsync(new PaymentOnlineForm {});
+                                    await PopupNavigation.Instance.PushAsync(new PaymentOnlineForm());
                                     btnSaveOrder.IsEnabled = true;
                                 }
                             }
