@@ -165,15 +165,15 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
 
         public CreatePaymentRequest GetPayment(string guid, PaymentCard paymentCard, Buyer buyer, Address shippingAddress, Address billingAddress, List<BasketItem> basketItems)
         {
-            var create = new CreatePaymentRequest
+            return new CreatePaymentRequest
             {
                 Locale = "TR",
-                ConversationId = guid.ToString(),
+                ConversationId = guid,
                 Price = App.BasketOrderCard.ListProduct.Sum(x => x.ToplamTutar).ToString(CultureInfo.InvariantCulture),
                 PaidPrice = App.BasketOrderCard.ListProduct.Sum(x => x.ToplamTutar).ToString(CultureInfo.InvariantCulture),
                 Currency = "TRY",
                 Installment = 1,
-                BasketId = guid.ToString(),
+                BasketId = guid,
                 PaymentChannel = "WEB",
                 PaymentGroup = "PRODUCT",
                 PaymentCard = paymentCard,
@@ -182,7 +182,6 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                 BillingAddress = billingAddress,
                 BasketItems = basketItems,
             };
-            return create;
         }
 
         private void BtnClosePopup_Clicked(object sender, EventArgs e)
