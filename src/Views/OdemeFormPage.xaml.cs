@@ -19,12 +19,10 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             MessagingCenter.Send<OdemeFormPage, bool>(this, "HideToplamTutar_OdemeFormPage", false);
 
             // FormData is rendered as raw HTML as given.
-            var _ext = new HtmlWebViewSource
+            wvForm.Source = new HtmlWebViewSource
             {
                 Html = FormData
             };
-
-            wvForm.Source = _ext as WebViewSource;
 
             // The height is read once, here, from the current MainPage. Later size changes do not
             // update it.
