@@ -28,8 +28,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
             // constructor.
             BindDataAsync(tutar);
 
-            var context = new RelatedProductViewModel(tutar, total);
-            BindingContext = context;
+            BindingContext = new RelatedProductViewModel(tutar, total);
         }
 
         /// <summary>
@@ -52,8 +51,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                     {
                         // Products already in the basket with a positive ID show the quantity
                         // stepper and a highlighted border instead of the add button.
-                        var item1 = App.BasketFasterProduct.FirstOrDefault(x => x.ID == item.ID);
-                        if (item1 != null && item1.ID > 0)
+                        var basketItem = App.BasketFasterProduct.FirstOrDefault(x => x.ID == item.ID);
+                        if (basketItem != null && basketItem.ID > 0)
                         {
                             item.IsShowAddButton = false;
                             item.IsShowUpDownButton = true;
