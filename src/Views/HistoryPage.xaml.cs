@@ -147,14 +147,13 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
         }
         public List<mbFilterHistoryOrder> ListFilterHistoryOrder()
         {
-            List<mbFilterHistoryOrder> ObjFilter = new List<mbFilterHistoryOrder>()
+            return new List<mbFilterHistoryOrder>()
             {
                 new mbFilterHistoryOrder(){ Number = 1, Filter = ApplicationResource.lang_son_bir_ay },
                 new mbFilterHistoryOrder(){ Number = 3, Filter = ApplicationResource.lang_son_uc_ay },
                 new mbFilterHistoryOrder(){ Number = 6, Filter = ApplicationResource.lang_son_alti_ay },
                 new mbFilterHistoryOrder(){ Number = 12, Filter = ApplicationResource.lang_son_bir_yil }
             };
-            return ObjFilter;
         }
     }
 }
