@@ -13,6 +13,7 @@ using Zalvaren.Dratalio.Mobile.App.Views.PopupPage;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using static Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page;
 namespace Zalvaren.Dratalio.Mobile.App.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
@@ -24,7 +25,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
         {
             InitializeComponent();
             _oldPage = App.OldPageCP;
-            Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SetUseSafeArea(On<Xamarin.Forms.PlatformConfiguration.iOS>(), true);
+            On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
 
             // The favourite controls are set up only when a merchant is chosen, meaning ID > 0.
             if (App.DefaultFirma.ID > 0)

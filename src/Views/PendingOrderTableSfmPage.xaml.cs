@@ -27,7 +27,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
         {
             InitializeComponent();
 
-            Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SetUseSafeArea(On<Xamarin.Forms.PlatformConfiguration.iOS>(), true);
+            On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
 
             lblMasaNo.Text = "Masa No: " + App.MasaNo;
 
