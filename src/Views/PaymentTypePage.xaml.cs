@@ -196,9 +196,9 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             {
                 // The first existing entry for this merchant is removed before the new one is
                 // added, so repeated adds don't duplicate it.
-                var isFirm = App.User.ListFavoriteFirm.Where(x => x.FirmaID == App.DefaultFirma.ID).FirstOrDefault();
-                if (isFirm != null)
-                    App.User.ListFavoriteFirm.Remove(isFirm);
+                var currentFirm = App.User.ListFavoriteFirm.Where(x => x.FirmaID == App.DefaultFirma.ID).FirstOrDefault();
+                if (currentFirm != null)
+                    App.User.ListFavoriteFirm.Remove(currentFirm);
 
                 App.User.ListFavoriteFirm.Add(firm);
             }
