@@ -106,7 +106,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                         // frame to show the order is awaiting cancellation; the casts depend on
                         // the exact XAML nesting.
                         stcakLayout.Children.RemoveAt(0);
-                        ((Frame)((StackLayout)((StackLayout)((Grid)stcakLayout.Parent).Parent).Parent).Parent).BackgroundColor = Color.FromHex("#fff5cc");
+                        ((Frame)stcakLayout.Parent.Parent.Parent.Parent).BackgroundColor = Color.FromHex("#fff5cc");
                         HelperPlugin.XFToast.LongMessage(ApplicationResource.lang_siparis_iptali_talebi_alindi);
                     }
                     else
