@@ -188,8 +188,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
             // OdemeKodu is "999"; FirstOrDefault gives null when there is none.
             if (_selectedTeslimatTimes.BitisZamaniDakika == 0)
             {
-                var _items = (from x in App.ListPaymentType where x.OdemeKodu == "999" select x).FirstOrDefault();
-                App.BasketOrderCard.OdemeTuruModel = _items;
+                App.BasketOrderCard.OdemeTuruModel = (from x in App.ListPaymentType where x.OdemeKodu == "999" select x).FirstOrDefault();
             }
         }
     }
