@@ -13,6 +13,7 @@ using Zalvaren.Dratalio.Mobile.App.Views.PopupPage;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using static Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page;
 namespace Zalvaren.Dratalio.Mobile.App.Views
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
@@ -24,7 +25,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
         {
             InitializeComponent();
             _oldPage = App.OldPageCP;
-            Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SetUseSafeArea(On<Xamarin.Forms.PlatformConfiguration.iOS>(), true);
+            On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
 
             // The favourite controls are set up only when a merchant is chosen, meaning ID > 0.
             if (App.DefaultFirma.ID > 0)
@@ -195,9 +196,9 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             {
                 // The first existing entry for this merchant is removed before the new one is
                 // added, so repeated adds don't duplicate it.
-                var isFirm = App.User.ListFavoriteFirm.Where(x => x.FirmaID == App.DefaultFirma.ID).FirstOrDefault();
-                if (isFirm != null)
-                    App.User.ListFavoriteFirm.Remove(isFirm);
+                var currentFirm = App.User.ListFavoriteFirm.Where(x => x.FirmaID == App.DefaultFirma.ID).FirstOrDefault();
+                if (currentFirm != null)
+                    App.User.ListFavoriteFirm.Remove(currentFirm);
 
                 App.User.ListFavoriteFirm.Add(firm);
             }
