@@ -5,7 +5,6 @@ using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Linq;
 using Zalvaren.Dratalio.Mobile.App.HelperPlugin;
 using Zalvaren.Dratalio.Mobile.App.Language;
 using Zalvaren.Dratalio.Mobile.App.Models;
@@ -23,8 +22,6 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
     {
         public MyAddressPage()
         {
-            bool IsBottomTabInSideTab = PopupNavigation.Instance.PopupStack.Any();
-
             InitializeComponent();
 
             On<iOS>().SetUseSafeArea(true);
