@@ -95,12 +95,12 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
             // handler never clears it.
             App.IsBusy = true;
 
-            mbAddress setReferanceAddress = (mbAddress)((TappedEventArgs)e).Parameter;
+            mbAddress address = (mbAddress)((TappedEventArgs)e).Parameter;
 
             // Coordinates arrive as strings. Invariant culture makes "41.0082" parse with a dot
             // even on devices whose culture uses a comma. A null or non-numeric value throws here.
-            double Latitude = double.Parse(setReferanceAddress.Latitude, CultureInfo.InvariantCulture);
-            double Longitude = double.Parse(setReferanceAddress.Longitude, CultureInfo.InvariantCulture);
+            double Latitude = double.Parse(address.Latitude, CultureInfo.InvariantCulture);
+            double Longitude = double.Parse(address.Longitude, CultureInfo.InvariantCulture);
 
             // Stored so the map page can come back to this screen.
             App.OldPageCP = this;
@@ -159,10 +159,10 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
 
         private async void GetAddress()
         {
-            var GPSPosicion = CrossGeolocator.Current;
-            GPSPosicion.DesiredAccuracy = 50;
+            var locator = CrossGeolocator.Current;
+            locator.DesiredAccuracy = 50;
 
-            await GPSPosicion.GetPositionAsync();
+            await locator.GetPositionAsync();
         }
 
         private async void Tapped_UpdateAddress(object sender, EventArgs e)
