@@ -34,8 +34,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                 AddressId = address.ID;
                 // Commas become dots so coordinates show with a dot decimal separator whatever the
                 // device culture.
-                txtEnlem.Text = address.Latitude.ToString().Replace(",", ".");
-                txtBoylam.Text = address.Longitude.ToString().Replace(",", ".");
+                txtEnlem.Text = address.Latitude.Replace(",", ".");
+                txtBoylam.Text = address.Longitude.Replace(",", ".");
                 txtAdres.Text = address.Adres;
                 txtAdresTarifi.Text = address.AdresTarifi;
             }
@@ -102,11 +102,11 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                             // Expects "key=value;key=value" with latitude first. For example
                             // "a=41,01;b=28,97" gives "41.01" and "28.97".
                             string[] konumlar = konum.Split(';');
-                            string[] enlem = konumlar[0].ToString().Split('=');
-                            string[] boylam = konumlar[1].ToString().Split('=');
+                            string[] enlem = konumlar[0].Split('=');
+                            string[] boylam = konumlar[1].Split('=');
 
-                            address.Latitude = enlem[1].ToString().Replace(",",".");
-                            address.Longitude = boylam[1].ToString().Replace(",", ".");
+                            address.Latitude = enlem[1].Replace(",",".");
+                            address.Longitude = boylam[1].Replace(",", ".");
                         }
 
                         mbActionResult result = await App._ServiceManager.AddUserAddress(address);
