@@ -112,8 +112,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
 
         private async void BtnSettings_Clicked(object sender, EventArgs e)
         {
-            SettingsPage settingsPage = new SettingsPage();
-            await Navigation.PushModalAsync(settingsPage);
+            await Navigation.PushModalAsync(new SettingsPage());
         }
 
         public async void GetProfile()

@@ -84,8 +84,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                 var locator = CrossGeolocator.Current;
                 locator.DesiredAccuracy = 50;
 
-                var position = await locator.GetPositionAsync();
-                Position = position;
+                Position = await locator.GetPositionAsync();
             }
             catch (Exception)
             {
@@ -200,8 +199,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
 
         private async void BtnSettings_Clicked(object sender, EventArgs e)
         {
-            SettingsPage settingsPage = new SettingsPage();
-            await Navigation.PushModalAsync(settingsPage);
+            await Navigation.PushModalAsync(new SettingsPage());
         }
 
 

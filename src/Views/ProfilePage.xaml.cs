@@ -187,8 +187,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                 var locator = CrossGeolocator.Current;
                 locator.DesiredAccuracy = 50;
 
-                var position = await locator.GetPositionAsync();
-                Position = position;
+                Position = await locator.GetPositionAsync();
             }
             catch (Exception)
             {

@@ -109,8 +109,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
 
         private async void BtnSettings_Clicked(object sender, EventArgs e)
         {
-            SettingsPage settingsPage = new SettingsPage();
-            await Navigation.PushModalAsync(settingsPage);
+            await Navigation.PushModalAsync(new SettingsPage());
         }
         #endregion
         protected override bool OnBackButtonPressed()
