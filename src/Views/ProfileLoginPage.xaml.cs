@@ -132,9 +132,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                         return;
                     }
 
-                    bool result = await App._ServiceManager.GetLoginStatus(xUserName.Text, xPassword.Text);
-
-                    if (result)
+                    if (await App._ServiceManager.GetLoginStatus(xUserName.Text, xPassword.Text))
                     {
                         Zalvaren.Dratalio.Mobile.App.Helper.Settings.IsAuthenticated = true;
                         Zalvaren.Dratalio.Mobile.App.Helper.Settings.UserName = xUserName.Text;
@@ -249,9 +247,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
 
             if (CrossConnectivity.Current.IsConnected)
             {
-                bool result = await App._ServiceManager.GetLoginStatus(Zalvaren.Dratalio.Mobile.App.Helper.Settings.UserName, Zalvaren.Dratalio.Mobile.App.Helper.Settings.UserPassword);
-
-                if (result)
+                if (await App._ServiceManager.GetLoginStatus(Zalvaren.Dratalio.Mobile.App.Helper.Settings.UserName, Zalvaren.Dratalio.Mobile.App.Helper.Settings.UserPassword))
                 {
                     Zalvaren.Dratalio.Mobile.App.Helper.Settings.IsAuthenticated = true;
                     mbActionResult res = await App._ServiceManager.GetProfile();

@@ -38,9 +38,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                     }
                     if (CrossConnectivity.Current.IsConnected)
                     {
-                        bool getLoginStatus = await App._ServiceManager.GetLoginStatus(xUserName.Text, xPassword.Text);
-
-                        if (getLoginStatus)
+                        if (await App._ServiceManager.GetLoginStatus(xUserName.Text, xPassword.Text))
                         {
                             Settings.IsAuthenticated = true;
                             Settings.UserName = xUserName.Text;
@@ -137,9 +135,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
         {
             if (CrossConnectivity.Current.IsConnected)
             {
-                bool getLoginStatus = await App._ServiceManager.GetLoginStatus(Settings.UserName, Settings.UserPassword);
-
-                if (getLoginStatus)
+                if (await App._ServiceManager.GetLoginStatus(Settings.UserName, Settings.UserPassword))
                 {
                     Settings.IsAuthenticated = true;
                     mbActionResult actionGetProfile = await App._ServiceManager.GetProfile();

@@ -56,8 +56,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                             Settings.UserName = user.KullaniciAdi;
                             Settings.UserPassword = user.KullaniciSifre;
 
-                            var userResult = await App._ServiceManager.GetLoginStatus(user.KullaniciAdi, user.KullaniciSifre);
-                            if (userResult)
+                            if (await App._ServiceManager.GetLoginStatus(user.KullaniciAdi, user.KullaniciSifre))
                             {
                                 await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync();
                                 Xamarin.Forms.Application.Current.MainPage = new NewUserAllInfo(user);
