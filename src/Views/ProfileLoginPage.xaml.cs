@@ -149,8 +149,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                             {
                                 App.User = profile;
 
-                                string tag = profile.ID.ToString() + "_" + Zalvaren.Dratalio.Mobile.App.Helper.Settings.UserName.ToUpper();
-                                OneSignal.Current.SetExternalUserId(tag);
+                                string external_user_Id = profile.ID.ToString() + "_" + Zalvaren.Dratalio.Mobile.App.Helper.Settings.UserName.ToUpper();
+                                OneSignal.Current.SetExternalUserId(external_user_Id);
 
                                 App.OldPageCP = this;
                                 Application.Current.MainPage = new ProfilePage();
@@ -258,8 +258,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                         {
                             App.User = profile;
 
-                            string tag = profile.ID.ToString() + "_" + Zalvaren.Dratalio.Mobile.App.Helper.Settings.UserName.ToUpper();
-                            OneSignal.Current.SetExternalUserId(tag);
+                            string external_user_Id = profile.ID.ToString() + "_" + Zalvaren.Dratalio.Mobile.App.Helper.Settings.UserName.ToUpper();
+                            OneSignal.Current.SetExternalUserId(external_user_Id);
 
                             Application.Current.MainPage = new ProfilePage();
                         }

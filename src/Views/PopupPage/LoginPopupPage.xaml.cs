@@ -57,9 +57,9 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                                 if (user != null && user.ID > 0)
                                 {
                                     App.User = user;
-                                    var env_id = user.ID.ToString() + "_" + Settings.UserName.ToUpper();
+                                    var external_user_Id = user.ID.ToString() + "_" + Settings.UserName.ToUpper();
                                     // ext_id send
-                                    Com.OneSignal.OneSignal.Current.SetExternalUserId(env_id);
+                                    Com.OneSignal.OneSignal.Current.SetExternalUserId(external_user_Id);
 
                                     await PopupNavigation.Instance.PopAsync(true);
                                     xActivity.IsVisible = false;
@@ -147,9 +147,9 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                         if (user != null && user.ID > 0)
                         {
                             App.User = user;
-                            var env_id = user.ID.ToString() + "_" + Settings.UserName.ToUpper();
+                            var external_user_Id = user.ID.ToString() + "_" + Settings.UserName.ToUpper();
                             // ext_id send
-                            Com.OneSignal.OneSignal.Current.SetExternalUserId(env_id);
+                            Com.OneSignal.OneSignal.Current.SetExternalUserId(external_user_Id);
 
                             Application.Current.MainPage = new MainCategoryPage();
                         }
