@@ -46,10 +46,10 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
             {
                 if (CrossConnectivity.Current.IsConnected)
                 {
-                    mbActionResult actionGetLogin = await App._ServiceManager.GetListLanguage();
-                    if (actionGetLogin.result_BOOL && actionGetLogin.result_OBJECT != null)
+                    mbActionResult actionGetListLanguage = await App._ServiceManager.GetListLanguage();
+                    if (actionGetListLanguage.result_BOOL && actionGetListLanguage.result_OBJECT != null)
                     {
-                        List<mbLanguage> listGetListLanguage = Newtonsoft.Json.JsonConvert.DeserializeObject<List<mbLanguage>>(actionGetLogin.result_OBJECT.ToString());
+                        List<mbLanguage> listGetListLanguage = Newtonsoft.Json.JsonConvert.DeserializeObject<List<mbLanguage>>(actionGetListLanguage.result_OBJECT.ToString());
 
                         if (listGetListLanguage.Count > 0)
                         {
