@@ -24,7 +24,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
 
 
             this.slMainContent.Margin = new Xamarin.Forms.Thickness(15, 15, 15, 15);
-            this.lvFirmList.ItemsSource = addresses;
+            this.lvAddressList.ItemsSource = addresses;
 
         }
 
