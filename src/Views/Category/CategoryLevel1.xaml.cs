@@ -16,7 +16,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.Category {
             if (!string.IsNullOrEmpty(mb.IconUrl)) {
                 imgIcon.Source = mb.IconUrl;
             }
-            lblv.Text = mb.KategoriAdi;
+            lblCategoryName.Text = mb.KategoriAdi;
             mbRow = mb;
             // Only a positive ID builds children, so a row with no ID does not pick up every
             // category whose ParentID is zero.
@@ -24,7 +24,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.Category {
                 // Each child level builds its own children in its constructor, so the whole
                 // subtree is created up front.
                 foreach (var x in App.ListCategory.Where(x => x.ParentID == mb.ID).ToList()) {
-                    x2.Children.Add(new CategoryLevel2(x));
+                    slLevel2.Children.Add(new CategoryLevel2(x));
                 }
             }
         }
@@ -32,8 +32,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.Category {
         /// Toggles the children's visibility and keeps the arrow icon in step with it.
         /// </summary>
         private void TapGestureRecognizer_Tapped(object sender, EventArgs e) {
-            x2.IsVisible = !x2.IsVisible;
-            x2x.Source = x2.IsVisible ? "angle_arrow_down16.png" : "angle_arrow_right16.png";
+            slLevel2.IsVisible = !slLevel2.IsVisible;
+            imgExpandLevel2.Source = slLevel2.IsVisible ? "angle_arrow_down16.png" : "angle_arrow_right16.png";
         }
 
         /// <summary>

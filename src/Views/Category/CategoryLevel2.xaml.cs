@@ -16,20 +16,20 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.Category {
             if (!string.IsNullOrEmpty(mb.IconUrl)) {
                 imgIcon.Source = mb.IconUrl;
             }
-            lblv.Text = mb.KategoriAdi;
+            lblCategoryName.Text = mb.KategoriAdi;
             mbRow = mb;
             // Children are categories whose ParentID equals this ID. There is no ID > 0 guard
             // here, unlike level 1.
             foreach (var x in App.ListCategory.Where(x => x.ParentID == mb.ID).ToList()) {
-                x3.Children.Add(new CategoryLevel3(x));
+                slLevel3.Children.Add(new CategoryLevel3(x));
             }
         }
         /// <summary>
         /// Toggles the children's visibility and keeps the arrow icon in step with it.
         /// </summary>
         private void TapGestureRecognizer_Tapped(object sender, EventArgs e) {
-            x3.IsVisible =!x3.IsVisible;
-            x3x.Source = x3.IsVisible ? "angle_arrow_down16.png" : "angle_arrow_right16.png";
+            slLevel3.IsVisible =!slLevel3.IsVisible;
+            imgExpandLevel3.Source = slLevel3.IsVisible ? "angle_arrow_down16.png" : "angle_arrow_right16.png";
         }
 
         /// <summary>

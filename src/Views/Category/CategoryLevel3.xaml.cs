@@ -16,20 +16,20 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.Category {
             if (!string.IsNullOrEmpty(mb.IconUrl)) {
                 imgIcon.Source = mb.IconUrl;
             }
-            lblv.Text = mb.KategoriAdi;
+            lblCategoryName.Text = mb.KategoriAdi;
             mbRow = mb;
             // Children are categories whose ParentID equals this ID. The tree goes no deeper than
             // level 4.
             foreach (var x in App.ListCategory.Where(x => x.ParentID == mb.ID).ToList()) {
-                x4.Children.Add(new CategoryLevel4(x));
+                slLevel4.Children.Add(new CategoryLevel4(x));
             }
         }
         /// <summary>
         /// Toggles the children's visibility and keeps the arrow icon in step with it.
         /// </summary>
         private void TapGestureRecognizer_Tapped(object sender, EventArgs e) {
-            x4.IsVisible = !x4.IsVisible;
-            x4x.Source = x4.IsVisible ? "angle_arrow_down16.png" : "angle_arrow_right16.png";
+            slLevel4.IsVisible = !slLevel4.IsVisible;
+            imgExpandLevel4.Source = slLevel4.IsVisible ? "angle_arrow_down16.png" : "angle_arrow_right16.png";
         }
 
         /// <summary>

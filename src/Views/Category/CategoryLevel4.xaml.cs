@@ -15,7 +15,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.Category {
             if (!string.IsNullOrEmpty(mb.IconUrl)) {
                 imgIcon.Source = mb.IconUrl;
             }
-            lblv.Text = mb.KategoriAdi;
+            lblCategoryName.Text = mb.KategoriAdi;
             // Last level: no children are built, so the expand tap does nothing.
             mbRow = mb;
         }
