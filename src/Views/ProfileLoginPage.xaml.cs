@@ -84,8 +84,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                 var locator = CrossGeolocator.Current;
                 locator.DesiredAccuracy = 50;
 
-                var position = await locator.GetPositionAsync();
-                Position = position;
+                Position = await locator.GetPositionAsync();
             }
             catch (Exception)
             {
@@ -133,9 +132,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                         return;
                     }
 
-                    bool result = await App._ServiceManager.GetLoginStatus(xUserName.Text, xPassword.Text);
-
-                    if (result)
+                    if (await App._ServiceManager.GetLoginStatus(xUserName.Text, xPassword.Text))
                     {
                         Zalvaren.Dratalio.Mobile.App.Helper.Settings.IsAuthenticated = true;
                         Zalvaren.Dratalio.Mobile.App.Helper.Settings.UserName = xUserName.Text;
@@ -152,8 +149,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                             {
                                 App.User = profile;
 
-                                string tag = profile.ID.ToString() + "_" + Zalvaren.Dratalio.Mobile.App.Helper.Settings.UserName.ToUpper();
-                                OneSignal.Current.SetExternalUserId(tag);
+                                string external_user_Id = profile.ID.ToString() + "_" + Zalvaren.Dratalio.Mobile.App.Helper.Settings.UserName.ToUpper();
+                                OneSignal.Current.SetExternalUserId(external_user_Id);
 
                                 App.OldPageCP = this;
                                 Application.Current.MainPage = new ProfilePage();
@@ -200,8 +197,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
 
         private async void BtnSettings_Clicked(object sender, EventArgs e)
         {
-            SettingsPage settingsPage = new SettingsPage();
-            await Navigation.PushModalAsync(settingsPage);
+            await Navigation.PushModalAsync(new SettingsPage());
         }
 
 
@@ -251,9 +247,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
 
             if (CrossConnectivity.Current.IsConnected)
             {
-                bool result = await App._ServiceManager.GetLoginStatus(Zalvaren.Dratalio.Mobile.App.Helper.Settings.UserName, Zalvaren.Dratalio.Mobile.App.Helper.Settings.UserPassword);
-
-                if (result)
+                if (await App._ServiceManager.GetLoginStatus(Zalvaren.Dratalio.Mobile.App.Helper.Settings.UserName, Zalvaren.Dratalio.Mobile.App.Helper.Settings.UserPassword))
                 {
                     Zalvaren.Dratalio.Mobile.App.Helper.Settings.IsAuthenticated = true;
                     mbActionResult res = await App._ServiceManager.GetProfile();
@@ -264,8 +258,8 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
                         {
                             App.User = profile;
 
-                            string tag = profile.ID.ToString() + "_" + Zalvaren.Dratalio.Mobile.App.Helper.Settings.UserName.ToUpper();
-                            OneSignal.Current.SetExternalUserId(tag);
+                            string external_user_Id = profile.ID.ToString() + "_" + Zalvaren.Dratalio.Mobile.App.Helper.Settings.UserName.ToUpper();
+                            OneSignal.Current.SetExternalUserId(external_user_Id);
 
                             Application.Current.MainPage = new ProfilePage();
                         }

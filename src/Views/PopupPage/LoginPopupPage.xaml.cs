@@ -38,9 +38,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                     }
                     if (CrossConnectivity.Current.IsConnected)
                     {
-                        bool getLoginStatus = await App._ServiceManager.GetLoginStatus(xUserName.Text, xPassword.Text);
-
-                        if (getLoginStatus)
+                        if (await App._ServiceManager.GetLoginStatus(xUserName.Text, xPassword.Text))
                         {
                             Settings.IsAuthenticated = true;
                             Settings.UserName = xUserName.Text;
@@ -59,9 +57,9 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                                 if (user != null && user.ID > 0)
                                 {
                                     App.User = user;
-                                    var env_id = user.ID.ToString() + "_" + Settings.UserName.ToUpper();
+                                    var external_user_Id = user.ID.ToString() + "_" + Settings.UserName.ToUpper();
                                     // ext_id send
-                                    Com.OneSignal.OneSignal.Current.SetExternalUserId(env_id);
+                                    Com.OneSignal.OneSignal.Current.SetExternalUserId(external_user_Id);
 
                                     await PopupNavigation.Instance.PopAsync(true);
                                     xActivity.IsVisible = false;
@@ -109,8 +107,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
 
         private async void BtnSettings_Clicked(object sender, EventArgs e)
         {
-            SettingsPage settingsPage = new SettingsPage();
-            await Navigation.PushModalAsync(settingsPage);
+            await Navigation.PushModalAsync(new SettingsPage());
         }
         #endregion
         protected override bool OnBackButtonPressed()
@@ -138,9 +135,7 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
         {
             if (CrossConnectivity.Current.IsConnected)
             {
-                bool getLoginStatus = await App._ServiceManager.GetLoginStatus(Settings.UserName, Settings.UserPassword);
-
-                if (getLoginStatus)
+                if (await App._ServiceManager.GetLoginStatus(Settings.UserName, Settings.UserPassword))
                 {
                     Settings.IsAuthenticated = true;
                     mbActionResult actionGetProfile = await App._ServiceManager.GetProfile();
@@ -152,9 +147,9 @@ namespace Zalvaren.Dratalio.Mobile.App.Views.PopupPage
                         if (user != null && user.ID > 0)
                         {
                             App.User = user;
-                            var env_id = user.ID.ToString() + "_" + Settings.UserName.ToUpper();
+                            var external_user_Id = user.ID.ToString() + "_" + Settings.UserName.ToUpper();
                             // ext_id send
-                            Com.OneSignal.OneSignal.Current.SetExternalUserId(env_id);
+                            Com.OneSignal.OneSignal.Current.SetExternalUserId(external_user_Id);
 
                             Application.Current.MainPage = new MainCategoryPage();
                         }
