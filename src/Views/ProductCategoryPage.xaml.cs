@@ -26,7 +26,6 @@ namespace Zalvaren.Dratalio.Mobile.App.Views
         public ProductCategoryPage()
         {
             _oldPage = App.OldPageCP;
-            PopupNavigation.Instance.PopupStack.Any();
 
             InitializeComponent();
             On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
